@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the labels for one avatar data category.
+/// </summary>
+public class AvatarDataCategory : MonoBehaviour {
+
+	public UILabel[] dataLabel;
+}

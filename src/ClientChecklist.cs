@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour yet; it can only be attached as an empty component.
+/// </summary>
+public class ClientChecklist : MonoBehaviour {
+
+}

@@ -963,9 +963,9 @@ public class Analysis : MonoBehaviour
 
 
         //Top Tier
-        if (coupleInfo.relationshipStatus == MatchedCoupleInformation.RelationshipStatus.TopTier)
+        if (coupleInfo.relationshipStatus == CoupleRelationshipStatus.Positive)
         {
-            // The gift is rolled only for top-tier couples, with giftChange as a percentage:
+            // The gift is rolled only for Positive couples, with giftChange as a percentage:
             // Range(0, 100) < 30 succeeds 30 times in 100.
             int giftChange = coupleInfo.GetGiftProbabilityFromClient();
             if (UnityEngine.Random.Range(0, 100) < giftChange)

@@ -3,17 +3,6 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// These values are stored as genderNumber in saves and used as name-table columns, so their order
-/// must not change.
-/// </summary>
-public enum Gender { Male, Female };
-
-/// <summary>
-/// Stored as sexualityNumber. FillDetails treats every value after Gay as liking both.
-/// </summary>
-public enum Sexuality { Straight, Gay, Bi, Asexual, Pansexual, Celibate };
-
-/// <summary>
 /// A generated or loaded person who can be a client or a date candidate. It round-trips through a
 /// local save dictionary, local JSON and a smaller online JSON.
 /// </summary>
@@ -345,7 +334,7 @@ public class Character : ScriptableObject
         // names, so genderNumber must already be 0 or 1 when this runs.
         int num = UnityEngine.Random.Range(1, CharacterData.first_names.Length);
 
-       if (ConversationData.currentTranslationLanguage != LanguageSetting.English)
+       if (ConversationData.currentTranslationLanguage != GameLanguage.English)
         {
             return ConversationData.translated_first_names[num][genderNumber + 2];
         }
@@ -363,7 +352,7 @@ public class Character : ScriptableObject
 
         // Translated tables keep the two halves in columns 2 and 3. The English table keeps them
         // in columns 0 and 1.
-        if (ConversationData.currentTranslationLanguage != LanguageSetting.English)
+        if (ConversationData.currentTranslationLanguage != GameLanguage.English)
         {
             num += 2;
             nameArray = ConversationData.translated_last_names;

@@ -16,4 +16,8 @@ public enum ConversationSubjectCharacter
     Player,
     LastSpeaker,
     Custom,
+    NoTranslation,
+    MaleExpert,
+    FemaleExpert,
+    None = Unspecified,
 }

@@ -183,7 +183,7 @@ public class CreateScreenGenderSex : MonoBehaviour
 		}
 		
 		// Eye colour
-		if(ConversationData.currentTranslationLanguage == ConversationData.Language.English)
+		if(ConversationData.currentTranslationLanguage == GameLanguage.English)
 		{ // English
 			// In English the colour word comes first; in every other language the type text comes
 			// first.
@@ -202,7 +202,7 @@ public class CreateScreenGenderSex : MonoBehaviour
 		eyeColourSprite.color = new Color(red1, green1, blue1);
 		
 		// Hair colour
-		if(ConversationData.currentTranslationLanguage == ConversationData.Language.English)
+		if(ConversationData.currentTranslationLanguage == GameLanguage.English)
 		{ // English
 			// Hair keys have no "0" before the index, unlike the eye keys.
 			hairColourLabel.text = ConversationData.gameText["#hairColour" + likeHairColour] + " " + ConversationData.gameText["#hairTypeText"].ToString(); // hair colour

@@ -64,10 +64,10 @@ public class DebugLetterScoring : MonoBehaviour
 		ClearStats();
 		
 		// Outcome text is the status name followed by its letter grade, for example
-		// "SERIOUSLY_GO_OUT_WITH (A)".
+		// "Positive (A)".
 		dateOutcomeLabel.text = string.Format( "{0} ({1})" , coupleInfo.relationshipStatus.ToString(), GetGradeFromRelationshipLevel(coupleInfo) );
 		// Only this one status counts as a success and shows green. Every other status shows red.
-		if( coupleInfo.relationshipStatus == K.RelationshipStatus.SERIOUSLY_GO_OUT_WITH )
+		if( coupleInfo.relationshipStatus == CoupleRelationshipStatus.Positive )
 		{
 			dateOutcomeLabel.color = Color.green;
 		}

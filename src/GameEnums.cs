@@ -2,6 +2,8 @@ public enum GameLanguage
 {
 	English,
 	Spanish,
+	Czech,
+	Japanese,
 }
 
 public enum Gender

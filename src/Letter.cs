@@ -16,6 +16,7 @@ public enum TypeOfLetter
 	AvatarLetter,
 	FacebookLetter,
 	ValteLinLetter,
+	ChallengeLetter,
 }
 
 internal enum LetterType

@@ -498,7 +498,7 @@ public class Player : MonoBehaviour
 
 	public static bool HasEnoughCoins(int amount)
 	{
-		return true;
+		return coins >= amount;
 	}
 
 	public static void AddCoins(UInt32 coinsToAdd)
@@ -509,12 +509,12 @@ public class Player : MonoBehaviour
 
 	public static void RemoveCoins(UInt32 coinsToRemove)
 	{
-		coins += coinsToRemove;
+		coins -= coinsToRemove;
 	}
 
 	public static UInt32 GetCoins()
 	{
-		return 999999888;
+		return coins;
 	}
 
 	private static void SetGameSeed()

@@ -143,16 +143,16 @@ public class Progression : MonoBehaviour
 		switch (itemNumber) 
 		{
 		//Stereotypes
-		case (int)ProgressionUnlock.Edgy: 		stereotypesUnlocked.Add((int)StereotypeData.Edgy); print("edgy"); 		break;
-		case (int)ProgressionUnlock.Vintage: 	stereotypesUnlocked.Add((int)StereotypeData.Vintage); print("vintage"); 	break;
-		case (int)ProgressionUnlock.Hippy: 		stereotypesUnlocked.Add((int)StereotypeData.Hippy); print("hippy"); 		break;
-		case (int)ProgressionUnlock.Chic: 		stereotypesUnlocked.Add((int)StereotypeData.Chic); print("chic"); 		break;
-		case (int)ProgressionUnlock.Arty: 		stereotypesUnlocked.Add((int)StereotypeData.Arty); print("arty"); 		break;
-		case (int)ProgressionUnlock.Practical: 	stereotypesUnlocked.Add((int)StereotypeData.Practical); print("practical"); break;
-		case (int)ProgressionUnlock.Sporty: 	stereotypesUnlocked.Add((int)StereotypeData.Sporty); print("sporty"); 	break;
-		case (int)ProgressionUnlock.Glam: 		stereotypesUnlocked.Add((int)StereotypeData.Glam); print("glam"); 		break;
-		case (int)ProgressionUnlock.Geek: 		stereotypesUnlocked.Add((int)StereotypeData.Geek); print("geek"); 		break;
-		case (int)ProgressionUnlock.Hipster:	stereotypesUnlocked.Add((int)StereotypeData.Hipster); print("hipster"); 	break;
+		case (int)ProgressionUnlock.Edgy: 		stereotypesUnlocked.Add((int)StereoType.Edgy); print("edgy"); 		break;
+		case (int)ProgressionUnlock.Vintage: 	stereotypesUnlocked.Add((int)StereoType.Vintage); print("vintage"); 	break;
+		case (int)ProgressionUnlock.Hippy: 		stereotypesUnlocked.Add((int)StereoType.Hippy); print("hippy"); 		break;
+		case (int)ProgressionUnlock.Chic: 		stereotypesUnlocked.Add((int)StereoType.Chic); print("chic"); 		break;
+		case (int)ProgressionUnlock.Arty: 		stereotypesUnlocked.Add((int)StereoType.Arty); print("arty"); 		break;
+		case (int)ProgressionUnlock.Practical: 	stereotypesUnlocked.Add((int)StereoType.Practical); print("practical"); break;
+		case (int)ProgressionUnlock.Sporty: 	stereotypesUnlocked.Add((int)StereoType.Sporty); print("sporty"); 	break;
+		case (int)ProgressionUnlock.Glam: 		stereotypesUnlocked.Add((int)StereoType.Glam); print("glam"); 		break;
+		case (int)ProgressionUnlock.Geek: 		stereotypesUnlocked.Add((int)StereoType.Geeky); print("geek"); 		break;
+		case (int)ProgressionUnlock.Hipster:	stereotypesUnlocked.Add((int)StereoType.Hipster); print("hipster"); 	break;
 
 		//Personality Conversations
 		case (int)ProgressionUnlock.Polite:			personalityConversationsUnlocked = true; conversationsUnlocked.Add((int)ConversationData.Polite); 			break;

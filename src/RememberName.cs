@@ -398,7 +398,7 @@ public class RememberName : MonoBehaviour
 		VenueSpecificManager(restaurantFlow.exBody, Top.dateVenue);
 
 		// Manager Specific Specification
-		if (genderChoice == (int)Gender.MALE)
+		if (genderChoice == (int)Gender.Male)
 		{
 			// Clothes
 			restaurantFlow.exBody.character.clothing_outer = 16; // suit: jacket (old choice)

@@ -442,6 +442,15 @@ public static class ToolBox
     }
     
     /// <summary>
+    /// Row of CharacterData.colour_eyes for an eye colour preference. The table is shared by both
+    /// genders, so the preference is the row itself.
+    /// </summary>
+    public static int GetEyeIndex( int eyeColourPreference, int genderNumber )
+    {
+        return eyeColourPreference;
+    }
+    
+    /// <summary>
     /// Find the nth prime number (1st = 2, 2nd = 3, 3rd = 5, ...)
     /// </summary>
     /// <returns>

@@ -3,7 +3,6 @@ using UnityEngine.Networking;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using PluginInterface;
 
 public partial class Top : MonoBehaviour
 {
@@ -247,7 +246,7 @@ public partial class Top : MonoBehaviour
 		}
 
 		// Start Game
-		Flow((Top.TopFlow)topStage, innerStage);
+		Flow((TopFlow)topStage, innerStage);
 	}
 
 	/**
@@ -349,7 +348,7 @@ public partial class Top : MonoBehaviour
 	public void LoadingFinished()
 	{
 		MonoBehaviour.print("Loading DONE!!!");
-		Flow((Top.TopFlow)topStage, 0);
+		Flow((TopFlow)topStage, 0);
 	}
 
 	public void PlayGameStartAudio()
@@ -807,7 +806,7 @@ public partial class Top : MonoBehaviour
 	#endregion
 	void OnApplicationQuit()
 	{
-		PluginInterface.PluginInterface.ShutdownPlugin();
+		PluginInterface.ShutdownPlugin();
 	}
 
 	#region Obb
@@ -922,7 +921,7 @@ public partial class Top : MonoBehaviour
 		}
 		CorrectAspectRatio(topUIRoot);
 
-		switch ((Top.TopFlow)topStage)
+		switch ((TopFlow)topStage)
 		{
 			case TopFlow.TitleScreen:
 			{

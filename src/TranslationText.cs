@@ -32,6 +32,19 @@ public static class TranslationText
 	}
 
 	/// <summary>
+	/// Czech job titles: the male or female form of each marked word ending.
+	/// "ředitel@ka" gives "ředitel" or "ředitelka", "úředn@íkice" gives "úředník" or "úřednice".
+	/// </summary>
+	public static string ReplaceCzechGenderOccupation( string text, Gender subjectGender )
+	{
+		text = text.Replace("@íkice", subjectGender == Gender.Male ? "ík" : "ice");
+		text = text.Replace("@cekyně", subjectGender == Gender.Male ? "ce" : "kyně");
+		text = text.Replace("@ýá", subjectGender == Gender.Male ? "ý" : "á");
+		text = text.Replace("@ka", subjectGender == Gender.Male ? "" : "ka");
+		return text;
+	}
+
+	/// <summary>
 	/// Gets the personality string and applies spanish gender changes if needed.
 	/// </summary>
 	/// <returns>

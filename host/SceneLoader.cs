@@ -1,0 +1,125 @@
+// The scene stand-in: builds the objects each scene holds (the screen root that Top.Flow finds) and
+// fills their serialized fields with blank objects, as Unity fills them from scene data (shared/DESIGN.md).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class SceneLoader
+{
+	// Scene index -> the root Top.Flow finds there (LoadingScreen loads the credits, screen 5, as scene 4).
+	static readonly Type[] sceneRoots = { typeof(TitleScreen), typeof(FlowMainMenu), typeof(FlowDatingAgency), typeof(FlowDate), typeof(GameCompleteScreen) };
+	// Arrays get this many blank elements: the largest constant index the game uses on a scene array is 17.
+	const int ArrayLength = 18;
+	static readonly Assembly game = typeof(Top).Assembly;
+	static int depth;
+
+	public static void Install()
+	{
+		EngineLoop.LoadSceneIndex = LoadScene;
+		EngineLoop.LoadSceneName = LoadScene;
+		EngineLoop.BlankComponentAdded = c => { if (c.GetType().Assembly == game) Fill(c, c.transform); };
+	}
+
+	public static void LoadScene(int index)
+	{
+		if (index < 0 || index >= sceneRoots.Length) { Debug.LogError("No scene " + index); return; }
+		LoadScene(sceneRoots[index].Name, index);
+	}
+
+	public static void LoadScene(string name) { LoadScene(name, -1); }
+
+	/// <summary>Builds a scene whose root is the named game type ("Empty" holds nothing); the first scene also holds Top.</summary>
+	public static MonoBehaviour LoadScene(string name, int index)
+	{
+		if (name == "Empty") return null;
+		Type rootType = game.GetType(name);
+		if (rootType == null || !typeof(MonoBehaviour).IsAssignableFrom(rootType)) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no such root type."); return null; }
+		EngineLoop.Hold();
+		try
+		{
+			if (index == 0 && Live(typeof(Top)) == null)
+				Fill(new GameObject("Top", typeof(Top)) { blank = true }.GetComponent<Top>(), null);
+			var root = new GameObject(name, rootType, typeof(UIRoot)) { blank = true };
+			var screen = (MonoBehaviour)root.GetComponent(rootType);
+			Fill(screen, root.transform);
+			if (index >= 0)
+			{
+				var init = new GameObject("Initialize") { blank = true }.AddComponent<Initialize>();
+				init.levelNumber = index;
+				Fill(init, init.transform);
+			}
+			return screen;
+		}
+		finally { EngineLoop.Release(); }
+	}
+
+	static Object Live(Type t)
+	{
+		foreach (Object o in Object.FindObjectsOfType(t)) if (o.GetType() == t) return o;
+		return null;
+	}
+
+	/// <summary>Fills every null serialized field of a game object with a blank one of the field's type.</summary>
+	static void Fill(object target, Transform parent)
+	{
+		for (Type t = target.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+				object v = f.GetValue(target);
+				if (v != null && !(v is Object o && !o)) continue;
+				object blank = Blank(f.FieldType, parent, f.Name);
+				if (blank != null) f.SetValue(target, blank);
+			}
+	}
+
+	static object Blank(Type type, Transform parent, string name)
+	{
+		if (type == typeof(string)) return "";
+		if (type.IsArray && type.GetArrayRank() == 1)
+		{
+			Type e = type.GetElementType();
+			Array a = Array.CreateInstance(e, ArrayLength);
+			if (!e.IsValueType) for (int i = 0; i < ArrayLength; i++) a.SetValue(Blank(e, parent, name + i), i);
+			return a;
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+		if (type.IsAbstract || type.IsInterface || type.IsValueType || typeof(Delegate).IsAssignableFrom(type)) return null;
+		if (type == typeof(GameObject)) return Child(name, parent);
+		if (type == typeof(Transform)) return Child(name, parent).transform;
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			// The game's own scripts: one shared instance per type, the live one if there is one.
+			if (type.Assembly == game)
+			{
+				Object live = Live(type);
+				if (live != null) return live;
+				Component made = Child(type.Name, parent).AddComponent(type);
+				Fill(made, made.transform);
+				return made;
+			}
+			return Child(name, parent).AddComponent(type);
+		}
+		if (typeof(ScriptableObject).IsAssignableFrom(type)) return ScriptableObject.CreateInstance(type);
+		if (typeof(Object).IsAssignableFrom(type)) { var asset = (Object)Activator.CreateInstance(type, true); asset.name = name; return asset; }
+		// Plain serializable classes are nested no deeper than Unity's own limit of 7.
+		if (type.Assembly == game && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null && depth < 7)
+		{
+			object plain = Activator.CreateInstance(type);
+			depth++;
+			try { Fill(plain, parent); } finally { depth--; }
+			return plain;
+		}
+		return null;
+	}
+
+	static GameObject Child(string name, Transform parent)
+	{
+		var g = new GameObject(name) { blank = true };
+		if (parent != null) g.transform.SetParent(parent, false);
+		return g;
+	}
+}

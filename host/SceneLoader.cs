@@ -15,6 +15,8 @@ public static class SceneLoader
 	const int ArrayLength = 18;
 	static readonly Assembly game = typeof(Top).Assembly;
 	static int depth;
+	// The shared instances made so far (inactive ones are not found by FindObjectsOfType).
+	static readonly Dictionary<Type, Component> made = new Dictionary<Type, Component>();
 
 	public static void Install()
 	{
@@ -38,10 +40,15 @@ public static class SceneLoader
 		Type rootType = game.GetType(name);
 		if (rootType == null || !typeof(MonoBehaviour).IsAssignableFrom(rootType)) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no such root type."); return null; }
 		EngineLoop.Hold();
+		made.Clear();
 		try
 		{
+			// Top and the online singletons that nothing references but their own Instance.
 			if (index == 0 && Live(typeof(Top)) == null)
-				Fill(new GameObject("Top", typeof(Top)) { blank = true }.GetComponent<Top>(), null);
+			{
+				var top = new GameObject("Top", typeof(Top), typeof(PlayerStatsDB), typeof(OnlineHighScores)) { blank = true }.GetComponent<Top>();
+				Fill(top, top.transform);
+			}
 			var root = new GameObject(name, rootType, typeof(UIRoot)) { blank = true };
 			var screen = (MonoBehaviour)root.GetComponent(rootType);
 			Fill(screen, root.transform);
@@ -82,8 +89,9 @@ public static class SceneLoader
 		if (type.IsArray && type.GetArrayRank() == 1)
 		{
 			Type e = type.GetElementType();
-			Array a = Array.CreateInstance(e, ArrayLength);
-			if (!e.IsValueType) for (int i = 0; i < ArrayLength; i++) a.SetValue(Blank(e, parent, name + i), i);
+			// An array of a type no blank can be made of (abstract, interface) holds nothing.
+			Array a = Array.CreateInstance(e, e.IsAbstract || e.IsInterface ? 0 : ArrayLength);
+			if (!e.IsValueType) for (int i = 0; i < a.Length; i++) a.SetValue(Blank(e, parent, name + i), i);
 			return a;
 		}
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
@@ -93,15 +101,20 @@ public static class SceneLoader
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			// The game's own scripts: one shared instance per type, the live one if there is one.
-			if (type.Assembly == game)
+					if (type.Assembly == game)
 			{
 				Object live = Live(type);
+				if (live == null && made.TryGetValue(type, out Component hidden) && hidden) live = hidden;
 				if (live != null) return live;
-				Component made = Child(type.Name, parent).AddComponent(type);
-				Fill(made, made.transform);
-				return made;
+				GameObject holder = Child(type.Name, parent);
+				// A script that shows its own object (a sub-screen, a popup) starts hidden until its code
+				// does; so does another scene's root, which Top.Flow finds once that scene is loaded.
+				if (ShowsItself(type) || Array.IndexOf(sceneRoots, type) >= 0) holder.SetActive(false);
+				Component instance = made[type] = holder.AddComponent(type);
+				Fill(instance, instance.transform);
+				return instance;
 			}
-			return Child(name, parent).AddComponent(type);
+			return FillAssets(Child(name, parent).AddComponent(type));
 		}
 		if (typeof(ScriptableObject).IsAssignableFrom(type)) return ScriptableObject.CreateInstance(type);
 		if (typeof(Object).IsAssignableFrom(type)) { var asset = (Object)Activator.CreateInstance(type, true); asset.name = name; return asset; }
@@ -116,6 +129,50 @@ public static class SceneLoader
 		return null;
 	}
 
+	static readonly Dictionary<Type, bool> showsItself = new Dictionary<Type, bool>();
+
+	/// <summary>Whether the type's own code calls SetActive(gameObject, true) or gameObject.SetActive(true).</summary>
+	static bool ShowsItself(Type type)
+	{
+		if (showsItself.TryGetValue(type, out bool known)) return known;
+		bool found = false;
+		foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		{
+			byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+			if (il == null) continue;
+			// ldarg.0; call get_gameObject; ldc.i4.1; call|callvirt SetActive
+			for (int i = 0; i + 12 <= il.Length && !found; i++)
+				if (il[i] == 0x02 && il[i + 1] == 0x28 && il[i + 6] == 0x17 && (il[i + 7] == 0x28 || il[i + 7] == 0x6F))
+					found = Named(m.Module, il, i + 2, "get_gameObject") && Named(m.Module, il, i + 8, "SetActive");
+			if (found) break;
+		}
+		return showsItself[type] = found;
+	}
+
+	static bool Named(Module module, byte[] il, int at, string name)
+	{
+		try { return module.ResolveMethod(BitConverter.ToInt32(il, at))?.Name == name; }
+		catch (ArgumentException) { return false; }
+	}
+	/// <summary>An engine or NGUI component from the scene holds its assets (material, texture, clip...): blank ones.</summary>
+	static Component FillAssets(Component c)
+	{
+		foreach (PropertyInfo p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+			if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && IsAsset(p.PropertyType) && p.GetValue(c) == null)
+			{
+				try { p.SetValue(c, Blank(p.PropertyType, null, p.Name)); }
+				catch (TargetInvocationException) { }	// a setter that needs more than a blank asset
+			}
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (IsAsset(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Blank(f.FieldType, null, f.Name));
+		return c;
+	}
+
+	static bool IsAsset(Type t)
+	{
+		return typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject) && !t.IsAbstract;
+	}
+
 	static GameObject Child(string name, Transform parent)
 	{
 		var g = new GameObject(name) { blank = true };
@@ -123,3 +180,4 @@ public static class SceneLoader
 		return g;
 	}
 }
+static class Dbg { }

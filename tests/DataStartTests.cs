@@ -4,6 +4,10 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
+// Every test drives the same static game state (EngineLoop, Top, the data tables), so test classes must not run at
+// the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // The data steps of the game's start, in Top.Initialize's order, on the shipped text tables.
 public class DataStartTests
 {

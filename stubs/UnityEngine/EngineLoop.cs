@@ -154,7 +154,7 @@ namespace UnityEngine
 		}
 
 		// ---- destroy ----
-		internal static void ScheduleDestroy(Object o, double at) { destroys.Add(new KeyValuePair<Object, double>(o, at)); }
+		internal static void ScheduleDestroy(Object o, float delay) { destroys.Add(new KeyValuePair<Object, double>(o, clock + delay)); }
 
 		static void RunDestroys()
 		{
@@ -174,8 +174,10 @@ namespace UnityEngine
 
 		internal static void DestroyGameObject(GameObject g)
 		{
+			if (g.dying) return;
 			var all = new List<GameObject>();
 			Subtree(g, all);
+			foreach (GameObject o in all) o.dying = true;
 			foreach (GameObject o in all)
 				foreach (Component c in o.components.ToArray())
 					if (c is MonoBehaviour mb && mb.enableCalled && !mb.destroyed) { mb.enableCalled = false; Call(mb, Reflect.Life(mb.GetType()).onDisable); }
@@ -216,7 +218,7 @@ namespace UnityEngine
 			if (routine == null) return null;
 			if (owner.destroyed || owner.go == null || !owner.go.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
 			var c = new Coroutine { owner = owner, root = routine, method = method };

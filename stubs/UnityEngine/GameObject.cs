@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool selfActive = true;
 		internal bool asset;    // a prefab placeholder: never active in a scene
+		internal bool dying;
 		/// <summary>A blank stand-in (scene or prefab): GetComponent adds a blank component of a type it lacks.</summary>
 		public bool blank;
 		Transform tr;

@@ -82,7 +82,7 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Flags))
 				{
-					if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (script && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 					object v = CopyValue(f.GetValue(src), f.FieldType, map, depth);
 					if (v != Skip) f.SetValue(dst, v);
@@ -122,7 +122,7 @@ namespace UnityEngine
 				return r;
 			}
 			Type vt = v.GetType();
-			if (vt.IsClass && !vt.IsAbstract && (vt.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(vt) && !(v is IEnumerable))
+			if (vt.IsClass && !vt.IsAbstract && vt.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(vt) && !(v is IEnumerable))
 			{
 				object r = RuntimeHelpers.GetUninitializedObject(vt);
 				ConstructorInfo ctor = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);

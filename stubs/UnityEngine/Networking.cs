@@ -75,9 +75,13 @@ namespace UnityEngine
 				else
 				{
 					HttpResponseMessage r = task.Result;
-					code = (long)r.StatusCode;
-					data = r.Content.ReadAsByteArrayAsync().Result;
-					if (code >= 400) error = code + " " + r.ReasonPhrase;
+					try { data = r.Content.ReadAsByteArrayAsync().Result; }
+					catch (Exception) { networkError = true; error = "Cannot connect to destination host"; }
+					if (!networkError)
+					{
+						code = (long)r.StatusCode;
+						if (code >= 400) error = code + " " + r.ReasonPhrase;
+					}
 				}
 			}
 			done = true;

@@ -36,7 +36,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t)
 		{
 			if (!Alive(obj)) return;
-			EngineLoop.ScheduleDestroy(obj, Time.time + t);
+			EngineLoop.ScheduleDestroy(obj, t);
 		}
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (Alive(obj)) obj.DestroyNow(); }

@@ -21,7 +21,7 @@ namespace UnityEngine
 			Object r;
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) r = new TextAsset(file, name);
 			else if (systemTypeInstance == typeof(TextAsset)) r = null;
-			else r = Placeholder(systemTypeInstance == typeof(Object) ? typeof(GameObject) : systemTypeInstance, name);
+			else r = Placeholder(systemTypeInstance == typeof(Object) ? UntypedArt(path) : systemTypeInstance, name);
 			if (r != null) cache[key] = r;
 			return r;
 		}
@@ -61,6 +61,14 @@ namespace UnityEngine
 			foreach (string f in Directory.GetFiles(dir, stem + ".*"))
 				if (Path.GetFileNameWithoutExtension(f) == stem) return f;
 			return null;
+		}
+
+		/// <summary>The kind of art an untyped load finds: the game loads its eye textures and audio untyped, and prefabs otherwise.</summary>
+		static Type UntypedArt(string path)
+		{
+			if (path.StartsWith("eyes/")) return typeof(Texture2D);
+			if (path.StartsWith("audio/")) return typeof(AudioClip);
+			return typeof(GameObject);
 		}
 
 		/// <summary>A blank stand-in for an asset of the given type, named after it.</summary>

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,25 +7,15 @@ public class HostStartTests
 	[Fact]
 	public void StartReachesTitleScreenThenMainMenuThroughTheLoadingScreen()
 	{
-		EngineLoop.Reset();
-		Environment.SetEnvironmentVariable("STUB_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "host-start-" + Guid.NewGuid()));
-		using var db = StatsDb.StatsDbServer.Start();
-		Environment.SetEnvironmentVariable("STUB_HOSTS", db.HostMap);
-		SceneLoader.Install();
-
-		Application.LoadLevel(0);
-		Program.Run(300);
-		TitleScreen title = UnityEngine.Object.FindObjectOfType<TitleScreen>();
-		Assert.NotNull(title);
-		Assert.True(title.uiToHideGO.activeSelf);
+		using TestGame game = TestGame.AtTitleScreen();
 		Assert.True(Top.hasInternet);
+		Assert.Equal(0, Top.Instance.topStage);
 
-		Assert.True(Program.Command(new[] { "call", "TitleScreen", "GoToMainMenu" }));
-		Program.Run(400);
-		FlowMainMenu menu = UnityEngine.Object.FindObjectOfType<FlowMainMenu>();
-		Assert.NotNull(menu);
+		game.Command("call TitleScreen GoToMainMenu");
+		game.Run(400);
+		Assert.NotNull(Object.FindObjectOfType<FlowMainMenu>());
 		Assert.Equal(1, Top.Instance.topStage);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<TitleScreen>());
+		Assert.Null(Object.FindObjectOfType<TitleScreen>());
 		Assert.Equal("GameA", Player.saveName);
 		Assert.Empty(EngineLoop.exceptions);
 	}

@@ -55,7 +55,7 @@ public class ConversationDataTests
 	[Fact]
 	public void SpanishSwitchTranslatesAndGendersThePersonalityName()
 	{
-		// Needs the shipped row "#perscat01,Tímid@oa" in TextFiles/Translation/Spanish/t_ui_other_text.csv.
+		// Needs the shipped row "#perscat01,Activ@oa" in TextFiles/Translation/Spanish/t_ui_other_text.csv.
 		EngineLoop.Reset();
 		ConversationData convData = new GameObject("convData").AddComponent<ConversationData>();
 		ConversationData.other_text = new string[][] {
@@ -67,8 +67,8 @@ public class ConversationDataTests
 			convData.SetLanguageDictionary(GameLanguage.Spanish);
 
 			Assert.Equal(GameLanguage.Spanish, ConversationData.currentTranslationLanguage);
-			Assert.Equal("Tímido", TranslationText.GetPersonalityString(0, Gender.Male));
-			Assert.Equal("Tímida", TranslationText.GetPersonalityString(0, Gender.Female));
+			Assert.Equal("Activo", TranslationText.GetPersonalityString(0, Gender.Male));
+			Assert.Equal("Activa", TranslationText.GetPersonalityString(0, Gender.Female));
 
 			convData.SetLanguageDictionary(GameLanguage.English);
 			Assert.Equal("Shy", TranslationText.GetPersonalityString(0, Gender.Female));

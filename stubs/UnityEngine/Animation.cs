@@ -70,6 +70,7 @@ namespace UnityEngine
 			foreach (AnimationState o in states) if (o != s) o.enabled = false;
 			queued.Clear();
 			s.Start();
+			if (clip == null) clip = s.clip;
 			return true;
 		}
 		public AnimationState PlayQueued(string animation)

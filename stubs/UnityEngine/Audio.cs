@@ -16,10 +16,10 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool ignoreListenerPause { get; set; }
 		public bool ignoreListenerVolume { get; set; }
-		/// <summary>Playing from Play until Stop/Pause, or until a non-looping clip of known length has run out.</summary>
+		/// <summary>Playing from Play (with a clip) until Stop/Pause, or until a non-looping clip of known length has run out.</summary>
 		public bool isPlaying
 		{
-			get { return playing && (loop || clip == null || clip.length <= 0f || Time.time - startedAt < clip.length); }
+			get { return playing && clip != null && (loop || clip.length <= 0f || Time.time - startedAt < clip.length); }
 		}
 		public void Play() { playing = true; startedAt = Time.time; }
 		public void PlayDelayed(float delay) { playing = true; startedAt = Time.time + delay; }

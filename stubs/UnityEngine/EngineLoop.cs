@@ -90,6 +90,7 @@ namespace UnityEngine
 			clock = realClock = 0;
 			Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = Time.levelLoadTime = 0f;
 			Time.frameCount = 0;
+			Input.Reset();
 			Time.timeScale = 1f;
 			Resources.cache.Clear();
 			exceptions.Clear();

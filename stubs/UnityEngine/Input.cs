@@ -1,15 +1,40 @@
-// Stand-in for UnityEngine.Input: no keyboard, mouse or touch device, so nothing is ever pressed.
+// Stand-in for UnityEngine.Input: no mouse or touch device; keys are typed on the host (PressKey), each one
+// going down in the next frame and up in the frame after.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public static class Input
 	{
+		// key name ("q", "1", "up", "[+]") -> the frame it goes down in
+		static readonly Dictionary<string, int> downFrame = new Dictionary<string, int>();
+
+		/// <summary>Presses and releases a key by its Unity name: down in the next frame, up in the one after.</summary>
+		public static void PressKey(string name) { downFrame[name] = Time.frameCount + 1; }
+		internal static void Reset() { downFrame.Clear(); }
+
+		static int Down(string name) { int f; return downFrame.TryGetValue(name, out f) ? f : -10; }
+		static string Name(KeyCode key)
+		{
+			switch (key)
+			{
+				case KeyCode.UpArrow: return "up";
+				case KeyCode.DownArrow: return "down";
+				case KeyCode.LeftArrow: return "left";
+				case KeyCode.RightArrow: return "right";
+				case KeyCode.KeypadPlus: return "[+]";
+				case KeyCode.KeypadMinus: return "[-]";
+				default: return ((char)key).ToString();
+			}
+		}
+
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKey(string name) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyDown(string name) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKeyUp(string name) { return false; }
+		public static bool GetKey(KeyCode key) { return GetKey(Name(key)); }
+		public static bool GetKey(string name) { return Down(name) == Time.frameCount; }
+		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
+		public static bool GetKeyDown(string name) { return Down(name) == Time.frameCount; }
+		public static bool GetKeyUp(KeyCode key) { return GetKeyUp(Name(key)); }
+		public static bool GetKeyUp(string name) { return Down(name) + 1 == Time.frameCount; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 	}
 

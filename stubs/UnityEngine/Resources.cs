@@ -18,10 +18,11 @@ namespace UnityEngine
 			if (cache.TryGetValue(key, out Object hit) && Object.Alive(hit)) return hit;
 			string file = FindFile(path);
 			string name = Path.GetFileName(path.TrimEnd('/'));
+			Type type = systemTypeInstance == typeof(Object) ? UntypedArt(path) : systemTypeInstance;
 			Object r;
-			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) r = new TextAsset(file, name);
-			else if (systemTypeInstance == typeof(TextAsset)) r = null;
-			else r = Placeholder(systemTypeInstance == typeof(Object) ? UntypedArt(path) : systemTypeInstance, name);
+			if (file != null && type.IsAssignableFrom(typeof(TextAsset))) r = new TextAsset(file, name);
+			else if (type == typeof(TextAsset)) r = null;
+			else r = Placeholder(type, name);
 			if (r != null) cache[key] = r;
 			return r;
 		}
@@ -63,9 +64,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>The kind of art an untyped load finds: the game loads its eye textures and audio untyped, and prefabs otherwise.</summary>
+		/// <summary>What an untyped load finds: the text tables, the eye textures, audio, and prefabs otherwise.</summary>
 		static Type UntypedArt(string path)
 		{
+			if (path.StartsWith("TextFiles/")) return typeof(TextAsset);
 			if (path.StartsWith("eyes/")) return typeof(Texture2D);
 			if (path.StartsWith("audio/")) return typeof(AudioClip);
 			return typeof(GameObject);

@@ -1,5 +1,5 @@
 // The start: plays the engine's part. Loads the first scene, runs frames at a fixed step and reads typed
-// commands from standard input, one a line (see README): call, set, frames, show, load, quit.
+// commands from standard input, one a line (see README): call, set, frames, show, load, key, quit.
 using System;
 using System.Collections;
 using System.Linq;
@@ -49,6 +49,7 @@ public static class Program
 			case "frames": Run(int.Parse(words[1])); break;
 			case "show": Show(); break;
 			case "load": SceneLoader.LoadScene(words[1]); Run(1); break;
+			case "key": Input.PressKey(words[1]); Run(2); break;
 			case "quit": return false;
 			default: Console.WriteLine("unknown command: " + words[0]); break;
 		}
@@ -73,10 +74,10 @@ public static class Program
 		throw new ArgumentException("no type " + name);
 	}
 
-	/// <summary>The live object of that type, preferring one that is active in the hierarchy.</summary>
+	/// <summary>The live object of that type, preferring one that is active in the hierarchy (a hidden one can be set up too).</summary>
 	static Object FindLive(string typeName)
 	{
-		Object[] all = Object.FindObjectsOfType(FindType(typeName));
+		Object[] all = Object.FindObjectsOfType(FindType(typeName), true);
 		Object found = all.FirstOrDefault(o => o is Component c && c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
 		if (found == null) throw new ArgumentException("no live " + typeName);
 		return found;

@@ -11,8 +11,9 @@ public static class SceneLoader
 {
 	// Scene index -> the root Top.Flow finds there (LoadingScreen loads the credits, screen 5, as scene 4).
 	static readonly Type[] sceneRoots = { typeof(TitleScreen), typeof(FlowMainMenu), typeof(FlowDatingAgency), typeof(FlowDate), typeof(GameCompleteScreen) };
-	// Arrays get this many blank elements: the largest constant index the game uses on a scene array is 17.
-	const int ArrayLength = 18;
+	// Arrays get this many blank elements: the largest constant index the game uses on a scene array is 20
+	// (CreateCharacterFlow's continue sounds).
+	const int ArrayLength = 21;
 	static readonly Assembly game = typeof(Top).Assembly;
 	static int depth;
 	// The shared instances made so far (inactive ones are not found by FindObjectsOfType).
@@ -50,6 +51,9 @@ public static class SceneLoader
 				Fill(top, top.transform);
 			}
 			var root = new GameObject(name, rootType, typeof(UIRoot)) { blank = true };
+			// A test scene's root sits under a UI root and its camera, as NGUI lays scenes out (CharacterBody
+			// scales its sprites' great-grandparent).
+			if (index < 0) root.transform.SetParent(Child("Camera", Child("UI Root", null).transform).transform, false);
 			var screen = (MonoBehaviour)root.GetComponent(rootType);
 			Fill(screen, root.transform);
 			if (index >= 0)
@@ -114,7 +118,10 @@ public static class SceneLoader
 				Fill(instance, instance.transform);
 				return instance;
 			}
-			return FillAssets(Child(name, parent).AddComponent(type));
+			Component component = FillAssets(Child(name, parent).AddComponent(type));
+			// An NGUI UI root holds the camera that draws it (Top's UI camera is read back for screenshots).
+			if (type == typeof(UIRoot)) Child("Camera", component.transform).AddComponent<Camera>();
+			return component;
 		}
 		if (typeof(ScriptableObject).IsAssignableFrom(type)) return ScriptableObject.CreateInstance(type);
 		if (typeof(Object).IsAssignableFrom(type)) { var asset = (Object)Activator.CreateInstance(type, true); asset.name = name; return asset; }
@@ -131,7 +138,7 @@ public static class SceneLoader
 
 	static readonly Dictionary<Type, bool> showsItself = new Dictionary<Type, bool>();
 
-	/// <summary>Whether the type's own code calls SetActive(gameObject, true) or gameObject.SetActive(true).</summary>
+	/// <summary>Whether the type's own code calls SetActive(gameObject, true), SetActiveSelf(gameObject, true) or gameObject.SetActive(true).</summary>
 	static bool ShowsItself(Type type)
 	{
 		if (showsItself.TryGetValue(type, out bool known)) return known;
@@ -143,7 +150,7 @@ public static class SceneLoader
 			// ldarg.0; call get_gameObject; ldc.i4.1; call|callvirt SetActive
 			for (int i = 0; i + 12 <= il.Length && !found; i++)
 				if (il[i] == 0x02 && il[i + 1] == 0x28 && il[i + 6] == 0x17 && (il[i + 7] == 0x28 || il[i + 7] == 0x6F))
-					found = Named(m.Module, il, i + 2, "get_gameObject") && Named(m.Module, il, i + 8, "SetActive");
+					found = Named(m.Module, il, i + 2, "get_gameObject") && (Named(m.Module, il, i + 8, "SetActive") || Named(m.Module, il, i + 8, "SetActiveSelf"));
 			if (found) break;
 		}
 		return showsItself[type] = found;
@@ -165,6 +172,9 @@ public static class SceneLoader
 			}
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			if (IsAsset(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Blank(f.FieldType, null, f.Name));
+			// and the widgets it is wired to (an input's label): blank ones on its children.
+			else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.GetValue(c) == null)
+				f.SetValue(c, FillAssets(Child(f.Name, c.transform).AddComponent(f.FieldType)));
 		return c;
 	}
 
@@ -176,7 +186,11 @@ public static class SceneLoader
 	static GameObject Child(string name, Transform parent)
 	{
 		var g = new GameObject(name) { blank = true };
-		if (parent != null) g.transform.SetParent(parent, false);
+		// Each blank sits in a container of its own, as scene objects do, so that code hiding a
+		// widget's parent (x.transform.parent.gameObject) hides that container, not the field's holder.
+		var container = new GameObject(name + " container") { blank = true };
+		if (parent != null) container.transform.SetParent(parent, false);
+		g.transform.SetParent(container.transform, false);
 		return g;
 	}
 }

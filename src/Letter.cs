@@ -16,7 +16,8 @@ public enum TypeOfLetter
 	AvatarLetter,
 	FacebookLetter,
 	ValteLinLetter,
-	ChallengeLetter,
+	// The couple letters' reward chain in LetterSubscreen (stamp, XP and reputation, gift)
+	ChallengeLetter = CoupleLetter,
 }
 
 internal enum LetterType

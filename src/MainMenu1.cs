@@ -634,8 +634,8 @@ public class MainMenu1 : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Birthday chain 01 → 02 → 03 → 04, each triggered by the previous message ending. 100 coins
-	/// are granted when 03 is shown, and the popup at 04 only displays that amount.
+	/// Birthday chain 01 → 02 → 03 → 04, each triggered by the previous message ending. The popup
+	/// at 04 grants the 100 coins, as it does the daily bonus.
 	/// </summary>
 	private void OnBirthdayMessageFinished(string hash)
 	{
@@ -658,7 +658,6 @@ public class MainMenu1 : MonoBehaviour
 			
 			Top.Kitty.ShowMessage(newHash, newMessage, newExpression, kittyMessageUI);
 			
-			Top.AddCoinsToPlayer(100);
 			audioSource.PlayOneShot(moneyAudio);
 		}
 		else if (hash == "#kittyplayerbday03")

@@ -112,6 +112,8 @@ namespace UnityEngine
 		{
 			var r = new List<Component>();
 			Collect(type, includeInactive, r, true);
+			// A blank stand-in whose children hold none answers as GetComponent does (its scene would give it one).
+			if (r.Count == 0 && blank && (includeInactive || activeInHierarchy)) return GetComponent(type);
 			return r.Count > 0 ? r[0] : null;
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }

@@ -66,10 +66,11 @@ namespace UnityEngine
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
+		public static Object[] FindObjectsOfType(Type type, bool includeInactive)
 		{
 			var r = new List<Object>();
-			foreach (Object o in Snapshot()) if (type.IsInstanceOfType(o) && Findable(o)) r.Add(o);
+			foreach (Object o in Snapshot()) if (type.IsInstanceOfType(o) && (includeInactive ? !o.destroyed : Findable(o))) r.Add(o);
 			return r.ToArray();
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }

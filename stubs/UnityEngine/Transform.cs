@@ -84,6 +84,8 @@ namespace UnityEngine
 			{
 				Transform next = null;
 				foreach (Transform c in t.children) if (c.go.name == part) { next = c; break; }
+				// A blank stand-in holds the named children its scene would give it: blank ones.
+				if (next == null && t.go.blank) { next = new GameObject(part) { blank = true }.transform; next.SetParent(t, false); }
 				if (next == null) return null;
 				t = next;
 			}

@@ -1,0 +1,406 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Jobs 11-22: character creation, the main menu hub and its start-of-session sequences, profile, saves,
+// cloud save, level up, game complete, credits and the shop, driven from the host's start.
+static class Menu
+{
+	public static T Live<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+	public static string SavePath { get { return Application.persistentDataPath + "/GameA.txt"; } }
+
+	/// <summary>The main menu after loading GameA.txt, written at the title screen by the game's own save code for a
+	/// created player with one stereotype unlocked, after <paramref name="edit"/> changes the saved JSON.</summary>
+	public static TestGame WithSave(Action<Dictionary<string, object>> edit = null)
+	{
+		TestGame game = TestGame.AtTitleScreen();
+		Player.createdCharacter = true;
+		Player.character.birthdayMonth = DateTime.UtcNow.AddMonths(6).Month;
+		Progression.UnlockProgression(1);
+		var save = (Dictionary<string, object>)MiniJSON.Json.Deserialize(Player.SaveToJSON());
+		edit?.Invoke(save);
+		SaveHelper.SaveJSONFile("GameA.txt", MiniJSON.Json.Serialize(save));
+		game.Command("call TitleScreen GoToMainMenu");
+		game.RunUntil(() => Live<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
+		game.Run(30);
+		return game;
+	}
+
+	public static Dictionary<string, object> Top(Dictionary<string, object> save) { return (Dictionary<string, object>)save["top"]; }
+
+	/// <summary>Taps the host cat's clipboard (or HUD bubble) whenever it takes a tap, until done.</summary>
+	public static void TapUntil(TestGame game, Func<bool> done, int maxFrames = 900)
+	{
+		KittySubscreen clipboard = Live<MainMenu1>().kittyScreen;
+		game.RunUntil(() =>
+		{
+			if (clipboard.gameObject.activeInHierarchy && clipboard.advanceButtonObject.activeSelf) clipboard.AdvanceColliderClicked();
+			else if (global::Top.Kitty.gameObject.activeSelf) global::Top.Kitty.HideMessage();
+			return done();
+		}, maxFrames);
+	}
+
+	public static uint Coins { get { return Player.GetCoins(); } }
+}
+
+public class JobsMenuCreateCharacterTests
+{
+	[Fact]
+	public void NewPlayerCreatesTheirCharacterFromTheMainMenuAndIsSaved()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		CreateCharacterFlow flow = Menu.Live<MainMenu1>().createCharacter;
+		game.RunUntil(() => flow.gameObject.activeSelf, 100);
+		// The scene holds ten stereotype buttons and the three looks sit in slots named "1".."3"
+		// (the blank scene gives a longer array and unnamed slots).
+		Array.Resize(ref flow.screenStereotype.stereotypeButtons, 10);
+		GameObject look2 = flow.screenChoice.characterButton[1].gameObject;
+		look2.transform.SetParent(new GameObject("2").transform, false);
+
+		Menu.TapUntil(game, () => flow.screenName.gameObject.activeSelf);
+		flow.screenName.firstNameInput.value = "Ada";
+		flow.screenName.lastNameInput.value = "Byron";
+		flow.screenName.dateMonth = 12;
+		flow.screenName.dateDay = 25;
+		flow.screenName.CheckIfProgressOK();
+		Assert.True(flow.nextButton.gameObject.activeSelf);
+		for (int i = 0; i < 3; i++) game.Command("call CreateCharacterFlow NextScreen");	// gender, stereotype, looks
+		flow.screenChoice.SelectCharacter(look2);
+		for (int i = 0; i < 17; i++) game.Command("call CreateCharacterFlow NextScreen");	// quiz intro and 15 questions
+		Assert.True(flow.screenAreYouSure.gameObject.activeSelf);
+		flow.screenAreYouSure.Continue();
+		game.RunUntil(() => flow.nextButton.gameObject.activeSelf, 300);	// ID card
+		for (int i = 0; i < 3; i++) game.Command("call CreateCharacterFlow NextScreen");	// phone, coins, clipboard
+		Menu.TapUntil(game, () => flow.createOnline.gameObject.activeSelf);
+		game.Command("call CreateCharacterFlow NextScreen");
+		Menu.TapUntil(game, () => Player.createdCharacter);
+
+		Assert.Same(flow.playerCharacter, Player.character);
+		Assert.Equal("Ada Byron", Player.playerName);
+		Assert.Equal(9, Player.character.horoscopeNumber);	// Capricorn
+		Assert.Equal(100u, Menu.Coins);
+		var saved = (Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Menu.SavePath));
+		Assert.True((bool)saved["createdCharacter"]);
+		Assert.Equal("Ada Byron", saved["name"]);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuHubTests
+{
+	[Fact]
+	public void ReturningPlayerGetsTheMenuWhichSavesMarksNewShopItemsAndPlayGoesToTheAgency()
+	{
+		File.Delete(Menu.SavePath);
+		using TestGame game = Menu.WithSave(save =>
+		{
+			save["datetime"] = DateTime.UtcNow.AddMinutes(-5).ToString();
+			save["level"] = 2;
+		});
+		MainMenu1 menu = Menu.Live<MainMenu1>();
+		Assert.True(menu.guiPanel.gameObject.activeSelf);
+		Assert.False(menu.createCharacter.gameObject.activeSelf);
+		Assert.True((DateTime.UtcNow - Player.dateTime).TotalMinutes < 1);	// saved again on the way in
+		Assert.True(menu.shopButtonNewIconGO.activeSelf);
+		Assert.Contains(ShopItemState.UnlockedNew, Progression.shopItemState);
+
+		Assert.Empty(EngineLoop.exceptions);
+
+		game.Command("call MainMenu1 NextAreaInFlow");	// Play: on to the agency through the loading screen
+		Assert.Equal(2, global::Top.Instance.topStage);
+		Assert.True(global::Top.Instance.loadingScreen.gameObject.activeSelf);
+	}
+}
+
+public class JobsMenuDailyBonusTests
+{
+	[Fact]
+	public void FourthDayInARowGivesThirtyCoinsThroughTheHostCatAndPopup()
+	{
+		using TestGame game = Menu.WithSave(save =>
+		{
+			save["datetime"] = DateTime.UtcNow.AddDays(-1).ToString();
+			save["consecutivePlayDays"] = 3;
+			save["coins"] = 5;
+		});
+		MainMenu1 menu = Menu.Live<MainMenu1>();
+		Assert.Equal(4, Player.consecutivePlayDays);
+		Menu.TapUntil(game, () => menu.coinBonusPopup.gameObject.activeSelf);
+		Assert.Equal("30", menu.coinBonusPopup.coinLabel.text);
+		menu.coinBonusPopup.CoinFlyAnimationComplete();	// the coin animation's end event
+		game.Run(30);
+		Assert.Equal(35u, Menu.Coins);
+		Assert.True(menu.guiPanel.gameObject.activeSelf);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+
+	[Fact]
+	public void BirthdayGivesAHundredCoinsOncePerYearAndAGapResetsTheStreak()
+	{
+		using TestGame game = Menu.WithSave(save =>
+		{
+			var character = (Dictionary<string, object>)save["character"];
+			character["birthdayMonth"] = DateTime.UtcNow.Month;
+			character["birthdayDay"] = DateTime.UtcNow.Day;
+			save["datetime"] = DateTime.UtcNow.AddDays(-3).ToString();
+			save["consecutivePlayDays"] = 5;
+			save["coins"] = 0;
+		});
+		MainMenu1 menu = Menu.Live<MainMenu1>();
+		Menu.TapUntil(game, () => menu.coinBonusPopup.gameObject.activeSelf);
+		Assert.Equal("100", menu.coinBonusPopup.coinLabel.text);
+		Assert.Equal(DateTime.UtcNow.Year, Player.lastBirthdayYear);
+		menu.coinBonusPopup.CoinFlyAnimationComplete();
+		game.Run(30);
+		// back on the menu: the gift is given once, and the three-day gap gives no daily bonus
+		Assert.Equal(100u, Menu.Coins);
+		Assert.Equal(1, Player.consecutivePlayDays);
+		Assert.False(menu.coinBonusPopup.gameObject.activeSelf);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuRateGameTests
+{
+	[Fact]
+	public void AfterThreeDatesTheRatePromptShowsAndNoStopsItForGood()
+	{
+		using TestGame game = Menu.WithSave(save => global::Top.datesSinceRateGamePopup = 3);
+		MainMenu1 menu = Menu.Live<MainMenu1>();
+		Assert.True(menu.rateGamePopup.gameObject.activeSelf);
+		Assert.Equal(0, global::Top.datesSinceRateGamePopup);
+
+		game.Command("call RateGamePopup NoButton");
+		game.Run(30);
+		Assert.Equal(-1, Player.ratedGameStatus);
+		Assert.False(menu.rateGamePopup.gameObject.activeSelf);
+		Assert.True(menu.guiPanel.gameObject.activeSelf);
+
+		global::Top.datesSinceRateGamePopup = 3;
+		menu.BackToMainScreen(true);
+		Assert.False(menu.rateGamePopup.gameObject.activeSelf);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuProfileTests
+{
+	[Fact]
+	public void ProfileOptsOutOfOnlineAndDeleteStartsOverWithCharacterCreation()
+	{
+		using TestGame game = Menu.WithSave();
+		SaveHelper.SaveRollingBackup();
+		MainMenu1 menu = Menu.Live<MainMenu1>();
+		game.Command("call MainMenu1 ShowPlayerProfileScreen");
+		PlayerProfileScreen profile = menu.playerProfileScreen;
+		Assert.True(profile.gameObject.activeSelf);
+		Assert.Equal(Player.character.customFirstName, profile.characterBody.character.customFirstName);
+
+		Player.onlineID = "online-1";
+		game.Command("call PlayerProfileScreen ConfirmOnlineDisabled");
+		var saved = (Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Menu.SavePath));
+		Assert.False((bool)saved["onlineOptIn"]);
+		Assert.Equal("", saved["onlineID"]);
+
+		game.Command("call PlayerProfileScreen DeleteProfileGUI");
+		game.Command("call PlayerProfileScreen NewGame");
+		Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "*.backup"));
+		Assert.False(Player.createdCharacter);
+		game.RunUntil(() => Menu.Live<MainMenu1>() != null && Menu.Live<MainMenu1>() != menu && Menu.Live<MainMenu1>().createCharacter.gameObject.activeSelf, 900);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuSaveSlotTests
+{
+	[Fact]
+	public void CorruptSaveAtStartIsSetAsideAndTheNewestBackupLoaded()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		Player.createdCharacter = true;
+		Progression.UnlockProgression(1);
+		Player.level = 3;
+		SaveHelper.SaveRollingBackup();
+		System.Threading.Thread.Sleep(2);
+		Player.level = 4;
+		SaveHelper.SaveRollingBackup();
+		File.WriteAllText(Menu.SavePath, "not a save\n");
+		Player.level = 1;
+
+		game.Command("call TitleScreen GoToMainMenu");
+		game.RunUntil(() => Menu.Live<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
+		game.Run(30);
+		Assert.Equal(4, Player.level);
+		Assert.True(Player.createdCharacter);
+		Assert.Single(Directory.GetFiles(Application.persistentDataPath, "GameA.corrupt.*"));
+		Assert.Equal(4, Convert.ToInt32(((Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Menu.SavePath)))["level"]));
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuSaveLoadTests
+{
+	[Fact]
+	public void SavedGameIsEncryptedAndLoadsBackAndRollingBackupsKeepThree()
+	{
+		using TestGame game = Menu.WithSave(save =>
+		{
+			save["coins"] = 77;
+			save["level"] = 5;
+			save["town"] = "Testville";
+			save["xpTotal"] = 1234;
+		});
+		Assert.Equal(77u, Player.GetCoins());
+		Assert.Equal(5, Player.level);
+		Assert.Equal("Testville", Player.playerTown);
+		Assert.Equal(1234u, Player.xpTotal);
+		Assert.Equal(int.Parse(ConversationData.level_thresholds[6][2]), Player.nextLevelXP);
+		Assert.Contains((int)StereoType.Vintage, Progression.stereotypesUnlocked);
+
+		for (int i = 0; i < 4; i++) { SaveHelper.SaveRollingBackup(); System.Threading.Thread.Sleep(2); }
+		Assert.Equal(3, Directory.GetFiles(Application.persistentDataPath, "*.backup").Length);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuCloudSaveTests
+{
+	static void WriteLocal(string name, DateTime when)
+	{
+		var save = (Dictionary<string, object>)MiniJSON.Json.Deserialize(Player.SaveToJSON());
+		save["name"] = name;
+		save["datetime"] = when.ToString();
+		SaveHelper.SaveJSONFile("GameA.txt", MiniJSON.Json.Serialize(save));
+	}
+
+	static string LocalName() { return (string)((Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Menu.SavePath)))["name"]; }
+
+	[Fact]
+	public void SignInKeepsTheNewerOfCloudAndLocalSave()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		Player.playerName = "Cloud";
+		Player.SaveGame();	// local file and cloud snapshot
+		game.Run(10);
+		WriteLocal("Older local", DateTime.UtcNow.AddDays(-1));
+		SocialStuff.ConnectedGoogle();	// signed in: download the snapshot and merge
+		game.Run(10);
+		Assert.Equal("Cloud", LocalName());
+
+		WriteLocal("Newer local", DateTime.UtcNow.AddDays(1));
+		SocialStuff.ConnectedGoogle();
+		game.Run(10);
+		Assert.Equal("Newer local", LocalName());
+		File.Delete(Menu.SavePath);
+		SocialStuff.ConnectedGoogle();	// the upload of the newer local is what comes back
+		game.Run(10);
+		Assert.Equal("Newer local", LocalName());
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuLevelUpTests
+{
+	[Fact]
+	public void LevelUpShowsTheHostCatGrowsTheHouseAndUnlocksTheStereotypeChosenOnTheMap()
+	{
+		using TestGame game = Menu.WithSave(save =>
+		{
+			save["level"] = 2;
+			Menu.Top(save)["levelUp"] = true;
+		});
+		MainMenu1 menu = Menu.Live<MainMenu1>();
+		MapSubscreen map = menu.progressionScreen.mapScreen;
+		Array.Resize(ref map.buildings, 10);	// the scene's map has a building per stereotype
+		Menu.TapUntil(game, () => map.gameObject.activeSelf, 1500);
+		map.StereotypeClicked((int)StereoType.Hippy);
+		map.ContinueButtonClicked();
+		Menu.TapUntil(game, () => !global::Top.levelUp, 900);
+
+		Assert.Contains((int)StereoType.Hippy, Progression.stereotypesUnlocked);
+		Assert.Equal(2, Progression.houseLevel);
+		Assert.Single(Directory.GetFiles(Application.persistentDataPath, "*.backup"));
+		Assert.NotEmpty(global::Top.queueList);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuGameCompleteTests
+{
+	[Fact]
+	public void BeatingTheHostCatRollsTheCreditsIntoANewTownAndNewGamePlus()
+	{
+		using TestGame game = Menu.WithSave(save =>
+		{
+			save["level"] = 20;
+			save["town"] = "Oldtown";
+			Menu.Top(save)["defeatedKitty"] = true;
+		});
+		Menu.TapUntil(game, () => global::Top.Instance.topStage == 4);
+		game.RunUntil(() => Menu.Live<GameCompleteScreen>()?.tapToContinueLabel.gameObject.activeSelf == true, 2400);
+		Assert.NotEqual("Oldtown", Player.playerTown);
+		game.Command("call GameCompleteScreen ReturnToMainMenu");
+
+		Assert.Equal(1, Player.gameCompletedCount);
+		Assert.Equal(1, Player.level);
+		Assert.Equal(21, Player.CombinedLevel());
+		Assert.False(global::Top.defeatedKitty);
+		game.RunUntil(() => Menu.Live<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 900);
+		game.Run(30);
+		Assert.False(global::Top.startedNewGamePlus);	// the new game plus intro has run
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuCreditsTests
+{
+	[Fact]
+	public void CreditsFromThePauseMenuLoopUntilTappedBackToTheMenu()
+	{
+		using TestGame game = Menu.WithSave();
+		global::Top.pauseMenu.ShowCredits();
+		game.RunUntil(() => Menu.Live<GameCompleteScreen>() != null && !global::Top.Instance.loadingScreen.gameObject.activeSelf, 600);
+		Assert.Equal(5, global::Top.Instance.topStage);
+		GameCompleteScreen credits = Menu.Live<GameCompleteScreen>();
+		Assert.True(credits.tapToContinueLabel.gameObject.activeSelf);
+		game.Run(60);
+		Assert.True(credits.endCreditsMobile.transform.localPosition.x < 0);	// scrolling
+		game.Command("call GameCompleteScreen ReturnToMainMenu");
+		game.RunUntil(() => Menu.Live<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 900);
+		Assert.Equal(0, Player.gameCompletedCount);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuShopTests
+{
+	[Fact]
+	public void BuyingARestaurantSpendsCoinsAndOpensItAndTooFewCoinsBuyNothing()
+	{
+		using TestGame game = Menu.WithSave(save =>
+		{
+			save["level"] = 2;
+			save["coins"] = 150;
+		});
+		ShopScreen shop = Menu.Live<MainMenu1>().shopScreen;
+		shop.shopButtonPrefab.transform.SetParent(shop.grid.transform, false);	// the scene keeps the button template in the grid
+		game.Command("call MainMenu1 ShowShop");
+		game.Command("call ShopScreen FillRestaurantButtons");
+		shop.shopButtonList[0].BuyItem();	// Le Petit Jardin, level 2, 100 coins
+		game.Command("call ShopScreen BuyItem");
+		Assert.Equal(50u, Player.GetCoins());
+		Assert.Equal(ShopItemState.Purchased, Progression.shopItemState[11]);
+		Assert.Contains(2, Progression.restaurantsUnlocked);
+
+		game.Command("call ShopScreen BackToCategories");
+		game.Command("call ShopScreen FillBlackBookButtons");
+		shop.shopButtonList[0].BuyItem();	// Black book 1, 80 coins
+		game.Command("call ShopScreen BuyItem");
+		Assert.Equal(50u, Player.GetCoins());
+		Assert.NotEqual(ShopItemState.Purchased, Progression.shopItemState[32]);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}

@@ -1,0 +1,430 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Jobs 66–89: the in-game debug menu, debug overlays and test letters, the test scenes (loaded in the host with
+// `load <RootType>`), the online database test scenes and the editor tools.
+public class JobsToolsTests
+{
+	static T Live<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+	// The exceptions thrown from the named game class (the blank scene's own gaps elsewhere are not the job's).
+	static Exception[] ThrownIn(string type, int since = 0) { return EngineLoop.exceptions.Skip(since).Where(e => e.StackTrace != null && e.StackTrace.Contains(" " + type + ".")).ToArray(); }
+
+	static JsonArray Docs(TestGame game, string db)
+	{
+		using HttpClient http = new HttpClient();
+		string json = http.GetStringAsync("http://127.0.0.1:" + game.db.Port + "/" + db + "/_all_docs?include_docs=true").Result;
+		return JsonNode.Parse(json)["rows"].AsArray();
+	}
+
+	/// <summary>The avatar test scene's y key: one test avatar per stereotype, gender and sexuality in the matchmaker database.</summary>
+	static void FillDatabase(TestGame game)
+	{
+		game.Command("load DatabaseTesting");
+		game.Command("key y");
+		game.RunUntil(() => Docs(game, "matchmaker").Count == 60, 600);
+	}
+
+	// ---- 66 in-game debug menu ----
+	[Fact]
+	public void DebugMenuExpoResetThenUploadsTheSaveAndStepsMinigames()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		game.Command("call Top Pause");
+		game.Command("call PauseMenu PrivacyPolicy");
+		// The debug panel is shown by scene wiring (PauseMenu.debugMenuButton): its buttons are pressed on it directly
+		DebugPauseScreen debug = Live<PauseMenu>().debugScreen;
+		Assert.Equal("(default flow)", debug.middleMinigameLabel.text);
+
+		debug.MidMinigameUp();
+		Assert.True(DebugPauseScreen.useDebugMidEvent);
+		Assert.Equal("Mid", ConversationData.minigame_names[DebugPauseScreen.midDateEvent + 1][2]);
+		Assert.Equal(ConversationData.minigame_names[DebugPauseScreen.midDateEvent + 1][1], debug.middleMinigameLabel.text);
+		debug.MidMinigameDown();
+		Assert.Equal(-1, DebugPauseScreen.midDateEvent);
+
+		debug.ExpoReset();
+		Assert.True(Player.createdCharacter);
+		Assert.Equal(3, Top.queueSize);
+		int reputation = Player.reputationTotal;
+		debug.ReputationUp();
+		Assert.Equal(reputation + 15, Player.reputationTotal);
+
+		debug.UploadSaveFile();
+		game.RunUntil(() => Docs(game, "savefiles").Count == 1, 300);
+		JsonNode upload = Docs(game, "savefiles")[0]["doc"];
+		Assert.Equal("Debug Menu - manual", (string)upload["message"]);
+		Assert.Contains("\"", (string)upload["save_data"]);
+		game.RunUntil(() => Live<UploadSaveFile>() == null, 30);
+	}
+
+	// ---- 67 debug overlays ----
+	[Fact]
+	public void DebugOverlaysToggleTheSafeFrameFillTheLoveBarAndListTheLetterScoring()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		// Top's DebugStuff hid itself at start (not the editor), so its button is pressed on the hidden object;
+		// a second one (another scene's) destroys itself
+		DebugStuff stuff = Top.Instance.debugStuff;
+		Assert.False(stuff.gameObject.activeSelf);
+		Assert.False(Top.isDebug);
+		DebugStuff duplicate = (DebugStuff)SceneLoader.LoadScene("DebugStuff", -1);
+		game.Run(1);
+		Assert.False(duplicate);
+		stuff.ToggleSafeFrame();
+		Assert.True(Top.isDebug);
+
+		game.Command("load DebugLoveBar");
+		game.Command("call DebugLoveBar FillBar 75");
+		Assert.Equal("75%", Live<DebugLoveBar>().percentLabel.text);
+		Assert.Equal(0.75f, Live<DebugLoveBar>().slider.value, 3);
+
+		// DebugLetterScoring.UpdateUI as Analysis.CreateMatchedCoupleLetter calls it
+		game.Command("load DebugLetterScoring");
+		Character client = ScriptableObject.CreateInstance<Character>(), candidate = ScriptableObject.CreateInstance<Character>();
+		client.NewRandomCharacter();
+		candidate.NewRandomCharacter();
+		CharacterMatcher matcher = new CharacterMatcher();
+		matcher.MatchCharacters(client, candidate);
+		MatchedCoupleInformation couple = ScriptableObject.CreateInstance<MatchedCoupleInformation>();
+		couple.client = client;
+		couple.candidate = candidate;
+		couple.PopulateFromMatcher(matcher);
+		couple.UpdateRelationshipStatus();
+		DebugLetterScoring scoring = Live<DebugLetterScoring>();
+		scoring.UpdateUI(matcher, couple);
+		Assert.StartsWith(couple.relationshipStatus + " (", scoring.dateOutcomeLabel.text);
+		UILabel[] total = Object.FindObjectsOfType<UILabel>().Where(l => l.name == "Total Match").ToArray();
+		Assert.Contains(total, l => l.text == couple.clientMatchScore + "%");
+		Assert.Contains(total, l => l.text == couple.candidateMatchScore + "%");
+		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text.StartsWith("Job (" ));
+		Assert.Empty(ThrownIn("DebugLetterScoring"));
+	}
+
+	// ---- 68 test letters ----
+	[Fact]
+	public void TestLettersMakeOneSocialLetterAndADummyAvatarLetter()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		int before = Top.lettersFacebook.Count;
+		game.Command("load FacebookInformationRetriever");
+		game.Command("call FacebookInformationRetriever MakeDebugLetter");
+		game.Command("call FacebookInformationRetriever MakeDebugLetter");
+		Assert.Equal(before + 1, Top.lettersFacebook.Count);
+
+		int exceptions = EngineLoop.exceptions.Count;
+		game.Command("load MailSubscreen");
+		game.Command("call MailSubscreen CreateTestLetters");
+		Assert.Equal(exceptions, EngineLoop.exceptions.Count);
+	}
+
+	// ---- 69 character testing ----
+	[Fact]
+	public void CharacterTestingBuildsSavesAndLoadsACharacterAndFailsTheSheetDownloadOffline()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		string saved = Application.dataPath + "/Resources/TextFiles/SavedCharacters/";
+		Directory.CreateDirectory(saved);	// the project's folder of saved test characters
+		game.Command("load CharacterTesting");
+		CharacterTesting testing = Live<CharacterTesting>();
+		Assert.Empty(ThrownIn("CharacterTesting"));
+		Character shown = testing.testCharacter;
+		Assert.Same(shown, testing.bigCharacter.character);
+		Assert.Equal(shown.firstName + " " + shown.lastName, testing.bossNameInput.value);
+		Assert.Equal(((Gender)shown.genderNumber).ToString("F"), testing.genGender.text);
+
+		string name = "jobs-tools-" + Guid.NewGuid().ToString("N");
+		testing.saveInput.label = new GameObject("save name").AddComponent<UILabel>();	// the input's label (scene wiring)
+		testing.saveInput.label.text = name;
+		game.Command("call CharacterTesting SaveCharacter");
+		Assert.Contains(name + ".txt", testing.loadList.items);
+		string face = shown.firstName + shown.face + shown.hairstyle;
+		game.Command("call CharacterTesting RandomCharacter");
+		testing.loadList.value = name + ".txt";
+		game.Command("call CharacterTesting LoadCharacter");
+		File.Delete(saved + name + ".txt");
+		Assert.Equal(face, shown.firstName + shown.face + shown.hairstyle);
+
+		game.Command("call CharacterTesting UpdateSpreadsheets");
+		game.Run(60);
+		Assert.Equal("downloading character data", testing.debugLabel.text);
+		Assert.Equal(0, testing.getCharData.downloaded);
+		Assert.Empty(ThrownIn("CharacterTesting"));
+	}
+
+	// ---- 70 expressions testing, 72 compression, 74 waiter, 79 promo: character scenes ----
+	[Fact]
+	public void CharacterScenesBuildTheirCharacters()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load ExpressionsTesting");
+		ExpressionsTesting expressions = Live<ExpressionsTesting>();
+		Assert.Empty(ThrownIn("ExpressionsTesting"));
+		Assert.True(expressions.body[0].generated);
+		game.Command("call ExpressionsTesting ExpressionUp");
+		game.Command("call ExpressionsTesting EyesUp");
+		game.Command("call ExpressionsTesting MouthUp");
+		Assert.Empty(ThrownIn("ExpressionsTesting"));
+
+		// The compression scene's sprites show one sprite of their atlas (scene data): one atlas of two sprites here
+		game.Command("load CompressionTestScene");
+		int started = EngineLoop.exceptions.Count;
+		CompressionTestScene compression = Live<CompressionTestScene>();
+		UIAtlas atlas = new GameObject("atlas").AddComponent<UIAtlas>();
+		atlas.spriteList.Add(new UISpriteData { name = "one" });
+		atlas.spriteList.Add(new UISpriteData { name = "two" });
+		foreach (UISprite s in compression.sprites) s.atlas = atlas;
+		game.Command("call CompressionTestScene GenerateCharacters");
+		Assert.Empty(ThrownIn("CompressionTestScene", started));
+		Assert.True(compression.bodies[0].generated);
+		Assert.Single(compression.sprites.Select(s => s.spriteName).Distinct());
+
+		game.Command("load WaiterTesting");
+		Assert.Empty(ThrownIn("WaiterTesting"));
+		Assert.Equal(Live<WaiterTesting>().restaurantNumber, Top.dateVenue);
+		game.Command("call WaiterTesting Bill");
+		game.Command("call WaiterTesting Neutral");
+		Assert.Empty(ThrownIn("WaiterTesting"));
+	}
+
+	// ---- 71 portrait atlas ----
+	[Fact]
+	public void PortraitTestingPutsThirtyCharactersInTheAtlasAndOnScreen()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load CharacterPortraitTesting");
+		CharacterPortraitTesting testing = Live<CharacterPortraitTesting>();
+		game.Command("call CharacterPortraitTesting AddCharacter");
+		UIAtlas atlas = testing.characterPortraitMaker.atlas;
+		game.RunUntil(() => atlas.spriteList.Count == 30, 600);
+		testing.testSprite.atlas = atlas;	// the test sprite shows the portrait atlas (scene wiring)
+		game.Command("call CharacterPortraitTesting FillScreen");
+		Assert.Equal(30, testing.spriteArray.Count);
+		Assert.Empty(ThrownIn("CharacterPortraitTesting"));
+	}
+
+	// ---- 73 restaurant testing ----
+	[Fact]
+	public void RestaurantTestingLoadsEachVenueByKey()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load RestaurantTesting");
+		RestaurantTesting testing = Live<RestaurantTesting>();
+		Assert.Empty(ThrownIn("RestaurantTesting"));
+		Assert.NotNull(testing.backgroundPanel.transform.FindChild("background"));
+		game.Command("key 2");
+		game.Command("key z");
+		game.Command("key x");
+		Assert.Empty(ThrownIn("RestaurantTesting"));
+		Assert.Single(testing.backgroundPanel.GetComponentsInChildren<Transform>(true).Where(t => t.name == "background"));
+	}
+
+	// ---- 75 name badge, 76 host-cat messages, 77 transitions ----
+	[Fact]
+	public void BadgeMessageAndTransitionScenesAnswerTheirKeys()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load NameBadgeTesting");
+		Assert.Empty(ThrownIn("NameBadgeTesting"));
+		game.Command("key s");
+		game.Command("key s");
+		game.Command("key s");
+		game.Command("key s");
+		Assert.Equal(1, Player.reputationTotal);
+		game.Command("key a");
+		Assert.Equal(0, Player.reputationTotal);
+		Assert.Empty(ThrownIn("NameBadgeTesting"));
+
+		game.Command("load KittyMessageTesting");
+		KittyMessageTesting kitty = Live<KittyMessageTesting>();
+		game.Command("key up");
+		Assert.Equal(1, kitty.messageNumber);
+		game.Command("key down");
+		Assert.Equal(0, kitty.messageNumber);
+		Assert.Empty(ThrownIn("KittyMessageTesting"));
+
+		game.Command("load TransitionTesting");
+		TransitionTesting transitions = Live<TransitionTesting>();
+		Assert.False(transitions.slideTransition.gameObject.activeSelf);
+		game.Command("key q");
+		Assert.True(transitions.slideTransition.gameObject.activeSelf);
+		game.RunUntil(() => !transitions.slideTransition.gameObject.activeSelf, 600);
+		game.Command("key e");
+		Assert.True(transitions.heartScaleTransition.gameObject.activeSelf);
+		game.RunUntil(() => !transitions.heartScaleTransition.gameObject.activeSelf, 600);
+		Assert.Empty(ThrownIn("TransitionTesting"));
+	}
+
+	// ---- 78 fruit machine harness, 79 promo ----
+	[Fact]
+	public void FruitMachineHarnessAndPromoStart()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load Test");
+		Assert.Empty(ThrownIn("FruitMachine"));
+		Assert.Empty(ThrownIn("Test"));
+
+		// The blank scene's one CharacterBody is both the template and the crowd, so the crowd starts empty here
+		game.Command("load Promo");
+		Promo promo = Live<Promo>();
+		promo.characters = new CharacterBody[0];
+		promo.prefabBody = (CharacterBody)SceneLoader.LoadScene("CharacterBody", -1);
+		int started = EngineLoop.exceptions.Count;
+		game.Command("call Promo GenerateCharacters");
+		Assert.Empty(ThrownIn("Promo", started));
+		Assert.NotEmpty(promo.characters);
+		Assert.All(promo.characters, body => Assert.True(body.generated && body.gameObject.activeSelf && body != promo.prefabBody));
+	}
+
+	// ---- 80 character match panel ----
+	[Fact]
+	public void CharacterMatchPanelShowsTheMatcherScoresSideBySide()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load CharacterMatch");
+		Character left = ScriptableObject.CreateInstance<Character>(), right = ScriptableObject.CreateInstance<Character>();
+		left.NewRandomCharacter();
+		right.NewRandomCharacter();
+		CharacterMatch panel = Live<CharacterMatch>();
+		panel.MatchPersonalities(left, right);
+		CharacterMatcher matcher = new CharacterMatcher();
+		matcher.MatchCharacters(left, right);
+		Assert.Equal(matcher.Character1.JobScore.ToString(), panel.leftScores[0].text);
+		Assert.Equal(matcher.Character2.Hobby1.ToString(), panel.rightScores[1].text);
+	}
+
+	// ---- 81 avatar database testing ----
+	[Fact]
+	public void DatabaseTestingUploadsItsAvatarAndSendsItOnADate()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		FillDatabase(game);
+		Assert.Empty(ThrownIn("DatabaseTesting"));
+		JsonArray docs = Docs(game, "matchmaker");
+		Assert.Equal(60, docs.Select(d => (string)d["doc"]["stereotype"] + d["doc"]["gender"] + d["doc"]["sexuality"]).Distinct().Count());
+
+		game.Command("call DatabaseTesting SendOnADate");
+		MatchedCoupleInformation couple = Live<DatabaseTesting>().coupleInfo;
+		Assert.Same(Live<DatabaseTesting>().playerCharacter, couple.client);
+		Assert.NotSame(couple.client, couple.candidate);
+		Assert.Empty(ThrownIn("DatabaseTesting"));
+	}
+
+	// ---- 82 database checker, 83 monitor, 84 number checks ----
+	[Fact]
+	public void DatabaseCheckerMonitorAndNumberChecksReadTheUploadedAvatar()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		FillDatabase(game);
+
+		game.Command("load DatabaseCheckerScene");
+		game.Command("call DatabaseCheckerScene SearchDB");
+		OnlineDatabaseChecker checker = Live<OnlineDatabaseChecker>();
+		game.RunUntil(() => !checker.IsRunning, 600);
+		Assert.Equal(60, checker.characterList.Count);
+		Assert.Contains(checker.characterList, c => c.customLastName == "Johnson 59" && c.genderNumber == 1 && c.stereotypeNumber == 9);
+
+		game.Command("load DatabaseMonitorScene");
+		DatabaseMonitorScene monitor = Live<DatabaseMonitorScene>();
+		game.Command("call DatabaseMonitorScene GenderUp");
+		game.Command("call DatabaseMonitorScene StereotypeUp");
+		game.Command("call DatabaseMonitorScene DownloadStats");
+		game.RunUntil(() => monitor.stats.gameObject.activeSelf, 300);
+		Assert.Equal("1", monitor.NoOfAvatarsLabel.text);
+
+		game.Command("load CheckDatabaseNumbers");
+		game.Command("call CheckDatabaseNumbers StartStereotypeCountCheck");
+		CheckDatabaseNumbers numbers = Live<CheckDatabaseNumbers>();
+		game.RunUntil(() => numbers.stereotypeCountLabel.text == "Complete", 900);
+		string[] counts = File.ReadAllLines("online-stereotype-count-for-Female-Gay.csv");
+		Assert.Equal(10, counts.Length);
+		Assert.All(counts, line => Assert.EndsWith(",1,", line));
+	}
+
+	// ---- 85 player-stats DB test ----
+	[Fact]
+	public void StatDbTestingCreatesAPlayerForAnAvatarInTheMatchmakerDb()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		FillDatabase(game);
+		game.Command("load StatDBTesting");
+		Live<StatDBTesting>().CreateDBEntry(new StatDBTestEntryData { id = (string)Docs(game, "matchmaker")[0]["id"], name = "Stat Tester", xp = 10 });
+		game.RunUntil(() => Docs(game, "playerstats").Count == 1, 300);
+		Assert.Equal("Stat Tester", (string)Docs(game, "playerstats")[0]["doc"]["online_name"]);
+	}
+
+	// ---- 86 download spreadsheets (the sheets' host is not reachable) ----
+	[Fact]
+	public void SpreadsheetDownloadFailsWithoutNetworkAndReloadsNothing()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load UpdateSpreadsheets");
+		UpdateSpreadsheets update = Live<UpdateSpreadsheets>();
+		string[][] faces = CharacterData.faces;
+		game.Command("call UpdateSpreadsheets UpdateTheSpreadsheets");
+		game.Run(120);
+		Assert.Equal(0, update.getCharData.downloaded);
+		Assert.Equal(0, update.getConvData.downloaded);
+		Assert.True(update.getCharData.totalSheets > 0);
+		Assert.Equal("Updating . . .", update.updateSpreadButton.GetComponentInChildren<UILabel>().text);
+		Assert.Same(faces, CharacterData.faces);
+		Assert.Empty(ThrownIn("GetCharacterData"));
+		Assert.Empty(ThrownIn("GetConversationData"));
+	}
+
+	// ---- 87 translation export ----
+	[Fact]
+	public void TranslationExportWritesTheEnglishTextFiles()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load TranslationExport");
+		TranslationExport export = Live<TranslationExport>();
+		string dir = Directory.CreateTempSubdirectory("translation-export").FullName + "/";
+		export.exportPath = dir;
+		export.exportMaster = false;	// the master file goes under Application.dataPath + the export folder
+		game.Command("call TranslationExport ExportAllEnglishToSpreadsheets");
+		Assert.Empty(ThrownIn("TranslationExport"));
+		Assert.NotEmpty(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
+	}
+
+	// ---- 88 animation export ----
+	[Fact]
+	public void AnimationExportRescalesPositionCurvesByTheUiRootScale()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load LoveLifeAnimationExport");
+		LoveLifeAnimationExport export = Live<LoveLifeAnimationExport>();
+		export.characterAnimation.GetComponentInParent<UIRoot>().transform.localScale = new Vector3(0.5f, 0.25f, 1f);
+		string anims = Directory.CreateTempSubdirectory("anims").FullName + "/";
+		export.animationFolder = anims;
+		export.exportPath = anims + "out/";
+		File.WriteAllText(anims + "wave.anim", "AnimationClip:\n  m_PositionCurves:\n  - curve:\n      m_Curve:\n      - time: 0\n        value: {x: 400, y: 80, z: 0}\n  m_ScaleCurves: []\n");
+		export.Export();
+		string written = File.ReadAllText(anims + "out/wave.anim");
+		Assert.Contains("value: {x: 200, y: 20, z: 0}", written);
+		Assert.Contains("m_ScaleCurves: []", written);
+	}
+
+	// ---- 89 interest/occupation tag analysis ----
+	[Fact]
+	public void TagAnalysisCountsTheOccupationTags()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		Directory.CreateDirectory(Application.dataPath + "/Resources/TextFiles/Interests_Analysis");	// the project's output folder
+		game.Command("load AnalyseInterests");
+		game.Command("call AnalyseInterests SpitOutOccupationMetaData");
+		game.Command("call AnalyseInterests SpitOutInterestsMetaData");
+		string[] lines = File.ReadAllLines(Application.dataPath + "/Resources/TextFiles/Interests_Analysis/occupationMetadata.txt");
+		int tags = CharacterData.occupations.Skip(1).SelectMany(r => r[1].Split('/')).Distinct().Count();
+		Assert.Equal("NumberOfTags," + tags, lines[0]);
+		Assert.Equal(tags, lines.Length - 2);
+		Assert.Equal(CharacterData.occupations.Skip(1).Count(r => r[1].Split('/').Contains(lines[2].Split(',')[0])).ToString(), lines[2].Split(',')[1]);
+		Assert.True(File.Exists(Application.dataPath + "/Resources/TextFiles/Interests_Analysis/interestsMetadata.txt"));
+	}
+}

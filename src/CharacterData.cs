@@ -262,7 +262,7 @@ public class CharacterData : MonoBehaviour
 		}
 		
 		// Makes the string into an array the length of the values in the line
-		private string[] SplitCsvLine(string line){
+		public static string[] SplitCsvLine(string line){
 			// One match per field. Surrounding whitespace and quotes are stripped, but backslash
 			// escapes inside quotes stay in the value as written. Examples: `a, "b,c" ,d` gives
 			// [a, b,c, d]; `a,,b` gives [a, "", b]; `a,b,` gives [a, b], because the lookahead

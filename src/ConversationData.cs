@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using System.Linq;
 /// <summary>
 /// Singleton holder for the conversation, event, scoring, kitty, letter and dialogue tables loaded
@@ -551,29 +550,9 @@ public class ConversationData : MonoBehaviour
 				{
 					break;
 				}
-				rows.Add(SplitCsvLine(text));
+				rows.Add(CharacterData.SplitCsvLine(text));
 			}
 			stringReader.Close();
 			return rows.ToArray();
-		}
-
-		// Makes the string into an array the length of the values in the line (as CharacterData does)
-		private static string[] SplitCsvLine(string line)
-		{
-			string pattern = @"
-	    # Match one value in valid CSV string.
-	    (?!\s*$)                                      # Don't match empty last value.
-	    \s*                                           # Strip whitespace before value.
-	    (?:                                           # Group for value alternatives.
-	      '(?<val>[^'\\]*(?:\\[\S\s][^'\\]*)*)'       # Either $1: Single quoted string,
-	    | ""(?<val>[^""\\]*(?:\\[\S\s][^""\\]*)*)""   # or $2: Double quoted string,
-	    | (?<val>[^,""\s\\]*(?:\s+[^,""\s\\]+)*)    # or $3: Non-comma, non-quote stuff.
-	    )                                             # End group of value alternatives.
-	    \s*                                           # Strip whitespace after value.
-	    (?:,|$)                                       # Field ends on comma or EOS.
-	    ";
-			return (from Match m in Regex.Matches(line, pattern,
-			                                      RegexOptions.Multiline | RegexOptions.IgnorePatternWhitespace | RegexOptions.ExplicitCapture)
-			        select m.Groups[1].Value).ToArray();
 		}
 	}

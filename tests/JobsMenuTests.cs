@@ -339,6 +339,9 @@ public class JobsMenuGameCompleteTests
 			save["town"] = "Oldtown";
 			Menu.Top(save)["defeatedKitty"] = true;
 		});
+		// Scene data: the loading screen's panel is its own object, which its transition out hides and Show shows again.
+		LoadingScreen loading = global::Top.Instance.loadingScreen;
+		loading.loadingScreen = loading.GetComponent<UIPanel>();
 		Menu.TapUntil(game, () => global::Top.Instance.topStage == 4);
 		game.RunUntil(() => Menu.Live<GameCompleteScreen>()?.tapToContinueLabel.gameObject.activeSelf == true, 2400);
 		Assert.NotEqual("Oldtown", Player.playerTown);

@@ -56,10 +56,11 @@ public static class SceneLoader
 			if (index < 0) root.transform.SetParent(Child("Camera", Child("UI Root", null).transform).transform, false);
 			var screen = (MonoBehaviour)root.GetComponent(rootType);
 			Fill(screen, root.transform);
-			if (index >= 0)
+			// The first scene's Initialize finds or makes Top; the game-complete scene also shows the credits
+			// (stage 5), so no later scene sets the stage.
+			if (index == 0)
 			{
 				var init = new GameObject("Initialize") { blank = true }.AddComponent<Initialize>();
-				init.levelNumber = index;
 				Fill(init, init.transform);
 			}
 			return screen;
@@ -82,7 +83,7 @@ public static class SceneLoader
 				if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 				object v = f.GetValue(target);
 				if (v != null && !(v is Object o && !o)) continue;
-				object blank = Blank(f.FieldType, parent, f.Name);
+				object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, parent, f.Name);
 				if (blank != null) f.SetValue(target, blank);
 			}
 	}
@@ -136,24 +137,56 @@ public static class SceneLoader
 		return null;
 	}
 
-	static readonly Dictionary<Type, bool> showsItself = new Dictionary<Type, bool>();
-
-	/// <summary>Whether the type's own code calls SetActive(gameObject, true), SetActiveSelf(gameObject, true) or gameObject.SetActive(true).</summary>
-	static bool ShowsItself(Type type)
+	/// <summary>A popup that hides its own object but never shows it is shown through the first self-showing game
+	/// script it holds (a bubble) and whose object it never reaches itself, so that script sits on the popup's own
+	/// object: a fresh one, not the shared one.</summary>
+	static Component OwnObjectPart(object holder, FieldInfo f, Transform parent)
 	{
-		if (showsItself.TryGetValue(type, out bool known)) return known;
+		Type type = f.FieldType;
+		if (!(holder is MonoBehaviour h) || h.transform != parent || type.Assembly != game || type.IsAbstract || !ShowsItself(type)
+			|| ShowsItself(h.GetType()) || !SetsOwnActive(h.GetType(), 0x16) || h.GetComponents<MonoBehaviour>().Length > 1
+			|| ReachesObjectOf(f)) return null;
+		Component own = h.gameObject.AddComponent(type);
+		Fill(own, own.transform);
+		return own;
+	}
+
+	static readonly Dictionary<(Type, byte), bool> setsOwnActive = new Dictionary<(Type, byte), bool>();
+
+	static bool ShowsItself(Type type) { return SetsOwnActive(type, 0x17); }
+
+	/// <summary>Whether the type's own code calls SetActive(gameObject, b), SetActiveSelf(gameObject, b) or gameObject.SetActive(b)
+	/// (ldc.i4.1 shows, ldc.i4.0 hides).</summary>
+	static bool SetsOwnActive(Type type, byte ldcBool)
+	{
+		if (setsOwnActive.TryGetValue((type, ldcBool), out bool known)) return known;
 		bool found = false;
 		foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 		{
 			byte[] il = m.GetMethodBody()?.GetILAsByteArray();
 			if (il == null) continue;
-			// ldarg.0; call get_gameObject; ldc.i4.1; call|callvirt SetActive
+			// ldarg.0; call get_gameObject; ldc.i4.0|1; call|callvirt SetActive
 			for (int i = 0; i + 12 <= il.Length && !found; i++)
-				if (il[i] == 0x02 && il[i + 1] == 0x28 && il[i + 6] == 0x17 && (il[i + 7] == 0x28 || il[i + 7] == 0x6F))
+				if (il[i] == 0x02 && il[i + 1] == 0x28 && il[i + 6] == ldcBool && (il[i + 7] == 0x28 || il[i + 7] == 0x6F))
 					found = Named(m.Module, il, i + 2, "get_gameObject") && (Named(m.Module, il, i + 8, "SetActive") || Named(m.Module, il, i + 8, "SetActiveSelf"));
 			if (found) break;
 		}
-		return showsItself[type] = found;
+		return setsOwnActive[(type, ldcBool)] = found;
+	}
+
+	/// <summary>Whether the field's class reads the field's gameObject or transform (ldfld f; call get_gameObject|get_transform).</summary>
+	static bool ReachesObjectOf(FieldInfo f)
+	{
+		foreach (MethodInfo m in f.DeclaringType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		{
+			byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+			if (il == null) continue;
+			for (int i = 0; i + 10 <= il.Length; i++)
+				if (il[i] == 0x7B && (il[i + 5] == 0x28 || il[i + 5] == 0x6F) && (Named(m.Module, il, i + 6, "get_gameObject") || Named(m.Module, il, i + 6, "get_transform")))
+					try { if (m.Module.ResolveField(BitConverter.ToInt32(il, i + 1)) == f) return true; }
+					catch (ArgumentException) { }
+		}
+		return false;
 	}
 
 	static bool Named(Module module, byte[] il, int at, string name)

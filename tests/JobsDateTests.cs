@@ -14,6 +14,8 @@ public class JobsDateTests
 	{
 		// Scene value: the loading screen's cat is silent (its voice would need the next area's flow).
 		Top.Instance.loadingScreen.kitty.noSFX = true;
+		// Scene wiring: the loading screen's panel is on its own object, so showing the panel shows the screen again.
+		Top.Instance.loadingScreen.loadingScreen = Top.Instance.loadingScreen.GetComponent<UIPanel>();
 		// The client and candidate the agency's lobby and database would have chosen.
 		CreateCharacters.MakeClientAndCandidate();
 		Top.dateVenue = venue;
@@ -28,7 +30,20 @@ public class JobsDateTests
 	{
 		for (int i = 0; i < maxPresses && !until(); i++)
 		{
-			if (rf.menuGame.menu.gameObject.activeInHierarchy)
+			if (rf.fadeAnim.gameObject.activeInHierarchy)
+			{
+				// the fade tweens' finished event, at the dark midpoint and at the end
+				rf.fadeAnim.HalfWay();
+				game.Run(40);
+				rf.fadeAnim.HalfWay();
+			}
+			else if (rf.wheelOfFortune.gameObject.activeInHierarchy)
+			{
+				rf.wheelOfFortune.SpinWheelButton();
+				game.RunUntil(() => rf.wheelOfFortune.tapIcon.activeSelf, 900);
+				rf.wheelOfFortune.LargeWheelButtonPressed();
+			}
+			else if (rf.menuGame.menu.gameObject.activeInHierarchy)
 				for (int b = 1; b <= 5 && rf.menuGame.menu.gameObject.activeInHierarchy; b++) rf.menuGame.menu.FoodButton(new GameObject(b.ToString()));
 			else if (rf.choiceBubble.gameObject.activeInHierarchy) rf.choiceBubble.Button1();
 			else if (rf.fruitMachine.gameObject.activeInHierarchy)
@@ -71,7 +86,7 @@ public class JobsDateTests
 	}
 
 	[Fact]
-	public void Restaurant_RunsFromGreetingToMenu_ThreeStrikesWalkOutToLoseScreen()
+	public void Restaurant_RunsFromGreetingToMenu_ThreeStrikesWalkOutToTaxiHome()
 	{
 		using TestGame game = TestGame.AtMainMenu();
 		FlowDate fd = StartDate(game, 1);
@@ -86,5 +101,211 @@ public class JobsDateTests
 		rf.conversationTools.NextButton();	// the order goes on: with three strikes the candidate walks out
 		Play(game, rf, () => fd.taxiHome.gameObject.activeInHierarchy);
 		Assert.True(rf.dateScoring.badDate);
+	}
+
+	/// <summary>The restaurant from its greeting, played until the condition holds.</summary>
+	static RestaurantFlow Restaurant(TestGame game, Func<RestaurantFlow, bool> until)
+	{
+		FlowDate fd = StartDate(game, 1);
+		fd.taxiToRestaurant.NextScreenInFlow();
+		game.Run(5);
+		RestaurantFlow rf = fd.restaurantFlow;
+		Play(game, rf, () => until(rf));
+		return rf;
+	}
+
+	[Fact]
+	public void FruitMachine_SpinPaysJackpotOncePerTopic_NudgeCosts_ChosenTopicStartsConversation()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		RestaurantFlow rf = Restaurant(game, r => r.fruitMachine.gameObject.activeInHierarchy);
+		FruitMachine fm = rf.fruitMachine;
+		Assert.Equal(6, rf.stageNumber);
+		Player.tutorial.SetMessageSeen("#tutorial28");
+		uint coins = Player.GetCoins();
+		fm.SpinWheels();	// the lever's pull
+		game.RunUntil(() => fm.wheelClass[0].upButton.gameObject.activeSelf, 900);
+		// The scene stand-in gives the three reels one shared blank reel, so every stop is a triple: the jackpot (difficulty 1).
+		Assert.Equal(coins + 20, Player.GetCoins());
+		string paid = fm.wheelClass[0].buttonSubject;
+		fm.wheelClass[0].MoveDown();	// a paid nudge; a new topic's triple pays again, the paid one does not
+		game.Run(90);
+		Assert.Equal(coins + 20 - 5 + (fm.wheelClass[0].buttonSubject != paid ? 20 : 0), Player.GetCoins());
+
+		FruitMachineItem lit = Object.FindObjectsOfType<FruitMachineItem>().First(it => it.background.activeSelf);
+		lit.ButtonAnimationFinished();	// its pop-up clip's event
+		fm.ChooseConversation(lit.gameObject);
+		Assert.False(fm.gameObject.activeSelf);
+		Assert.Equal(lit.buttonTopic, fm.conversationTopic);
+		Assert.True(ConversationTools.inConversation);
+	}
+
+	[Fact]
+	public void TopicConversation_AnsweredTruthfully_RunsToItsEndAndTheWaiterComes()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		RestaurantFlow rf = Restaurant(game, r => r.stageNumber == 7);
+		Assert.NotEqual("", rf.fruitMachine.conversationTopic);
+		Assert.Equal(0, rf.dateScoring.lies);
+		Assert.Equal(0, rf.dateScoring.candidateStrikes);
+	}
+
+	[Fact]
+	public void LieWheel_LieOpensWheel_PaidRespinOnBadLie_ResultCountsALieAndConversationGoesOn()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		RestaurantFlow rf = Restaurant(game, r => r.fruitMachine.gameObject.activeInHierarchy);
+		WheelOfFortune wof = rf.wheelOfFortune;
+		NGUITools.SetActive(rf.fruitMachine.gameObject, false);
+		rf.fruitMachine.conversationTopic = "Occupation";	// the topic button's choice
+		rf.ConversationChoice();
+		for (int i = 0; i < 20 && !wof.gameObject.activeInHierarchy; i++, game.Run(40))
+			if (rf.choiceBubble.gameObject.activeInHierarchy) rf.choiceBubble.Button2();	// the lie
+			else if (rf.nextButton.gameObject.activeInHierarchy) rf.conversationTools.NextButton();
+		Assert.True(wof.gameObject.activeInHierarchy, "no lie was offered");
+
+		wof.SpinWheelButton();
+		game.RunUntil(() => wof.tapIcon.activeSelf, 900);
+		if (wof.cheatButton.gameObject.activeSelf)	// a bad lie: pay to respin
+		{
+			uint coins = Player.GetCoins();
+			wof.CheatButtonClicked();
+			Assert.Equal(coins - 10, Player.GetCoins());
+			Assert.False(wof.tapIcon.activeSelf);
+			wof.SpinWheelButton();
+			game.RunUntil(() => wof.tapIcon.activeSelf, 900);
+			Assert.False(wof.cheatButton.gameObject.activeSelf);	// one respin only
+		}
+		wof.LargeWheelButtonPressed();
+		game.Run(40);
+		Assert.False(wof.gameObject.activeSelf);
+		Assert.Equal(1, rf.dateScoring.lies);
+		Assert.True(rf.nextButton.gameObject.activeInHierarchy || rf.stageNumber == 7);
+	}
+
+	[Fact]
+	public void Menu_OrderingADish_GoesOnToTheTopics()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		RestaurantFlow rf = Restaurant(game, r => r.menuGame.menu.gameObject.activeInHierarchy);
+		Assert.Equal(5, rf.stageNumber);
+		Play(game, rf, () => rf.stageNumber == 6);
+		Assert.NotEqual("", ConversationTools.selectedFood);
+	}
+
+	[Fact]
+	public void Gift_BoughtInTheSalon_IsGivenAtTheTableOnce()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		FlowDate fd = StartDate(game, 1);
+		Top.dateGiftNumber = 0;	// the salon's gift
+		fd.taxiToRestaurant.NextScreenInFlow();
+		game.Run(5);
+		RestaurantFlow rf = fd.restaurantFlow;
+		Play(game, rf, () => rf.stageNumber == 4);
+		Play(game, rf, () => rf.stageNumber == 5);
+		Assert.Equal(-1, Top.dateGiftNumber);
+	}
+
+	/// <summary>The taxi home after a restaurant date with these scores, played to its end screen.</summary>
+	static FlowDate TaxiHome(TestGame game, int score, Action<FinalChoiceBubble> choose)
+	{
+		FlowDate fd = StartDate(game, 1);
+		fd.restaurantFlow.dateScoring.clientScore = fd.restaurantFlow.dateScoring.candidateScore = score;
+		fd.Flow(2);
+		TaxiHomeScreen th = fd.taxiHome;
+		for (int i = 0; i < 40 && th.gameObject.activeInHierarchy; i++, game.Run(40))
+			if (th.finalChoiceBubble.gameObject.activeInHierarchy) choose(th.finalChoiceBubble);
+			else if (th.nextButton.gameObject.activeInHierarchy) th.miniConvTools.NextButton();
+		return fd;
+	}
+
+	[Fact]
+	public void TaxiHome_GreatDate_AskOutConfirmed_GoesToWinScreen_OnlyFirstChoiceBeforeFirstDate()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		bool refused = false;
+		FlowDate fd = TaxiHome(game, 100, b =>
+		{
+			if (!refused)
+			{
+				b.Button3();	// before the first completed date only the first choice can be confirmed
+				refused = !b.sure && b.gameObject.activeInHierarchy;
+			}
+			b.Button1();	// ask out, then confirm
+		});
+		Assert.True(refused);
+		Assert.Equal(40, Top.Instance.innerStage);
+		Assert.True(fd.winScreen.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void FlyingBonus_TappedCoinPaysAndFlowGoesOn_CoinAndCherubEachOnce()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		RestaurantFlow rf = Restaurant(game, r => r.stageNumber == 5);
+		FlyingDateItemEvent ev = rf.flyingDateItemEvent;
+		// MoveFlowOn's 1-in-10 roll is not forced: the test starts what it starts.
+		ev.Populate();
+		if (ev.flyingDateItemCherub.gameObject.activeSelf)
+		{
+			ev.EndOfEvent(false);	// the cherub flew past; only the coin is left
+			game.Run(30);
+			ev.Populate();
+		}
+		Assert.True(ev.flyingDateItemCoin.gameObject.activeSelf);
+		int stage = rf.stageNumber;
+		ev.flyingDateItemCoin.SendMessage("OnPress");	// the tap
+		game.Run(60);
+		Assert.Equal(1f, Top.Stats.GetStatValue("Coins caught"));
+		// The caught coin's flight to the tally needs the scene's UI scale (it ends within 0.15 world units), so the
+		// test ends it as its arrival does.
+		ev.EndOfEvent(true);
+		if (ev.nextButtonGameObject.activeSelf) ev.NextButtonClicked();	// the cat's comment
+		game.RunUntil(() => rf.stageNumber == stage + 1, 60);
+		if (ev.CanSpawn())
+		{
+			ev.Populate();
+			Assert.True(ev.flyingDateItemCherub.gameObject.activeSelf);
+		}
+		Assert.False(ev.CanSpawn());
+	}
+
+	[Fact]
+	public void LoseScreen_AfterBadDate_ThenFailedAnalysis()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		FlowDate fd = StartDate(game, 1);
+		fd.restaurantFlow.dateScoring.badDate = true;
+		fd.Flow(30);
+		Assert.True(fd.loseScreen.gameObject.activeInHierarchy);
+		fd.loseScreen.NextButton();
+		game.RunUntil(() => fd.analysisScreen.gameObject.activeInHierarchy, 300);
+		Assert.Equal(31, Top.Instance.innerStage);
+		Assert.Equal(DateType.Failed, fd.analysisScreen.howDateWent);
+	}
+
+	[Fact]
+	public void Analysis_AfterWin_PaysXpAndCoins_Saves_NextReturnsToMainMenu()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		FlowDate fd = TaxiHome(game, 100, b => b.Button1());
+		Assert.True(fd.winScreen.gameObject.activeInHierarchy);	// job 64: the couple celebrates
+		uint xp = Player.xpTotal, coins = Player.GetCoins();
+		Character client = Top.client;
+		fd.winScreen.NextScreenInFlow();
+		game.RunUntil(() => fd.analysisScreen.gameObject.activeInHierarchy, 300);
+		Assert.Equal(DateType.PairedOff, fd.analysisScreen.howDateWent);
+		game.Run(600);
+		Assert.True(Player.xpTotal > xp);
+		Assert.True(Player.GetCoins() > coins);
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, Player.cloudSaveFilename)) || System.IO.Directory.GetFiles(Application.persistentDataPath).Length > 0);
+
+		fd.analysisScreen.NextButton();	// skips the animation
+		game.Run(60);
+		// The skipped animation's clip events (total coins, name badge, XP, reputation) end in the final next button.
+		fd.analysisScreen.ShowNextButton();
+		fd.analysisScreen.NextButton();
+		game.RunUntil(() => Object.FindObjectOfType<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
 	}
 }

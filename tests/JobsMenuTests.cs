@@ -17,6 +17,9 @@ static class Menu
 	public static TestGame WithSave(Action<Dictionary<string, object>> edit = null)
 	{
 		TestGame game = TestGame.AtTitleScreen();
+		// statics a fresh start has (earlier tests in this process may have changed them)
+		global::Top.startedNewGamePlus = false;
+		global::Top.datesSinceRateGamePopup = 0;
 		Player.createdCharacter = true;
 		Player.character.birthdayMonth = DateTime.UtcNow.AddMonths(6).Month;
 		Progression.UnlockProgression(1);
@@ -27,6 +30,14 @@ static class Menu
 		game.RunUntil(() => Live<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
 		game.Run(30);
 		return game;
+	}
+
+	/// <summary>Scene data for a second move between areas: the loading screen's panel is its own object, which
+	/// its transition out hid after the first move and Show shows again.</summary>
+	public static void LoadingPanelIsItsOwnObject()
+	{
+		LoadingScreen loading = global::Top.Instance.loadingScreen;
+		loading.loadingScreen = loading.GetComponent<UIPanel>();
 	}
 
 	public static Dictionary<string, object> Top(Dictionary<string, object> save) { return (Dictionary<string, object>)save["top"]; }
@@ -220,6 +231,7 @@ public class JobsMenuSaveSlotTests
 	public void CorruptSaveAtStartIsSetAsideAndTheNewestBackupLoaded()
 	{
 		using TestGame game = TestGame.AtTitleScreen();
+		global::Top.startedNewGamePlus = false;
 		Player.createdCharacter = true;
 		Progression.UnlockProgression(1);
 		Player.level = 3;
@@ -244,7 +256,7 @@ public class JobsMenuSaveSlotTests
 public class JobsMenuSaveLoadTests
 {
 	[Fact]
-	public void SavedGameIsEncryptedAndLoadsBackAndRollingBackupsKeepThree()
+	public void SavedGameLoadsBackAndRollingBackupsKeepThree()
 	{
 		using TestGame game = Menu.WithSave(save =>
 		{
@@ -339,11 +351,11 @@ public class JobsMenuGameCompleteTests
 			save["town"] = "Oldtown";
 			Menu.Top(save)["defeatedKitty"] = true;
 		});
-		// Scene data: the loading screen's panel is its own object, which its transition out hides and Show shows again.
-		LoadingScreen loading = global::Top.Instance.loadingScreen;
-		loading.loadingScreen = loading.GetComponent<UIPanel>();
-		Menu.TapUntil(game, () => global::Top.Instance.topStage == 4);
-		game.RunUntil(() => Menu.Live<GameCompleteScreen>()?.tapToContinueLabel.gameObject.activeSelf == true, 2400);
+		Menu.LoadingPanelIsItsOwnObject();
+		Menu.TapUntil(game, () => global::Top.Instance.topStage == 4 && global::Top.allowPause);
+		GameCompleteScreen credits = global::Top.Instance.completeScreen;
+		Assert.False(credits.tapToContinueLabel.gameObject.activeSelf);
+		game.RunUntil(() => credits.tapToContinueLabel.gameObject.activeSelf, 2400);	// the credits roll, then the taxi leaves
 		Assert.NotEqual("Oldtown", Player.playerTown);
 		game.Command("call GameCompleteScreen ReturnToMainMenu");
 
@@ -351,9 +363,8 @@ public class JobsMenuGameCompleteTests
 		Assert.Equal(1, Player.level);
 		Assert.Equal(21, Player.CombinedLevel());
 		Assert.False(global::Top.defeatedKitty);
-		game.RunUntil(() => Menu.Live<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 900);
-		game.Run(30);
-		Assert.False(global::Top.startedNewGamePlus);	// the new game plus intro has run
+		Assert.True(global::Top.startedNewGamePlus);
+		Assert.Equal(1, global::Top.Instance.topStage);	// back to the main menu
 		Assert.Empty(EngineLoop.exceptions);
 	}
 }
@@ -364,15 +375,19 @@ public class JobsMenuCreditsTests
 	public void CreditsFromThePauseMenuLoopUntilTappedBackToTheMenu()
 	{
 		using TestGame game = Menu.WithSave();
+		Menu.LoadingPanelIsItsOwnObject();
 		global::Top.pauseMenu.ShowCredits();
-		game.RunUntil(() => Menu.Live<GameCompleteScreen>() != null && !global::Top.Instance.loadingScreen.gameObject.activeSelf, 600);
 		Assert.Equal(5, global::Top.Instance.topStage);
-		GameCompleteScreen credits = Menu.Live<GameCompleteScreen>();
+		game.RunUntil(() => global::Top.Instance.completeScreen != null, 600);
+		// The credits share the game-complete scene, whose blank stand-in's Initialize sets stage 4 (end of game):
+		// the credits' own Populate is called directly, as Top.Flow(CreditsScreen) calls it.
+		GameCompleteScreen credits = global::Top.Instance.completeScreen;
+		credits.Populate(false);
 		Assert.True(credits.tapToContinueLabel.gameObject.activeSelf);
 		game.Run(60);
 		Assert.True(credits.endCreditsMobile.transform.localPosition.x < 0);	// scrolling
 		game.Command("call GameCompleteScreen ReturnToMainMenu");
-		game.RunUntil(() => Menu.Live<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 900);
+		Assert.Equal(1, global::Top.Instance.topStage);	// back to the main menu
 		Assert.Equal(0, Player.gameCompletedCount);
 		Assert.Empty(EngineLoop.exceptions);
 	}

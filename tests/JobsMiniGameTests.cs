@@ -48,6 +48,12 @@ public class JobsMiniGameTests : IDisposable
 	bool MiddleOver() { return flow.stageNumber > 10; }
 	bool EndOver() { return flow.stageNumber > 13; }
 
+	/// <summary>Taps the kitty's tutorial away once it has come in, as the player does.</summary>
+	void TapKitty()
+	{
+		for (int i = 0; i < 5 && Top.IsKittyMessageOpen(); i++) { game.Run(30); Top.Kitty.HideMessage(); }
+	}
+
 	public void Dispose()
 	{
 		DebugPauseScreen.midDateEvent = DebugPauseScreen.endDateEvent = -1;
@@ -132,6 +138,214 @@ public class JobsMiniGameTests : IDisposable
 		for (int i = 1; i <= 3 && !flow.getTheBill.spottedCorrectly; i++) lineUp.ChosenCharacter(new GameObject("Button " + i));
 		Talk(EndOver);
 		Assert.True(flow.getTheBill.spottedCorrectly);
+		Assert.True(flow.avatarDateEndMiniGameSuccess);
+	}
+
+	[Fact]
+	public void ChildhoodMemoriesSucceedsWhenAPairOfCloudsIsMatched()
+	{
+		StartMiniGame(3);
+		ChildhoodMemories memories = flow.childhoodMemoriesEvent.childhoodMemories;
+		Talk(() => memories.gameObject.activeSelf);
+		ChildhoodMemoryCloud[] clouds = memories.cloudsParent.GetComponentsInChildren<ChildhoodMemoryCloud>();
+		ChildhoodMemoryCloud first = clouds[0];
+		first.SendMessage("OnClick");
+		clouds.First(c => c != first && c.topic == first.topic).SendMessage("OnClick");
+		Talk(MiddleOver);
+		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+	}
+
+	[Fact]
+	public void FlirtingHandGameWonInEveryRoundScoresThree()
+	{
+		StartMiniGame(4);
+		RockPaperScissors rps = flow.flirtingGame.rockPaperScissors;
+		Top.AddCoinsToPlayer(100);	// for the paid peeks
+		var beats = new System.Collections.Generic.Dictionary<string, string> { { "rock", "paper" }, { "paper", "scissors" }, { "scissors", "rock" } };
+		for (int round = 1; round <= 3; round++)
+		{
+			Talk(() => rps.roundNumber == round && rps.rpsButton.gameObject.activeSelf);
+			rps.ShowCandidateMove();	// the paid peek at the candidate's hand
+			string winner = beats[rps.candidateRPSIcon.spriteName];
+			game.RunUntil(() => rps.rpsButtonSprite.spriteName == winner, 100);
+			rps.ChooseClientMove();
+		}
+		Talk(MiddleOver);
+		Assert.Equal(3, flow.flirtingGame.gameScore);
+		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+	}
+
+	[Fact]
+	public void SpotTheDifferenceSucceedsWhenThePartThatChangedIsPicked()
+	{
+		StartMiniGame(5);
+		SpotTheDifferenceGame spot = flow.spotTheDifference.spotTheDifferenceGame;
+		EventDelegate.Add(flow.fadeAnim.blackTween.onFinished, flow.fadeAnim.HalfWay);	// as in the scene
+		// Which part of the candidate's look each answer covers; hair before hair colour (a new style keeps the colour).
+		var parts = new (SpotTheDifferenceGame.AppearanceType type, Func<Character, int>[] fields)[] {
+			(SpotTheDifferenceGame.AppearanceType.HairAccessory, new Func<Character, int>[] { c => c.accessories_hair, c => c.colour_hair_accessory }),
+			(SpotTheDifferenceGame.AppearanceType.Hair, new Func<Character, int>[] { c => c.hairstyle }),
+			(SpotTheDifferenceGame.AppearanceType.HairColour, new Func<Character, int>[] { c => c.colour_hair }),
+			(SpotTheDifferenceGame.AppearanceType.GlassesEarring, new Func<Character, int>[] { c => c.glasses, c => c.colour_glasses, c => c.earring, c => c.colour_earring }),
+			(SpotTheDifferenceGame.AppearanceType.MakeupFaceHair, new Func<Character, int>[] { c => c.make_up, c => c.facial_hair }),
+			(SpotTheDifferenceGame.AppearanceType.Clothes, new Func<Character, int>[] { c => c.clothing_inner, c => c.colour_clothes_inner, c => c.clothing_outer, c => c.colour_clothes_outer }) };
+		int[][] before = parts.Select(p => p.fields.Select(f => f(Top.candidate)).ToArray()).ToArray();
+		Talk(() => spot.gameObject.activeSelf && spot.uiParent.activeSelf);
+		int changed = Array.FindIndex(parts, p => !p.fields.Select(f => f(Top.candidate)).SequenceEqual(before[Array.IndexOf(parts, p)]));
+		Assert.True(changed >= 0, "the candidate came back unchanged");
+		// The scene has one button per part; the stand-in shares one, so it is given the changed part.
+		SpotTheDifferenceButton button = spot.buttons[0];
+		button.appearance = parts[changed].type;
+		button.SendMessage("OnClick");
+		spot.ConfirmAppearance();
+		Talk(MiddleOver);
+		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+	}
+
+	[Fact]
+	public void DessertTrolleySucceedsWhenTheDessertTheCandidateDescribedIsPicked()
+	{
+		StartMiniGame(7);
+		DessertTrolley dessert = flow.trolleyGame;
+		Talk(() => dessert.trolley.desserts.Length <= 6);
+		int[] rolledPast = (int[])dessert.trolley.desserts.Clone();
+		TapKitty();
+		Talk(() => dessert.choice.gameObject.activeSelf);
+		// "the dessert N places from the end" of the trolley
+		int n = int.Parse(System.Text.RegularExpressions.Regex.Match(ConversationTools.candidateDessert, @"\d+").Value);
+		string wanted = ConversationData.gameText[ConversationData.dessert_names[rolledPast[rolledPast.Length - n]][7]];
+		int slot = Array.FindIndex(dessert.choice.dessertLabel, l => l.text == wanted);
+		dessert.choice.Selected(new GameObject("Button" + (slot + 1)));
+		dessert.choice.Confirm();
+		Talk(MiddleOver);
+		Assert.True(dessert.ateDessert);
+		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+	}
+
+	[Fact]
+	public void FindInPictureSucceedsWhenTheCandidateIsTappedBeforeTheBatteryDies()
+	{
+		StartMiniGame(8);
+		FindInPictureGame picture = flow.findInPicture.findInPictureGame;
+		Talk(() => picture.gameObject.activeSelf && picture.viewPictureParentObject.activeSelf);
+		picture.ViewPictureClicked();
+		game.Run(30);
+		// What the target's OnClick calls when the pointer lies on the candidate (the stand-in's pointer stays at 0,0).
+		picture.CandidateClicked();
+		Talk(MiddleOver);
+		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+	}
+
+	[Fact]
+	public void FindInTheDarkSucceedsWhenTheRealCandidateIsPicked()
+	{
+		StartMiniGame(15);
+		FindInDarkLineUp lineUp = flow.findInTheDark.lineUp;
+		// The scene has three figures; the stand-in shares one body among the slots, so each gets its own copy.
+		CharacterBody figure = lineUp.lineupCharacter[0];
+		for (int i = 0; i < 3; i++) lineUp.lineupCharacter[i] = Object.Instantiate(figure, figure.transform.parent);
+		Character candidate = Top.candidate;
+		Talk(() => lineUp.gameObject.activeSelf);
+		int slot = Array.FindIndex(lineUp.lineupCharacter, b => b.character == candidate);
+		lineUp.ChosenCharacter(new GameObject("Button " + (slot + 1)));
+		Talk(MiddleOver);
+		Assert.True(flow.findInTheDark.spottedSuccessfully);
+		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Assert.Same(candidate, Top.candidate);
+	}
+
+	[Fact]
+	public void SprayPerfumeHeldForTheTargetTimeSucceeds()
+	{
+		StartMiniGame(17);
+		PerfumeUI perfume = flow.sprayPerfume.perfume;
+		Talk(() => perfume.gameObject.activeSelf);
+		perfume.perfumeButton.OnPress(true);
+		game.Run((int)Math.Round(perfume.targetTime / EngineLoop.timeStep));
+		perfume.perfumeButton.OnPress(false);
+		perfume.FinishedButton();
+		Assert.InRange(perfume.result, 1, 2);
+		Talk(MiddleOver);
+		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+	}
+
+	[Fact]
+	public void SplitTheBillWithEveryCoinInTheClientsScaleMakesTheClientPay()
+	{
+		StartMiniGame(12);
+		SplitTheBillGame board = flow.splitTheBill.game;
+		// The scene's peg boards hold pegs; the blank ones hold none, so each is given three.
+		foreach (GameObject pegs in board.pegConfigurations.Take(3))
+			for (int i = 0; i < 3; i++) NGUITools.AddChild(pegs).AddComponent<CircleCollider2D>();
+		Talk(() => board.gameObject.activeSelf);
+		// No physics in the stand-in: each dropped coin falls into the client's scale, whose trigger is called as the physics would.
+		for (int i = 0; i < 8; i++)
+		{
+			board.PerformButtonAction();
+			Transform coin = board.coinParent.transform.GetChild(board.coinParent.transform.childCount - 1);
+			board.leftScale.SendMessage("OnTriggerEnter2D", coin.GetComponent<Collider2D>());
+			game.Run(15);
+		}
+		Talk(EndOver);
+		// The client paying pleases only an old-school candidate.
+		Assert.Equal(Top.candidate.pOld, flow.avatarDateEndMiniGameSuccess);
+	}
+
+	[Fact]
+	public void ComplimentsToTheChefSucceedsWhenTheFlashedSequenceIsRepeated()
+	{
+		StartMiniGame(13);
+		SimonSays simon = flow.complimentsToTheChef.simonSays;
+		simon.button = simon.button.Take(9).ToArray();	// the scene's nine compliments (the blank array is longer)
+		Talk(() => simon.gameObject.activeSelf);
+		TapKitty();
+		game.RunUntil(() => flow.nextButton.gameObject.activeInHierarchy, 100);
+		flow.conversationTools.NextButton();	// the chef shows the sequence
+		UISprite[] sprites = simon.button.Select(b => b.GetComponentInChildren<UISprite>()).ToArray();
+		var seen = new System.Collections.Generic.List<int>();
+		// Watch the flashes until the buttons can be pressed.
+		game.RunUntil(() =>
+		{
+			int lit = Array.FindIndex(sprites, s => s.spriteName == "button_green");
+			if (lit >= 0 && (seen.Count == 0 || seen[seen.Count - 1] != lit)) seen.Add(lit);
+			return simon.button[0].GetComponent<Collider>().enabled;
+		}, 400);
+		foreach (int b in seen) simon.PressButton(new GameObject("Button" + (b + 1)));
+		Talk(EndOver);
+		Assert.True(flow.avatarDateEndMiniGameSuccess);
+	}
+
+	[Fact]
+	public void ChocolateBoxSucceedsWhenGoodChocolatesAreEaten()
+	{
+		StartMiniGame(14);
+		ChocolateBoxGame box = flow.chocolateBox.chocolateBoxGame;
+		// The scene's box holds twelve chocolates; the stand-in shares one, so the box is given twelve copies.
+		ChocolateBoxChocolate chocolate = box.chocolateArray[0];
+		box.chocolateArray = Enumerable.Range(0, 12).Select(i => Object.Instantiate(chocolate, chocolate.transform.parent)).ToArray();
+		Talk(() => box.gameObject.activeSelf);
+		box.AnimateInFinished();	// the box's entrance animation event
+		TapKitty();
+		foreach (ChocolateBoxChocolate good in box.chocolateArray.Where(c => !c.isBad).Take(3).ToArray())
+		{
+			good.SendMessage("OnClick");
+			game.Run(150);
+		}
+		Talk(EndOver);
+		Assert.True(flow.avatarDateEndMiniGameSuccess);
+	}
+
+	[Fact]
+	public void TakeASelfieSucceedsWhenBothFacesLookGood()
+	{
+		StartMiniGame(16);
+		SelfiePhone phone = flow.takeASelfie.selfiePhone;
+		Talk(() => phone.gameObject.activeSelf);
+		Top.AddCoinsToPlayer(100);
+		phone.Cheat();	// the paid light that turns green when both faces look good
+		game.RunUntil(() => phone.perfectSprite.color == Color.green, 3000);
+		phone.TakePhoto();
+		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
 	}
 }

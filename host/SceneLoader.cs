@@ -106,7 +106,7 @@ public static class SceneLoader
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			// The game's own scripts: one shared instance per type, the live one if there is one.
-					if (type.Assembly == game)
+			if (type.Assembly == game)
 			{
 				Object live = Live(type);
 				if (live == null && made.TryGetValue(type, out Component hidden) && hidden) live = hidden;
@@ -194,6 +194,7 @@ public static class SceneLoader
 		try { return module.ResolveMethod(BitConverter.ToInt32(il, at))?.Name == name; }
 		catch (ArgumentException) { return false; }
 	}
+
 	/// <summary>An engine or NGUI component from the scene holds its assets (material, texture, clip...): blank ones.</summary>
 	static Component FillAssets(Component c)
 	{
@@ -227,4 +228,3 @@ public static class SceneLoader
 		return g;
 	}
 }
-static class Dbg { }

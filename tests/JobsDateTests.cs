@@ -292,6 +292,7 @@ public class JobsDateTests
 		FlowDate fd = TaxiHome(game, 100, b => b.Button1());
 		Assert.True(fd.winScreen.gameObject.activeInHierarchy);	// job 64: the couple celebrates
 		uint xp = Player.xpTotal, coins = Player.GetCoins();
+		DateTime saved = DateTime.Now;
 		Character client = Top.client;
 		fd.winScreen.NextScreenInFlow();
 		game.RunUntil(() => fd.analysisScreen.gameObject.activeInHierarchy, 300);
@@ -299,7 +300,7 @@ public class JobsDateTests
 		game.Run(600);
 		Assert.True(Player.xpTotal > xp);
 		Assert.True(Player.GetCoins() > coins);
-		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, Player.cloudSaveFilename)) || System.IO.Directory.GetFiles(Application.persistentDataPath).Length > 0);
+		Assert.Contains(System.IO.Directory.GetFiles(Application.persistentDataPath, "*", System.IO.SearchOption.AllDirectories), f => System.IO.File.GetLastWriteTime(f) >= saved);
 
 		fd.analysisScreen.NextButton();	// skips the animation
 		game.Run(60);

@@ -274,6 +274,7 @@ public class JobsMiniGameTests : IDisposable
 	{
 		StartMiniGame(12);
 		SplitTheBillGame board = flow.splitTheBill.game;
+		Top.candidate.pOld = true;	// an old-school candidate, who expects the client to pay
 		// The scene's peg boards hold pegs; the blank ones hold none, so each is given three.
 		foreach (GameObject pegs in board.pegConfigurations.Take(3))
 			for (int i = 0; i < 3; i++) NGUITools.AddChild(pegs).AddComponent<CircleCollider2D>();
@@ -287,8 +288,8 @@ public class JobsMiniGameTests : IDisposable
 			game.Run(15);
 		}
 		Talk(EndOver);
-		// The client paying pleases only an old-school candidate.
-		Assert.Equal(Top.candidate.pOld, flow.avatarDateEndMiniGameSuccess);
+		Assert.StartsWith(Top.client.firstName, board.resultLabel.text);	// "<client> pays"
+		Assert.True(flow.avatarDateEndMiniGameSuccess);
 	}
 
 	[Fact]

@@ -98,14 +98,16 @@ public static class Program
 	{
 		Type t = target.GetType();
 		FieldInfo f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public);
-		if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
+		if (f != null) { f.SetValue(target, Convert(value, f.FieldType, target)); return; }
 		PropertyInfo p = t.GetProperty(member, BindingFlags.Instance | BindingFlags.Public);
 		if (p == null) throw new ArgumentException("no member " + member);
-		p.SetValue(target, Convert(value, p.PropertyType));
+		p.SetValue(target, Convert(value, p.PropertyType, target));
 	}
 
-	static object Convert(string s, Type type)
+	static object Convert(string s, Type type, Object target = null)
 	{
+		// "self": the target object's own component of that type, as the inspector wires a script to its own panel
+		if (s == "self" && typeof(Component).IsAssignableFrom(type) && target is Component own) return own.GetComponent(type);
 		if (type.IsEnum) return Enum.Parse(type, s);
 		return System.Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -155,8 +156,8 @@ public class JobsLettersPastCoupleTests
 
 public class JobsLettersAvatarDateTests
 {
-	// Job 25: a non-genuine build fetches no avatar (the piracy check stays), so the letter-making the retriever
-	// does after its download is run here directly, as AvatarInformationRetriever calls it
+	// Job 25: a non-genuine build fetches no avatar (the piracy check stays), so the retriever's download is
+	// started behind that check, as TryToDownloadAvatar starts it on a genuine build
 	[Fact]
 	public void OnlyDatesNewToTheLocalAvatarBecomeLetters()
 	{
@@ -170,22 +171,18 @@ public class JobsLettersAvatarDateTests
 		AvatarDateEntry known = DateEntry(DateType.Rejected, "#American02");
 		AvatarDateEntry fresh = DateEntry(DateType.PairedOff, string.Empty);
 		Player.character.avatarDates = Dates(known);
+		Player.character.onlineID = "my-avatar";
 		Character online = ScriptableObject.CreateInstance<Character>();
 		online.OnlineImport(Player.character.OnlineExport());
 		online.avatarDates = Dates(known, fresh);
+		string doc = MiniJSON.Json.Serialize(new Dictionary<string, object> { { "_id", "my-avatar" }, { "character_data", Cryptography.Encrypt(online.OnlineExport()) } });
+		using (HttpClient http = new HttpClient())
+			Assert.True(http.PostAsync("http://127.0.0.1:" + game.db.Port + "/matchmaker/", new StringContent(doc)).Result.IsSuccessStatusCode);
 
-		AvatarDates localDates = new AvatarDates();
-		localDates.UpdateDates(Player.character);
-		AvatarDates onlineDates = new AvatarDates();
-		onlineDates.MergeCharacterDates(online, Player.character);
-		for (int i = 0; i < onlineDates.dateEntries.size; i++)
-		{
-			AvatarDateEntry entry = onlineDates.dateEntries[i];
-			bool isNew = true;
-			for (int j = 0; j < localDates.dateEntries.size; j++)
-				isNew &= !localDates.dateEntries[j].Compare(entry);
-			if (isNew) ScriptableObject.CreateInstance<AvatarDateInformation>().MakeNewAvatarLetter(entry, string.Empty);
-		}
+		AvatarInformationRetriever retriever = Top.go.AddComponent<AvatarInformationRetriever>();
+		typeof(AvatarInformationRetriever).GetField("newCharacter", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(retriever, ScriptableObject.CreateInstance<Character>());
+		retriever.StartCoroutine("GetAvatar");
+		game.RunUntil(() => Top.lettersAvatar.Count > 0, 300);
 
 		AvatarDateInformation letter = Assert.Single(Top.lettersAvatar);
 		Assert.True(letter.DateEntry.Compare(fresh));

@@ -232,7 +232,11 @@ public class JobsMenuSaveSlotTests
 	{
 		using TestGame game = TestGame.AtTitleScreen();
 		global::Top.startedNewGamePlus = false;
+		global::Top.datesSinceRateGamePopup = 0;
+		global::Top.levelUp = global::Top.defeatedKitty = false;
 		Player.createdCharacter = true;
+		// not the birthday month, whose message would come before the menu's save
+		Player.character.birthdayMonth = DateTime.UtcNow.AddMonths(6).Month;
 		Progression.UnlockProgression(1);
 		Player.level = 3;
 		SaveHelper.SaveRollingBackup();

@@ -12,6 +12,9 @@ public sealed class TestGame : IDisposable
 	TestGame()
 	{
 		EngineLoop.Reset();
+		// the game's statics as a fresh process has them (earlier tests' dates and level-ups change them)
+		Top.datesSinceRateGamePopup = 0;
+		Top.levelUp = Top.defeatedKitty = Top.startedNewGamePlus = false;
 		Environment.SetEnvironmentVariable("STUB_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("game-test").FullName);
 		db = StatsDb.StatsDbServer.Start();
 		Environment.SetEnvironmentVariable("STUB_HOSTS", db.HostMap);

@@ -2,8 +2,10 @@
 // commands from standard input, one a line (see README): call, set, frames, show, load, key, quit.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -39,11 +41,11 @@ public static class Program
 		switch (words[0])
 		{
 			case "call":
-				Call(FindLive(words[1]), words[2], words.Length > 3 ? words[3].Split(' ') : new string[0]);
+				Call(Resolve(words[1]), words[2], words.Length > 3 ? words[3].Split(' ') : new string[0]);
 				Run(1);
 				break;
 			case "set":
-				Set(FindLive(words[1]), words[2], words.Length > 3 ? words[3] : "");
+				Set(Resolve(words[1]), words[2], words.Length > 3 ? words[3] : "");
 				Run(1);
 				break;
 			case "frames": Run(int.Parse(words[1])); break;
@@ -71,30 +73,80 @@ public static class Program
 			Type t = a.GetTypes().FirstOrDefault(x => x.Name == name);
 			if (t != null) return t;
 		}
-		throw new ArgumentException("no type " + name);
+		return null;
 	}
 
-	/// <summary>The live object of that type, preferring one that is active in the hierarchy (a hidden one can be set up too).</summary>
-	static Object FindLive(string typeName)
+	/// <summary>The object a target names: <c>Type</c>, <c>Type#n</c> (the n-th of that type, hierarchy order, from 1),
+	/// an object's name, or a path <c>Type.field[.field…]</c> / <c>Type.field[i]</c> to what a field (instance or static) holds.</summary>
+	static object Resolve(string target)
 	{
-		Object[] all = Object.FindObjectsOfType(FindType(typeName), true);
-		Object found = all.FirstOrDefault(o => o is Component c && c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
-		if (found == null) throw new ArgumentException("no live " + typeName);
-		return found;
+		string[] path = target.Split('.');
+		string[] head = path[0].Split('#');
+		Type type = FindType(head[0]);
+		int n = head.Length > 1 ? int.Parse(head[1]) : 1;
+		if (type == null)
+		{
+			if (path.Length > 1) throw new ArgumentException("no type " + head[0]);
+			return Nth(InHierarchyOrder(typeof(GameObject)).Where(o => o.name == target).ToList(), n, target);
+		}
+		object current = null;
+		bool resolved = false;
+		foreach (string step in path.Skip(1))
+		{
+			string[] member = step.TrimEnd(']').Split('[');
+			Type t = resolved ? current.GetType() : type;
+			const BindingFlags any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+			FieldInfo f = t.GetField(member[0], any);
+			PropertyInfo p = f == null ? t.GetProperty(member[0], any) : null;
+			if (f == null && p == null) throw new ArgumentException("no member " + member[0] + " on " + t.Name);
+			bool isStatic = f != null ? f.IsStatic : p.GetMethod.IsStatic;
+			if (!resolved && !isStatic) current = Nth(InHierarchyOrder(type), n, path[0]);
+			current = f != null ? f.GetValue(isStatic ? null : current) : p.GetValue(isStatic ? null : current);
+			if (member.Length > 1) current = ((IList)current)[int.Parse(member[1])];
+			if (current == null) throw new ArgumentException(target + " holds nothing");
+			resolved = true;
+		}
+		return resolved ? current : Nth(InHierarchyOrder(type), n, target);
 	}
 
-	static void Call(Object target, string method, string[] args)
+	/// <summary>The live objects of a type, root by root, each root's objects depth first.</summary>
+	static List<Object> InHierarchyOrder(Type type)
 	{
-		MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
-			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-		if (m == null) throw new ArgumentException("no method " + method + " taking " + args.Length + " arguments");
-		ParameterInfo[] ps = m.GetParameters();
-		object[] values = ps.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-		object result = m.Invoke(target, values);
-		if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
+		if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return Object.FindObjectsOfType(type, true).ToList();
+		var all = new List<Object>();
+		foreach (GameObject root in Object.FindObjectsOfType(typeof(GameObject), true).Cast<GameObject>().Where(g => g.transform.parent == null))
+			all.AddRange(type == typeof(GameObject) ? root.GetComponentsInChildren<Transform>(true).Select(t => (Object)t.gameObject) : root.GetComponentsInChildren(type, true));
+		return all;
 	}
 
-	static void Set(Object target, string member, string value)
+	/// <summary>The n-th (from 1) of the objects, counting those active in the hierarchy where there are any (a hidden one can be set up too).</summary>
+	static Object Nth(List<Object> all, int n, string target)
+	{
+		List<Object> active = all.Where(o => (o as GameObject ?? (o as Component)?.gameObject)?.activeInHierarchy == true).ToList();
+		List<Object> from = active.Count > 0 ? active : all;
+		if (n < 1 || n > from.Count) throw new ArgumentException("no live " + target);
+		return from[n - 1];
+	}
+
+	static void Call(object target, string method, string[] args)
+	{
+		// the overload whose parameters all of the words convert to, plain values before objects
+		string why = "";
+		foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
+			.Where(x => x.Name == method && x.GetParameters().Length == args.Length)
+			.OrderBy(x => x.GetParameters().Count(p => !IsPlain(p.ParameterType))))
+		{
+			object[] values;
+			try { values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray(); }
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is OverflowException || e is JsonException) { why = ": " + e.Message; continue; }
+			object result = m.Invoke(target, values);
+			if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
+			return;
+		}
+		throw new ArgumentException("no method " + method + " taking " + string.Join(" ", args) + why);
+	}
+
+	static void Set(object target, string member, string value)
 	{
 		Type t = target.GetType();
 		FieldInfo f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public);
@@ -104,12 +156,22 @@ public static class Program
 		p.SetValue(target, Convert(value, p.PropertyType, target));
 	}
 
-	static object Convert(string s, Type type, Object target = null)
+	static bool IsPlain(Type type) { return type.IsPrimitive || type.IsEnum || type == typeof(string); }
+
+	static object Convert(string s, Type type, object target = null)
 	{
 		// "self": the target object's own component of that type, as the inspector wires a script to its own panel
 		if (s == "self" && typeof(Component).IsAssignableFrom(type) && target is Component own) return own.GetComponent(type);
 		if (type.IsEnum) return Enum.Parse(type, s);
-		return System.Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
+		if (IsPlain(type) || type == typeof(object)) return System.Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
+		// a plain game class written as JSON (no spaces), e.g. {"id":"a1","name":"Ann"}
+		if (s.StartsWith("{") && !typeof(Object).IsAssignableFrom(type)) return JsonSerializer.Deserialize(s, type, new JsonSerializerOptions { IncludeFields = true });
+		// an object given as a target; a component's own object where a GameObject is asked for, as NGUI passes the pressed button's
+		object o = Resolve(s);
+		if (type == typeof(GameObject) && o is Component c) return c.gameObject;
+		if (typeof(Component).IsAssignableFrom(type) && o is GameObject g) o = g.GetComponent(type);
+		if (!type.IsInstanceOfType(o)) throw new InvalidCastException(s + " is no " + type.Name);
+		return o;
 	}
 
 	/// <summary>Prints what the screens show: the active labels' texts and sprites' names.</summary>

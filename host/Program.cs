@@ -52,6 +52,7 @@ public static class Program
 			case "show": Show(); break;
 			case "load": SceneLoader.LoadScene(words[1]); Run(1); break;
 			case "key": Input.PressKey(words[1]); Run(2); break;
+			case "click": Input.Click(new Vector3(float.Parse(words[1]), float.Parse(words[2])), words.Length > 3 ? int.Parse(words[3]) : 0); Run(2); break;
 			case "quit": return false;
 			default: Console.WriteLine("unknown command: " + words[0]); break;
 		}

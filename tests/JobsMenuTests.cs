@@ -316,6 +316,27 @@ public class JobsMenuCloudSaveTests
 		Assert.Equal("Newer local", LocalName());
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	[Fact]
+	public void SaveOverAnotherSessionsSnapshotReachesTheConflictHandlerWhichKeepsTheNewer()
+	{
+		using TestGame game = TestGame.AtTitleScreen();	// signed in: this session opened an empty cloud
+		string snapshot = Path.Combine(Application.persistentDataPath, "CloudSaves", "GameA.snapshot");
+		Directory.CreateDirectory(Path.GetDirectoryName(snapshot));
+		var other = (Dictionary<string, object>)MiniJSON.Json.Deserialize(Player.SaveToJSON());
+		other["name"] = "Other device";
+		// another session of the player saves to the same cloud meanwhile, first before this one, then with its clock ahead
+		foreach (int minutes in new[] { -5, 5 })
+		{
+			File.WriteAllText(snapshot, MiniJSON.Json.Serialize(other));
+			File.SetLastWriteTimeUtc(snapshot, DateTime.UtcNow.AddMinutes(minutes));
+			Player.playerName = "This device";
+			Player.SaveGame();
+			game.Run(10);
+			Assert.Equal(minutes < 0 ? "This device" : "Other device", ((Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(snapshot)))["name"]);
+		}
+		Assert.Empty(EngineLoop.exceptions);
+	}
 }
 
 public class JobsMenuLevelUpTests

@@ -239,6 +239,14 @@ public class JobsToolsTests
 		Assert.Equal(1, Player.reputationTotal);
 		game.Command("key a");
 		Assert.Equal(0, Player.reputationTotal);
+		game.Command("click 512 384 1");	// the right button: reputation up by 7, animated
+		Assert.Equal(7, Player.reputationTotal);
+		game.Run(30);
+		game.Command("click 512 384");	// the left button: 80 XP a click, counted up on the badge to a level up
+		game.Run(90);
+		game.Command("click 512 384");
+		game.Run(90);
+		Assert.Equal("2", Live<NameBadgeTesting>().nameBadge.levelNumberText.text);
 		Assert.Empty(ThrownIn("NameBadgeTesting"));
 
 		game.Command("load KittyMessageTesting");

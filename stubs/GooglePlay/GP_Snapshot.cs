@@ -12,7 +12,7 @@ public class GP_Snapshot
 	public string stringData;
 }
 
-/// <summary>Two versions of one snapshot; Resolve keeps the chosen one. The local store never has two versions, so nothing raises it here.</summary>
+/// <summary>Two versions of one snapshot: this session's save (Snapshot) and the stored one another session wrote (ConflictingSnapshot); Resolve keeps the chosen one.</summary>
 public class GP_SnapshotConflict
 {
 	public GP_Snapshot Snapshot { get; private set; }

@@ -1,4 +1,6 @@
-// Stand-in for Android Native's GooglePlaySavedGamesManager: cloud snapshots kept as files under Application.persistentDataPath/CloudSaves.
+// Stand-in for Android Native's GooglePlaySavedGamesManager: cloud snapshots kept as files in a folder (STUB_CLOUD_PATH, default
+// Application.persistentDataPath/CloudSaves) that several sessions may share; a save that finds the stored snapshot changed since
+// this session opened it raises ActionConflict with both.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +16,17 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 
 	public List<GP_SnapshotMeta> AvailableGameSaves = new List<GP_SnapshotMeta>();
 
-	static string Folder { get { return Path.Combine(Application.persistentDataPath, "CloudSaves"); } }
+	// each snapshot file as this session last listed, loaded or wrote it
+	readonly Dictionary<string, string> opened = new Dictionary<string, string>();
+
+	static string Folder
+	{
+		get
+		{
+			string shared = Environment.GetEnvironmentVariable("STUB_CLOUD_PATH");
+			return string.IsNullOrEmpty(shared) ? Path.Combine(Application.persistentDataPath, "CloudSaves") : shared;
+		}
+	}
 
 	static string PathOf(string name) { return Path.Combine(Folder, name + ".snapshot"); }
 
@@ -33,7 +45,10 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 		if (Directory.Exists(Folder))
 		{
 			foreach (string file in Directory.GetFiles(Folder, "*.snapshot"))
+			{
 				AvailableGameSaves.Add(MetaOf(file));
+				opened[file] = File.ReadAllText(file);
+			}
 		}
 		AvailableGameSaves.Sort((a, b) => b.LastModifiedTimestamp.CompareTo(a.LastModifiedTimestamp));
 		Debug.Log("Cloud save: " + AvailableGameSaves.Count + " snapshot(s) available");
@@ -50,7 +65,7 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 		{
 			snapshot = new GP_Snapshot();
 			snapshot.meta = MetaOf(file);
-			snapshot.stringData = File.ReadAllText(file);
+			snapshot.stringData = opened[file] = File.ReadAllText(file);
 			message = "Success";
 		}
 		Debug.Log("Cloud save: load " + name + ": " + message);
@@ -60,6 +75,23 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 
 	public void CreateNewSnapshot(string name, string description, Texture2D coverImage, string data, long playedTime)
 	{
+		string file = PathOf(name);
+		string stored = File.Exists(file) ? File.ReadAllText(file) : null;
+		string seen;
+		opened.TryGetValue(file, out seen);
+		if (stored != null && stored != seen && ActionConflict != null)
+		{
+			Debug.Log("Cloud save: snapshot " + name + " changed since this session opened it");
+			GP_Snapshot mine = new GP_Snapshot();
+			mine.meta.Title = name;
+			mine.meta.LastModifiedTimestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			mine.stringData = data;
+			GP_Snapshot theirs = new GP_Snapshot();
+			theirs.meta = MetaOf(file);
+			theirs.stringData = stored;
+			ActionConflict(new GP_SnapshotConflict(mine, theirs));
+			return;
+		}
 		Write(name, data);
 	}
 
@@ -67,6 +99,7 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 	{
 		Directory.CreateDirectory(Folder);
 		File.WriteAllText(PathOf(name), data);
+		opened[PathOf(name)] = data;
 		Debug.Log("Cloud save: snapshot " + name + " written");
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: runs frames (Awake, OnEnable, Start, Update, coroutines, LateUpdate, destroys), scene loads, and the hooks the host sets.
+// Stand-in for Unity's player loop: runs frames (Awake, OnEnable, Start, the physics step, Update, coroutines, LateUpdate, destroys), scene loads, and the hooks the host sets.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,6 +59,7 @@ namespace UnityEngine
 						MethodInfo m = Reflect.Life(mb.GetType()).start;
 						if (m != null) Guard(() => { if (m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, null, null) is IEnumerator e) mb.StartCoroutine(e); });
 					}
+				if (dt > 0f) Simulation.Step(dt);
 				Pass(mbs, l => l.update);
 				RunInvokes();
 				RunRoutines(false);
@@ -91,6 +92,7 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = Time.levelLoadTime = 0f;
 			Time.frameCount = 0;
 			Input.Reset();
+			Simulation.Reset();
 			Time.timeScale = 1f;
 			Resources.cache.Clear();
 			exceptions.Clear();

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Input: no mouse or touch device; keys are typed on the host (PressKey), each one
-// going down in the next frame and up in the frame after.
+// Stand-in for UnityEngine.Input: keys and mouse clicks are typed on the host (PressKey, Click); a key goes down in
+// the next frame and up in the frame after, a click moves the pointer at once and presses its button in the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,7 +11,12 @@ namespace UnityEngine
 
 		/// <summary>Presses and releases a key by its Unity name: down in the next frame, up in the one after.</summary>
 		public static void PressKey(string name) { downFrame[name] = Time.frameCount + 1; }
-		internal static void Reset() { downFrame.Clear(); }
+		static Vector3 pointer;
+		static int clickButton, clickFrame = -10;
+
+		/// <summary>Moves the pointer to a screen position (pixels from the bottom left) and presses a mouse button (0 left, 1 right) in the next frame.</summary>
+		public static void Click(Vector3 position, int button) { pointer = position; clickButton = button; clickFrame = Time.frameCount + 1; }
+		internal static void Reset() { downFrame.Clear(); pointer = Vector3.zero; clickFrame = -10; }
 
 		static int Down(string name) { int f; return downFrame.TryGetValue(name, out f) ? f : -10; }
 		static string Name(KeyCode key)
@@ -28,14 +33,14 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get { return pointer; } }
 		public static bool GetKey(KeyCode key) { return GetKey(Name(key)); }
 		public static bool GetKey(string name) { return Down(name) == Time.frameCount; }
 		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
 		public static bool GetKeyDown(string name) { return Down(name) == Time.frameCount; }
 		public static bool GetKeyUp(KeyCode key) { return GetKeyUp(Name(key)); }
 		public static bool GetKeyUp(string name) { return Down(name) + 1 == Time.frameCount; }
-		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return button == clickButton && clickFrame == Time.frameCount; }
 	}
 
 	public enum KeyCode

@@ -145,6 +145,7 @@ public class CreateCharacterFlow : MonoBehaviour
             break;
 
         case 1: // GENDER SCREEN
+            FillPlayerDetails();
             screenGenderSex.Populate();
             NGUITools.SetActive(screenGenderSex.gameObject, true);
             ShowKitty("#kittyNewPlayer06", false);
@@ -521,9 +522,7 @@ public class CreateCharacterFlow : MonoBehaviour
     // Don't check passed in values - should allow player to make adjustments
     private void FillPlayerDetailsFirstTime()
     {
-        // Loads the saved character into the sub screens. Eye and hair preferences go to the
-        // flow's own fields, not screenGenderSex, so the FillPlayerDetails below replaces them
-        // with whatever screenGenderSex holds.
+        // Loads the saved character into the sub screens.
         if (Player.createdCharacter)
         {
             screenName.firstName = Player.character.customFirstName;
@@ -539,8 +538,8 @@ public class CreateCharacterFlow : MonoBehaviour
             playerPersonality[2] = Player.character.pIntro;
             playerPersonality[3] = Player.character.pOld;
             playerPersonality[4] = Player.character.pRom;
-            playerLikesEyes = Player.character.eyeColourPreference;
-            playerLikesHair = Player.character.hairColourPreference;
+            screenGenderSex.likeEyeColour = Player.character.eyeColourPreference;
+            screenGenderSex.likeHairColour = Player.character.hairColourPreference;
         }
         else
         {

@@ -168,7 +168,6 @@ public class FindInDarkLineUp : MonoBehaviour {
 			lineupCharacter[lineupArray[2]].charAnim.ChangeExpression("default");
 			BrightenCharacter(lineupCharacter[lineupArray[0]]);
 			findInDark.spottedSuccessfully = true;
-			Top.Stats.Analytics.MiniGamePlayed("Spot the Waiter", true);
 			action = true;
 			findInDark.restaurantFlow.PlayPositiveResultSoundEffect();
 		} else {
@@ -181,7 +180,6 @@ public class FindInDarkLineUp : MonoBehaviour {
 			BrightenCharacter(lineupCharacter[lineupArray[0]]);
 			BrightenCharacter(lineupCharacter[chosenNumber-1]);
 			findInDark.spottedSuccessfully = false; 
-			Top.Stats.Analytics.MiniGamePlayed("Spot the Waiter", false);
 			Progression.miniGamesFailed[15] = true; Progression.CheckAndUnlockMiniGameFailedAchievement();
 			action = true;
 			findInDark.restaurantFlow.PlayNegativeResultSoundEffect();
@@ -237,7 +235,7 @@ public class FindInDarkLineUp : MonoBehaviour {
 			Debug.Log("Cheat");
 			Top.RemoveCoinsFromPlayer(cheatCost);
 			findInDark.restaurantFlow.PlayMoneySoundEffect();
-			Top.Stats.Analytics.CheatUsed("Waiter Lineup");
+			Top.Stats.Analytics.CheatUsed("Find in the Dark");
 			Top.Stats.UpdateStat("Times Cheated");
 			Top.Stats.UpdateStat("Coins spent on Cheating",(float)cheatCost);
 			NGUITools.SetActive(waiterButtons[lineupArray[2]],false);

@@ -15,6 +15,7 @@ public class OnlineCharacter : MonoBehaviour {
     private const int avatarsPerQuery = 100;
 
     private string currentJSON;
+    private bool sentBackAfterGame;
 
     // Uploads the player's own avatar, creating its document (and so its online ID) the first time
     public void UpdateLocalPlayer() {
@@ -26,9 +27,11 @@ public class OnlineCharacter : MonoBehaviour {
         }
     }
 
-    // Sends back an avatar that has been used in a game: its new dates and times used
+    // Sends back a character that has been used in a game: its new dates and times used (a local one
+    // goes up as a new avatar)
     public void UploadDatabaseCharacter(Character c) {
-        if (Top.hasInternet && c != null && c.realAvatar) {
+        if (Top.hasInternet && c != null) {
+            sentBackAfterGame = true;
             StartCoroutine(SendAvatarCharacter(c));
         }
         else {
@@ -69,7 +72,7 @@ public class OnlineCharacter : MonoBehaviour {
                 yield return StartCoroutine(Request(URL.matchmakerDB + c.onlineID, null));
                 storedDoc = ParseDict(currentJSON);
                 stored = ImportCharacter(storedDoc);
-                if (stored == null && c != Player.character) {
+                if (stored == null && sentBackAfterGame) {
                     // Someone else's avatar that is no longer online stays gone
                     break;
                 }

@@ -325,7 +325,7 @@ public class PerfumeUI : MonoBehaviour
 			Top.RemoveCoinsFromPlayer(cheatCost);
 			sprayPerfume.restaurantFlow.PlayMoneySoundEffect();
 			
-			Top.Stats.Analytics.CheatUsed("Phone Taxi");
+			Top.Stats.Analytics.CheatUsed("Perfume Game");
 			Top.Stats.UpdateStat("Times Cheated");
 			Top.Stats.UpdateStat("Coins spent on Cheating", cheatCost);
 

@@ -262,19 +262,19 @@ public class PlayerProfileScreen : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Wipes save slot "GameA" and its rolling backups, then removes the player's online scores and
-	/// character, then returns to the title screen.
+	/// Removes the player's online character while it is still the player's, wipes save slot "GameA"
+	/// and its rolling backups, removes the online scores, then returns to the title screen.
 	/// </summary>
 	public void NewGame ()
 	{
+		OnlineCharacter newCharacter = Top.go.AddComponent<OnlineCharacter>();
+		newCharacter.DeleteCharacter(Player.character);
+
 		SwapProfileScreen.DeletePlayer("GameA");
 		
 		SaveHelper.RemoveAllRollingBackups();
 		
 		OnlineHighScores.Instance.DeletePlayer();
-
-		OnlineCharacter newCharacter = Top.go.AddComponent<OnlineCharacter>();
-		newCharacter.DeleteCharacter(Player.character);
 		
 		mainMenu.flowMainMenu.flowTop.BackToTitleScreen();
 	}

@@ -379,7 +379,7 @@ public class SelfiePhone : MonoBehaviour
 			Debug.Log("Cheat");
 			Top.RemoveCoinsFromPlayer(cheatCost);
 			selfie.restaurantFlow.PlayMoneySoundEffect();
-			Top.Stats.Analytics.CheatUsed("Phone Taxi");
+			Top.Stats.Analytics.CheatUsed("TakeASelfie");
 			Top.Stats.UpdateStat("Times Cheated");
 			Top.Stats.UpdateStat("Coins spent on Cheating",cheatCost);
 			NGUITools.SetActive(perfectSprite.gameObject, true);

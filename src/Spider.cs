@@ -247,6 +247,7 @@ public class Spider : MonoBehaviour {
 	void OnTutorialComplete(string hash)
 	{
 		Top.SetTutorialCallback(null);
+		showTutorial = false;
 		GetComponent<Animation>()["drop"].speed = 1;
 	}
 	

@@ -19,8 +19,8 @@ public class StatDBTesting : MonoBehaviour {
     List<string> facebookIDList = new List<string>();
     List<string> idList = new List<string>();
 
-    void Update() {
-        
+    void Start() {
+        StartCoroutine(CreateTestCharacters());
     }
 
 	/// <summary>

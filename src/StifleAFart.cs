@@ -455,10 +455,10 @@ public class StifleAFart : MonoBehaviour {
 	public void EndOfDialogue() {
 		
 		
-		// A failed round ending in a bad lie sets the end result from whether the candidate minds
+		// A failed round ending in a bad lie sets the middle result from whether the candidate minds
 		// farts; every other ending clears the middle mini-game fields.
 		if (!chosenCorrectly && badLiar) {
-			restaurantFlow.avatarDateEndMiniGameSuccess = !hatesFarts;
+			restaurantFlow.avatarDateMiddleMiniGameSuccess = !hatesFarts;
 		}
 		else {
 			restaurantFlow.avatarDateMiddleMiniGame = -1;

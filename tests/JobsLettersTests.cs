@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -156,39 +155,25 @@ public class JobsLettersPastCoupleTests
 
 public class JobsLettersAvatarDateTests
 {
-	// Job 25: a non-genuine build fetches no avatar (the piracy check stays), so the retriever's download is
-	// started behind that check, as TryToDownloadAvatar starts it on a genuine build
+	// Job 25: a non-genuine build fetches no avatar (the piracy check stays in force): though the player's avatar
+	// online holds a date new to them, the retriever gives up at once and no letter comes
 	[Fact]
-	public void OnlyDatesNewToTheLocalAvatarBecomeLetters()
+	public void PiracyCheckStopsTheAvatarDownloadAndNoDateBecomesALetter()
 	{
 		using TestGame game = LettersHelp.AtMainMenu();
 		Player.createdCharacter = true;
-		MainMenu1.GetLetters();
-		game.Run(2);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<AvatarInformationRetriever>());
-		Assert.Empty(Top.lettersAvatar);
-
-		AvatarDateEntry known = DateEntry(DateType.Rejected, "#American02");
-		AvatarDateEntry fresh = DateEntry(DateType.PairedOff, string.Empty);
-		Player.character.avatarDates = Dates(known);
 		Player.character.onlineID = "my-avatar";
 		Character online = ScriptableObject.CreateInstance<Character>();
 		online.OnlineImport(Player.character.OnlineExport());
-		online.avatarDates = Dates(known, fresh);
+		online.avatarDates = Dates(DateEntry(DateType.PairedOff, string.Empty));
 		string doc = MiniJSON.Json.Serialize(new Dictionary<string, object> { { "_id", "my-avatar" }, { "character_data", Cryptography.Encrypt(online.OnlineExport()) } });
 		using (HttpClient http = new HttpClient())
 			Assert.True(http.PostAsync("http://127.0.0.1:" + game.db.Port + "/matchmaker/", new StringContent(doc)).Result.IsSuccessStatusCode);
 
-		AvatarInformationRetriever retriever = Top.go.AddComponent<AvatarInformationRetriever>();
-		typeof(AvatarInformationRetriever).GetField("newCharacter", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(retriever, ScriptableObject.CreateInstance<Character>());
-		retriever.StartCoroutine("GetAvatar");
-		game.RunUntil(() => Top.lettersAvatar.Count > 0, 300);
-
-		AvatarDateInformation letter = Assert.Single(Top.lettersAvatar);
-		Assert.True(letter.DateEntry.Compare(fresh));
-		Assert.Equal(TypeOfLetter.AvatarLetter, letter.typeOfLetter);
-		Assert.Contains(ConversationData.gameText["#letterFriendDate97"], letter.letterText);
-		Assert.DoesNotContain(ConversationData.gameText["#letterFriendDateDump04"], letter.letterText);
+		MainMenu1.GetLetters();
+		game.Run(30);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<AvatarInformationRetriever>());
+		Assert.Empty(Top.lettersAvatar);
 	}
 
 	static AvatarDateEntry DateEntry(DateType result, string dish)

@@ -76,9 +76,11 @@ public class JobsMenuCreateCharacterTests
 		flow.screenName.lastNameInput.value = "Byron";
 		flow.screenName.dateMonth = 12;
 		flow.screenName.dateDay = 25;
-		flow.screenName.CheckIfProgressOK();
+		flow.screenName.ChangeGenderUp();	// a man
 		Assert.True(flow.nextButton.gameObject.activeSelf);
-		for (int i = 0; i < 3; i++) game.Command("call CreateCharacterFlow NextScreen");	// gender, stereotype, looks
+		game.Command("call CreateCharacterFlow NextScreen");
+		Assert.Equal("Women", flow.screenGenderSex.likesLabel.text);	// whom a straight man likes
+		for (int i = 0; i < 2; i++) game.Command("call CreateCharacterFlow NextScreen");	// stereotype, looks
 		flow.screenChoice.SelectCharacter(look2);
 		for (int i = 0; i < 17; i++) game.Command("call CreateCharacterFlow NextScreen");	// quiz intro and 15 questions
 		Assert.True(flow.screenAreYouSure.gameObject.activeSelf);
@@ -92,10 +94,45 @@ public class JobsMenuCreateCharacterTests
 		Assert.Same(flow.playerCharacter, Player.character);
 		Assert.Equal("Ada Byron", Player.playerName);
 		Assert.Equal(9, Player.character.horoscopeNumber);	// Capricorn
+		Assert.Equal(0, Player.character.genderNumber);
+		Assert.Equal(0, Player.character.sexualityNumber);
 		Assert.Equal(100u, Menu.Coins);
 		var saved = (Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Menu.SavePath));
 		Assert.True((bool)saved["createdCharacter"]);
 		Assert.Equal("Ada Byron", saved["name"]);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+}
+
+public class JobsMenuEditCharacterTests
+{
+	[Fact]
+	public void EditedCharacterKeepsWhoseEyesAndHairTheyLike()
+	{
+		using TestGame game = Menu.WithSave(save =>
+		{
+			var character = (Dictionary<string, object>)save["character"];
+			character["eyeColourPreference"] = 3;
+			character["hairColourPreference"] = 4;
+		});
+		Assert.Equal(3, Player.character.eyeColourPreference);
+		game.Command("call MainMenu1 ShowPlayerProfileScreen");
+		game.Command("call PlayerProfileScreen EditCharacterGUI");
+		game.Command("call PlayerProfileScreen EditCharacter");
+		CreateCharacterFlow flow = Menu.Live<MainMenu1>().createCharacter;
+		Array.Resize(ref flow.screenStereotype.stereotypeButtons, 10);	// the scene's ten stereotype buttons
+		game.Command("call CreateCharacterFlow NextScreen");	// the name screen, as it was
+		Assert.Equal(ConversationData.gameText["#eyeColour03"] + " " + ConversationData.gameText["#eyeTypeText"], flow.screenGenderSex.eyeColourLabel.text);
+		for (int i = 0; i < 2; i++) game.Command("call CreateCharacterFlow NextScreen");	// stereotype, looks (their own is picked)
+		for (int i = 0; i < 17; i++) game.Command("call CreateCharacterFlow NextScreen");	// quiz intro and 15 questions
+		flow.screenAreYouSure.Continue();
+		game.RunUntil(() => flow.nextButton.gameObject.activeSelf, 300);	// ID card
+		game.Command("call CreateCharacterFlow NextScreen");
+		Assert.False(flow.gameObject.activeSelf);
+
+		Assert.Same(flow.playerCharacter, Player.character);
+		Assert.Equal(3, Player.character.eyeColourPreference);
+		Assert.Equal(4, Player.character.hairColourPreference);
 		Assert.Empty(EngineLoop.exceptions);
 	}
 }
@@ -199,14 +236,20 @@ public class JobsMenuRateGameTests
 
 public class JobsMenuProfileTests
 {
-	[Fact]
-	public void ProfileOptsOutOfOnlineAndDeleteStartsOverWithCharacterCreation()
+	/// <summary>The profile of a player whose avatar the menu has put online (they opted in).</summary>
+	static TestGame AtProfileWithAvatarOnline()
 	{
-		using TestGame game = Menu.WithSave();
-		SaveHelper.SaveRollingBackup();
-		MainMenu1 menu = Menu.Live<MainMenu1>();
+		TestGame game = Menu.WithSave(save => save["onlineOptIn"] = true);
+		game.RunUntil(() => JobsToolsTests.Docs(game, "matchmaker").Count == 1, 300);
 		game.Command("call MainMenu1 ShowPlayerProfileScreen");
-		PlayerProfileScreen profile = menu.playerProfileScreen;
+		return game;
+	}
+
+	[Fact]
+	public void ProfileOptsOutOfOnlineAndTheAvatarLeavesTheDatabase()
+	{
+		using TestGame game = AtProfileWithAvatarOnline();
+		PlayerProfileScreen profile = Menu.Live<MainMenu1>().playerProfileScreen;
 		Assert.True(profile.gameObject.activeSelf);
 		Assert.Equal(Player.character.customFirstName, profile.characterBody.character.customFirstName);
 
@@ -215,11 +258,20 @@ public class JobsMenuProfileTests
 		var saved = (Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Menu.SavePath));
 		Assert.False((bool)saved["onlineOptIn"]);
 		Assert.Equal("", saved["onlineID"]);
+		game.RunUntil(() => JobsToolsTests.Docs(game, "matchmaker").Count == 0, 300);
+	}
 
+	[Fact]
+	public void DeleteStartsOverWithCharacterCreationAndTheAvatarLeavesTheDatabase()
+	{
+		using TestGame game = AtProfileWithAvatarOnline();
+		SaveHelper.SaveRollingBackup();
+		MainMenu1 menu = Menu.Live<MainMenu1>();
 		game.Command("call PlayerProfileScreen DeleteProfileGUI");
 		game.Command("call PlayerProfileScreen NewGame");
 		Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "*.backup"));
 		Assert.False(Player.createdCharacter);
+		game.RunUntil(() => JobsToolsTests.Docs(game, "matchmaker").Count == 0, 300);	// the old avatar is gone
 		game.RunUntil(() => Menu.Live<MainMenu1>() != null && Menu.Live<MainMenu1>() != menu && Menu.Live<MainMenu1>().createCharacter.gameObject.activeSelf, 900);
 		Assert.Empty(EngineLoop.exceptions);
 	}

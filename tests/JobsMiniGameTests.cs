@@ -13,7 +13,7 @@ public class JobsMiniGameTests : IDisposable
 	RestaurantFlow flow;
 
 	/// <summary>The game at the restaurant of a date, then the given mini-game started by the flow's stage.</summary>
-	void StartMiniGame(int id)
+	void StartMiniGame(int id, Action<Character> candidate = null)
 	{
 		game = TestGame.AtMainMenu();
 		// The date scene loaded as the loading screen does it, without its heart transition (the blank scene's
@@ -29,6 +29,7 @@ public class JobsMiniGameTests : IDisposable
 		bool middle = id < 9 || id == 15 || id == 17;
 		if (middle) { DebugPauseScreen.midDateEvent = id; DebugPauseScreen.useDebugMidEvent = true; }
 		else { DebugPauseScreen.endDateEvent = id; DebugPauseScreen.useDebugEndEvent = true; }
+		candidate?.Invoke(Top.candidate);
 		flow.Flow(middle ? 10 : 13);
 		game.Run(10);
 	}
@@ -80,11 +81,43 @@ public class JobsMiniGameTests : IDisposable
 	public void SpiderSquashedReportsSuccessWhenTheCandidateHatesSpiders()
 	{
 		StartMiniGame(1);
-		Talk(() => flow.spiderGame.spider.spiderButton.gameObject.activeInHierarchy && !flow.nextButton.gameObject.activeInHierarchy, 3);
-		flow.spiderGame.spider.Squash();	// the player taps the spider
+		Spider spider = flow.spiderGame.spider;
+		Talk(() => spider.spiderButton.gameObject.activeInHierarchy && !flow.nextButton.gameObject.activeInHierarchy, 3);
+		// The first spider game: the drop clip pauses for the host cat's tutorial, which the player taps away;
+		// then the player's tap on the web (its full-screen button) knocks the spider down onto the table.
+		spider.TutorialPause();
+		Assert.True(Top.IsKittyMessageOpen());
+		TapKitty();
+		spider.DropSpiderOffWeb();
+		game.RunUntil(() => spider.spiderButton.GetComponent<Collider>().enabled, 100);	// landed: it can be tapped
+		spider.Squash();	// the player taps the spider
 		Talk(MiddleOver);
 		// Squashing pleases only a candidate who hates spiders (one with the controlled trait).
 		Assert.Equal(Top.candidate.pControl, flow.avatarDateMiddleMiniGameSuccess);
+	}
+
+	[Fact]
+	public void StifleAFartLostAndBadlyLiedAboutReportsTheMiddleResult()
+	{
+		StartMiniGame(2, candidate => candidate.pIntro = false);	// a candidate who does not mind farts
+		HigherOrLower cards = flow.stifleAFart.higherOrLower;
+		// The cards are dealt from a known seed (an ace or a king shows), so the player's guess is surely wrong.
+		for (int i = 0; i < 10 && !cards.buttonParent.activeInHierarchy; i++)
+		{
+			game.Run(90);
+			UnityEngine.Random.InitState(4);
+			if (flow.nextButton.gameObject.activeInHierarchy) flow.conversationTools.NextButton();
+		}
+		Assert.True(cards.card1.cardNumber == 1 || cards.card1.cardNumber == 13, "card " + cards.card1.cardNumber);
+		if (cards.card1.cardNumber == 13) cards.Higher(); else cards.Lower();
+		cards.card2.FillCard2();	// the flip clip's event
+		Talk(Choosing);
+		flow.choiceBubble.Button2();	// lie
+		flow.stifleAFart.BadLie();	// the wheel's callback
+		Talk(MiddleOver);
+		Assert.Equal(2, flow.avatarDateMiddleMiniGame);
+		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Assert.False(flow.avatarDateEndMiniGameSuccess);
 	}
 
 	[Fact]
@@ -247,8 +280,17 @@ public class JobsMiniGameTests : IDisposable
 		Character candidate = Top.candidate;
 		Talk(() => lineUp.gameObject.activeSelf);
 		int slot = Array.FindIndex(lineUp.lineupCharacter, b => b.character == candidate);
-		lineUp.ChosenCharacter(new GameObject("Button " + (slot + 1)));
-		Talk(MiddleOver);
+		Top.AddCoinsToPlayer(100);
+		string log = JobsShellTests.Logged(() =>
+		{
+			lineUp.Cheat();	// the paid hint that takes a decoy away
+			lineUp.ChosenCharacter(new GameObject("Button " + (slot + 1)));
+			Talk(MiddleOver);
+		});
+		// Analytics name this game, once, and no other
+		Assert.Contains("Flurry: Cheat Used {Cheat Event=Find in the Dark}", log);
+		Assert.Single(log.Split('\n'), line => line.StartsWith("Flurry: Mini Game Played"));
+		Assert.Contains("Game Name=Find in the Dark}", log);
 		Assert.True(flow.findInTheDark.spottedSuccessfully);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
 		Assert.Same(candidate, Top.candidate);
@@ -263,6 +305,9 @@ public class JobsMiniGameTests : IDisposable
 		perfume.perfumeButton.OnPress(true);
 		game.Run((int)Math.Round(perfume.targetTime / EngineLoop.timeStep));
 		perfume.perfumeButton.OnPress(false);
+		Top.AddCoinsToPlayer(100);
+		Assert.Contains("Cheat Event=Perfume Game", JobsShellTests.Logged(perfume.Cheat));	// the paid hint on the time sprayed
+		TapKitty();
 		perfume.FinishedButton();
 		Assert.InRange(perfume.result, 1, 2);
 		Talk(MiddleOver);
@@ -343,7 +388,7 @@ public class JobsMiniGameTests : IDisposable
 		SelfiePhone phone = flow.takeASelfie.selfiePhone;
 		Talk(() => phone.gameObject.activeSelf);
 		Top.AddCoinsToPlayer(100);
-		phone.Cheat();	// the paid light that turns green when both faces look good
+		Assert.Contains("Cheat Event=TakeASelfie", JobsShellTests.Logged(phone.Cheat));	// the paid light that turns green when both faces look good
 		game.RunUntil(() => phone.perfectSprite.color == Color.green, 3000);
 		phone.TakePhoto();
 		Talk(EndOver);

@@ -13,7 +13,7 @@ public class JobsShellTests
 	static string KittyText(SmallKitty kitty) { return kitty.bubble.bubbleText.text; }
 
 	/// <summary>What the game logs (analytics events, opened pages...) while the action runs.</summary>
-	static string Logged(Action action)
+	internal static string Logged(Action action)
 	{
 		TextWriter old = Console.Out;
 		var log = new StringWriter();

@@ -16,7 +16,7 @@ public class JobsToolsTests
 	// The exceptions thrown from the named game class (the blank scene's own gaps elsewhere are not the job's).
 	static Exception[] ThrownIn(string type, int since = 0) { return EngineLoop.exceptions.Skip(since).Where(e => e.StackTrace != null && e.StackTrace.Contains(" " + type + ".")).ToArray(); }
 
-	static JsonArray Docs(TestGame game, string db)
+	internal static JsonArray Docs(TestGame game, string db)
 	{
 		using HttpClient http = new HttpClient();
 		string json = http.GetStringAsync("http://127.0.0.1:" + game.db.Port + "/" + db + "/_all_docs?include_docs=true").Result;
@@ -304,9 +304,22 @@ public class JobsToolsTests
 	public void DatabaseTestingUploadsItsAvatarAndSendsItOnADate()
 	{
 		using TestGame game = TestGame.AtTitleScreen();
-		FillDatabase(game);
+		game.Command("load DatabaseTesting");
+		DatabaseTesting tool = Live<DatabaseTesting>();
+		game.Command("call DatabaseTesting Upload");	// the shown avatar, a generated one
+		game.RunUntil(() => Docs(game, "matchmaker").Count == 1, 300);
+		JsonNode uploaded = Docs(game, "matchmaker")[0];
+		Character stored = ScriptableObject.CreateInstance<Character>();
+		Assert.True(stored.OnlineImport(Cryptography.Decrypt((string)uploaded["doc"]["character_data"])));
+		Assert.Equal(tool.bio.characterName.text, stored.firstName + " " + stored.lastName);
+		Assert.Equal(tool.playerCharacter.onlineID, (string)uploaded["id"]);
+
+		game.Command("call DatabaseTesting FillCharacterWithDates");	// the avatar with a fixed online ID
+		game.Command("key y");
+		game.RunUntil(() => Docs(game, "matchmaker").Count == 62, 600);
 		Assert.Empty(ThrownIn("DatabaseTesting"));
 		JsonArray docs = Docs(game, "matchmaker");
+		Assert.Contains(docs, d => (string)d["id"] == "datedLOADS");
 		Assert.Equal(60, docs.Select(d => (string)d["doc"]["stereotype"] + d["doc"]["gender"] + d["doc"]["sexuality"]).Distinct().Count());
 
 		game.Command("call DatabaseTesting SendOnADate");
@@ -349,14 +362,20 @@ public class JobsToolsTests
 
 	// ---- 85 player-stats DB test ----
 	[Fact]
-	public void StatDbTestingCreatesAPlayerForAnAvatarInTheMatchmakerDb()
+	public void StatDbTestingCreatesTenPlayersLinkedAsFriendsAndAPlayerForAnAvatar()
 	{
 		using TestGame game = TestGame.AtTitleScreen();
 		FillDatabase(game);
 		game.Command("load StatDBTesting");
+		// the scene creates ten test players, then gives each of them all ten as friends
+		game.RunUntil(() => Docs(game, "playerstats").Count == 10 && Docs(game, "playerstats").All(d => d["doc"]["friends"].AsObject().Count == 10), 900);
+		JsonArray players = Docs(game, "playerstats");
+		var ids = players.Select(d => (string)d["id"]).OrderBy(id => id);
+		Assert.All(players, d => Assert.Equal(ids, d["doc"]["friends"].AsObject().Select(f => (string)f.Value).OrderBy(id => id)));
+
 		Live<StatDBTesting>().CreateDBEntry(new StatDBTestEntryData { id = (string)Docs(game, "matchmaker")[0]["id"], name = "Stat Tester", xp = 10 });
-		game.RunUntil(() => Docs(game, "playerstats").Count == 1, 300);
-		Assert.Equal("Stat Tester", (string)Docs(game, "playerstats")[0]["doc"]["online_name"]);
+		game.RunUntil(() => Docs(game, "playerstats").Count == 11, 300);
+		Assert.Contains(Docs(game, "playerstats"), d => (string)d["doc"]["online_name"] == "Stat Tester");
 	}
 
 	// ---- 86 download spreadsheets (the sheets' host is not reachable) ----

@@ -55,7 +55,7 @@ public class ConversationDataTests
 	[Fact]
 	public void SpanishSwitchTranslatesAndGendersThePersonalityName()
 	{
-		// Needs the shipped row "#perscat01,Activ@oa" in TextFiles/Translation/Spanish/t_ui_other_text.csv.
+		// Needs the shipped row "#perscat01,Activ@oa" in TextFiles/Translation/Spanish/t_ui_other_text.txt.
 		EngineLoop.Reset();
 		ConversationData convData = new GameObject("convData").AddComponent<ConversationData>();
 		ConversationData.other_text = new string[][] {

@@ -76,6 +76,10 @@ public class JobsAgencyTests
 
 		game.Command("call LobbyClient Pressed");
 		Assert.Same(Top.queueList[0], Top.client);
+		// the picked client introduces themself: name, job and whom they look for
+		string likes = ConversationData.gameText[Top.client.likesText == "Men" ? "#lobby03" : Top.client.likesText == "Women" ? "#lobby04" : "#lobby05"];
+		Assert.Equal("I am " + Top.client.firstName + ", " + InterestOccupation.GetOccupationString(Top.client.occupation, (Gender)Top.client.genderNumber, true) + ", looking for " + likes + ".",
+			lobby.client1.bubble.bubbleText.text);
 
 		game.Command("call Lobby NextScreenInFlow");
 		Assert.Equal(1, Top.Instance.innerStage);
@@ -147,6 +151,8 @@ public class JobsAgencyTests
 		game.Command("call HotSeatScreen Date");
 		Assert.Equal(1, Top.Instance.innerStage);
 		Assert.True(Top.IsKittyMessageOpen());
+		// the host cat names the match the first date is for
+		Assert.Contains(Top.client.clientDatabaseMatchingCharacter, Top.Kitty.smallKittyDialogue.bubble.bubbleText.text);
 
 		BrowseTo(game, hotSeat, c => FullName(c) == Top.client.clientDatabaseMatchingCharacter);
 		Assert.True(hotSeat.dateButton.gameObject.activeSelf);

@@ -9,15 +9,25 @@ using Object = UnityEngine.Object;
 // clips: the tests call the event method as the clip would and say so.
 public class JobsDateTests
 {
-	/// <summary>The game at the taxi ride to venue, reached from the main menu as the agency leaves for the date.</summary>
-	static FlowDate StartDate(TestGame game, int venue)
+	/// <summary>The game at the taxi ride to venue, reached from the main menu as the agency leaves for the date: the
+	/// lobby's first client with the match the hot seat holds for a first date, or a client and candidate drawn at
+	/// random.</summary>
+	static FlowDate StartDate(TestGame game, int venue, bool lobbyPair = true)
 	{
 		// Scene value: the loading screen's cat is silent (its voice would need the next area's flow).
 		Top.Instance.loadingScreen.kitty.noSFX = true;
 		// Scene wiring: the loading screen's panel is on its own object, so showing the panel shows the screen again.
 		Top.Instance.loadingScreen.loadingScreen = Top.Instance.loadingScreen.GetComponent<UIPanel>();
-		// The client and candidate the agency's lobby and database would have chosen.
-		CreateCharacters.MakeClientAndCandidate();
+		if (lobbyPair)
+		{
+			// The player has made a character (job 11) and picked the first stereotype on the map (job 19), which fills the
+			// lobby and the database.
+			Player.createdCharacter = true;
+			game.Command("call MainMenu1 ProgressionScreenFinished 0");
+			Top.client = Top.queueList[0];
+			Top.candidate = Top.databaseList.First(c => c.firstName + " " + c.lastName == Top.client.clientDatabaseMatchingCharacter);
+		}
+		else CreateCharacters.MakeClientAndCandidate();
 		Top.dateVenue = venue;
 		Top.Instance.topStage = 2;
 		Top.Instance.NextArea();
@@ -25,9 +35,59 @@ public class JobsDateTests
 		return Object.FindObjectOfType<FlowDate>();
 	}
 
-	/// <summary>Plays the restaurant as a player: next button, the right dish, the first topic, the first answer.</summary>
-	static void Play(TestGame game, RestaurantFlow rf, Func<bool> until, int maxPresses = 120)
+	static string[] CandidateHobbies()
 	{
+		Gender g = (Gender)Top.candidate.genderNumber;
+		return new[] { Top.candidate.hobby1, Top.candidate.hobby2, Top.candidate.hobby3 }.Select(h => ToolBox.UpperCaseFirst(InterestOccupation.GetInterestString(h, g))).ToArray();
+	}
+
+	static int Shown(ChoiceBubble b) { return b.choiceButton.Take(5).Count(c => c.gameObject.activeSelf); }
+
+	/// <summary>The player's honest pick in a choice bubble: the weather as seen from the window, a hobby from the
+	/// candidate's bio when asked about theirs, otherwise the first button, which holds the truth.</summary>
+	static int Truthful(RestaurantFlow rf)
+	{
+		ChoiceBubble b = rf.choiceBubble;
+		if (b.buttonLabel[0].text == ConversationData.gameText["#weatherchoice01"]) return rf.rainingOutside ? 1 : 0;
+		int own = Array.FindIndex(b.buttonLabel, l => CandidateHobbies().Contains(l.text));
+		return own >= 0 && own < Shown(b) ? own : 0;
+	}
+
+	/// <summary>A player who has not read the bio nor looked out of the window: asked which of five interests is the
+	/// candidate's, picks one that is not; guesses the weather wrong; elsewhere picks the second answer, a lie or a
+	/// wrong one.</summary>
+	static int Careless(RestaurantFlow rf)
+	{
+		ChoiceBubble b = rf.choiceBubble;
+		if (Shown(b) == 5) return Array.FindIndex(b.buttonLabel, l => !CandidateHobbies().Contains(l.text));
+		return 1 - Truthful(rf) % 2;
+	}
+
+	static readonly string[] Blunders = { "Interest", "Weather" };
+
+	/// <summary>Nudges a reel until a topic the careless player can get wrong lights up, as a player reading the reels
+	/// would.</summary>
+	static void NudgeToBlunder(TestGame game, FruitMachine fm)
+	{
+		foreach (FruitMachineWheel reel in fm.wheelClass)
+		{
+			if (fm.wheelClass.Any(w => Blunders.Contains(w.buttonSubject))) return;
+			FruitMachineItem near = reel.GetComponentsInChildren<FruitMachineItem>().Where(it => it.on && Blunders.Contains(it.buttonTopic))
+				.OrderBy(it => Math.Abs(it.buttonNumber - reel.selectedItem)).FirstOrDefault();
+			if (near == null || Math.Abs(near.buttonNumber - reel.selectedItem) > 3) continue;
+			for (int d = near.buttonNumber - reel.selectedItem; d != 0; d -= Math.Sign(d))
+			{
+				if (d > 0) reel.MoveDown(); else reel.MoveUp();
+				game.Run(90);
+			}
+		}
+	}
+
+	/// <summary>Plays the restaurant as a player: the next button, the right dish, a lit topic, the answers the
+	/// strategy picks, the wheel, the line-up at the bill.</summary>
+	static void Play(TestGame game, RestaurantFlow rf, Func<bool> until, Func<RestaurantFlow, int> answer = null, bool careless = false, int maxPresses = 160)
+	{
+		answer = answer ?? (careless ? (Func<RestaurantFlow, int>)Careless : Truthful);
 		for (int i = 0; i < maxPresses && !until(); i++)
 		{
 			if (rf.fadeAnim.gameObject.activeInHierarchy)
@@ -45,16 +105,32 @@ public class JobsDateTests
 			}
 			else if (rf.menuGame.menu.gameObject.activeInHierarchy)
 				for (int b = 1; b <= 5 && rf.menuGame.menu.gameObject.activeInHierarchy; b++) rf.menuGame.menu.FoodButton(new GameObject(b.ToString()));
-			else if (rf.choiceBubble.gameObject.activeInHierarchy) rf.choiceBubble.Button1();
+			else if (rf.getTheBill.lineUp.gameObject.activeInHierarchy)
+			{
+				// the line-up's buttons are named "Button 1" to "Button 3"; a wrong pick on a first date is refused
+				LineUp lineUp = rf.getTheBill.lineUp;
+				if (careless) lineUp.ChosenCharacter(new GameObject("Button " + (Array.FindIndex(lineUp.lineupCharacter, w => w.characterBody.character != Top.waiter) + 1)));
+				else for (int b = 1; b <= 3 && !rf.getTheBill.spottedCorrectly; b++) lineUp.ChosenCharacter(new GameObject("Button " + b));
+			}
+			else if (rf.choiceBubble.gameObject.activeInHierarchy)
+			{
+				ChoiceBubble b = rf.choiceBubble;
+				new Action[] { b.Button1, b.Button2, b.Button3, b.Button4, b.Button5 }[answer(rf)]();
+			}
 			else if (rf.fruitMachine.gameObject.activeInHierarchy)
 			{
+				FruitMachine fm = rf.fruitMachine;
+				if (careless && fm.wheelClass[0].upButton.gameObject.activeSelf) NudgeToBlunder(game, fm);
 				// the topic buttons' pop-up clip ends in ButtonAnimationFinished
 				var lit = Object.FindObjectsOfType<FruitMachineItem>().Where(it => it.background.activeSelf).ToList();
 				lit.ForEach(it => it.ButtonAnimationFinished());
-				if (lit.Count > 0) rf.fruitMachine.ChooseConversation(lit[0].gameObject);
-				else rf.fruitMachine.SpinWheels();	// the lever's pull
+				if (lit.Count > 0) fm.ChooseConversation((lit.FirstOrDefault(it => careless && Blunders.Contains(it.buttonTopic)) ?? lit[0]).gameObject);
+				else fm.SpinWheels();	// the lever's pull
 			}
 			else if (rf.nextButton.gameObject.activeInHierarchy) rf.conversationTools.NextButton();
+			// a flying bonus left to pass by ends in the cat's comment and its own next button
+			else if (rf.flyingDateItemEvent.nextButtonGameObject.activeInHierarchy) rf.flyingDateItemEvent.NextButtonClicked();
+			if (Top.IsKittyMessageOpen()) Top.Kitty.HideMessage();
 			game.Run(40);
 		}
 		Assert.True(until(), "the date stopped at stage " + rf.stageNumber);
@@ -85,33 +161,114 @@ public class JobsDateTests
 		Assert.Equal(2, Top.candidate.candidateVisitedRestaurants[Top.candidate.candidateNoOfDates]);
 	}
 
+	/// <summary>The restaurant from its greeting, played until the condition holds.</summary>
+	static RestaurantFlow Restaurant(TestGame game, Func<RestaurantFlow, bool> until, bool lobbyPair = true, Func<RestaurantFlow, int> answer = null)
+	{
+		FlowDate fd = StartDate(game, 1, lobbyPair);
+		fd.taxiToRestaurant.NextScreenInFlow();
+		game.Run(5);
+		RestaurantFlow rf = fd.restaurantFlow;
+		Play(game, rf, () => until(rf), answer);
+		return rf;
+	}
+
+	/// <summary>The taxi home's next button and choices until it hands over to the next screen.</summary>
+	static void RideHome(TestGame game, TaxiHomeScreen th, Action<FinalChoiceBubble> choose)
+	{
+		for (int i = 0; i < 40 && th.gameObject.activeInHierarchy; i++, game.Run(40))
+			if (th.finalChoiceBubble.gameObject.activeInHierarchy) choose(th.finalChoiceBubble);
+			else if (th.nextButton.gameObject.activeInHierarchy) th.miniConvTools.NextButton();
+	}
+
 	[Fact]
-	public void Restaurant_RunsFromGreetingToMenu_ThreeStrikesWalkOutToTaxiHome()
+	public void TopicConversation_AnsweredTruthfully_RaisesBothLoveBars_ThenTheWaiterComes()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		RestaurantFlow rf = Restaurant(game, r => r.fruitMachine.gameObject.activeInHierarchy);
+		DateScoring scoring = rf.dateScoring;
+		int client = scoring.clientScore, candidate = scoring.candidateScore;
+		Play(game, rf, () => rf.stageNumber == 7);
+		Assert.NotEqual("", rf.fruitMachine.conversationTopic);
+		// the first date's match likes what it hears, and so does the client
+		Assert.True(scoring.clientScore > client, "client " + client + " -> " + scoring.clientScore);
+		Assert.True(scoring.candidateScore > candidate, "candidate " + candidate + " -> " + scoring.candidateScore);
+		Assert.Equal(scoring.candidateScore + "%", scoring.candidateTotalBar.percentLabel.text);
+		Assert.Equal(0, scoring.lies);
+		Assert.Equal(0, scoring.candidateStrikes);
+	}
+
+	[Fact]
+	public void LieWheel_LieAboutTheExOpensWheel_PaidRespinOnBadLie_GoodLiePleasesTheCandidate_CaughtLieIsAStrike()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		// the first date's middle mini-game: an ex turns up and the client is asked who that was
+		RestaurantFlow rf = Restaurant(game, r => r.stageNumber == 10 && r.choiceBubble.gameObject.activeInHierarchy);
+		WheelOfFortune wof = rf.wheelOfFortune;
+		DateScoring scoring = rf.dateScoring;
+		int client = scoring.clientScore, candidate = scoring.candidateScore, strikes = scoring.candidateStrikes;
+		rf.choiceBubble.Button2();	// the lie
+		Assert.True(wof.gameObject.activeInHierarchy);
+
+		wof.SpinWheelButton();
+		game.RunUntil(() => wof.tapIcon.activeSelf, 900);
+		if (wof.cheatButton.gameObject.activeSelf)	// a bad lie: pay to respin
+		{
+			uint coins = Player.GetCoins();
+			wof.CheatButtonClicked();
+			Assert.Equal(coins - 10, Player.GetCoins());
+			Assert.False(wof.tapIcon.activeSelf);
+			wof.SpinWheelButton();
+			game.RunUntil(() => wof.tapIcon.activeSelf, 900);
+			Assert.False(wof.cheatButton.gameObject.activeSelf);	// one respin only
+		}
+		float badLies = Top.Stats.GetStatValue("Bad Lies");
+		wof.LargeWheelButtonPressed();
+		game.Run(40);
+		Assert.False(wof.gameObject.activeSelf);
+		Assert.Equal(1, scoring.lies);
+		Play(game, rf, () => rf.stageNumber == 11);
+		if (Top.Stats.GetStatValue("Bad Lies") > badLies)
+		{
+			// found out when the ex comes back: the candidate's love bar falls and a strike is shown
+			Assert.Equal(candidate - 20, scoring.candidateScore);
+			Assert.Equal(strikes + 1, scoring.candidateStrikes);
+		}
+		else
+		{
+			// the candidate believes it: their love bar rises
+			Assert.Equal(candidate + 10, scoring.candidateScore);
+			Assert.Equal(strikes, scoring.candidateStrikes);
+		}
+		Assert.Equal(client, scoring.clientScore);
+		Assert.Equal(scoring.candidateScore + "%", scoring.candidateTotalBar.percentLabel.text);
+	}
+
+	[Fact]
+	public void Menu_OrderingTheDishTheCandidateLikes_PleasesThem_GoesOnToTheTopics()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		RestaurantFlow rf = Restaurant(game, r => r.menuGame.menu.gameObject.activeInHierarchy);
+		Assert.Equal(5, rf.stageNumber);
+		int candidate = rf.dateScoring.candidateScore;
+		Play(game, rf, () => rf.stageNumber == 6);
+		Assert.NotEqual("", ConversationTools.selectedFood);
+		// on the first date only the dish the candidate likes is taken
+		Assert.Equal(1, rf.menuGame.likeFood);
+		Assert.Equal(candidate + 10, rf.dateScoring.candidateScore);
+	}
+
+	[Fact]
+	public void Gift_BoughtInTheSalon_IsGivenAtTheTableOnce()
 	{
 		using TestGame game = TestGame.AtMainMenu();
 		FlowDate fd = StartDate(game, 1);
+		Top.dateGiftNumber = 0;	// the salon's gift
 		fd.taxiToRestaurant.NextScreenInFlow();
 		game.Run(5);
 		RestaurantFlow rf = fd.restaurantFlow;
-		Assert.Equal(0, rf.stageNumber);
-		Play(game, rf, () => rf.menuGame.menu.gameObject.activeInHierarchy);
-		Assert.Equal(5, rf.stageNumber);
-
-		for (int s = 0; s < 3; s++) rf.dateScoring.AddAStrike();
-		rf.conversationTools.NextButton();	// the order goes on: with three strikes the candidate walks out
-		Play(game, rf, () => fd.taxiHome.gameObject.activeInHierarchy);
-		Assert.True(rf.dateScoring.badDate);
-	}
-
-	/// <summary>The restaurant from its greeting, played until the condition holds.</summary>
-	static RestaurantFlow Restaurant(TestGame game, Func<RestaurantFlow, bool> until)
-	{
-		FlowDate fd = StartDate(game, 1);
-		fd.taxiToRestaurant.NextScreenInFlow();
-		game.Run(5);
-		RestaurantFlow rf = fd.restaurantFlow;
-		Play(game, rf, () => until(rf));
-		return rf;
+		Play(game, rf, () => rf.stageNumber == 4);
+		Play(game, rf, () => rf.stageNumber == 5);
+		Assert.Equal(-1, Top.dateGiftNumber);
 	}
 
 	[Fact]
@@ -141,102 +298,107 @@ public class JobsDateTests
 	}
 
 	[Fact]
-	public void TopicConversation_AnsweredTruthfully_RunsToItsEndAndTheWaiterComes()
+	public void ThreeBadAnswers_CandidateWalksOut_ClientRidesHomeAlone_LoseScreen_FailedAnalysis()
 	{
 		using TestGame game = TestGame.AtMainMenu();
-		RestaurantFlow rf = Restaurant(game, r => r.stageNumber == 7);
-		Assert.NotEqual("", rf.fruitMachine.conversationTopic);
-		Assert.Equal(0, rf.dateScoring.lies);
-		Assert.Equal(0, rf.dateScoring.candidateStrikes);
-	}
-
-	[Fact]
-	public void LieWheel_LieOpensWheel_PaidRespinOnBadLie_ResultCountsALieAndConversationGoesOn()
-	{
-		using TestGame game = TestGame.AtMainMenu();
-		RestaurantFlow rf = Restaurant(game, r => r.fruitMachine.gameObject.activeInHierarchy);
-		WheelOfFortune wof = rf.wheelOfFortune;
-		NGUITools.SetActive(rf.fruitMachine.gameObject, false);
-		rf.fruitMachine.conversationTopic = "Occupation";	// the topic button's choice
-		rf.ConversationChoice();
-		for (int i = 0; i < 20 && !wof.gameObject.activeInHierarchy; i++, game.Run(40))
-			if (rf.choiceBubble.gameObject.activeInHierarchy) rf.choiceBubble.Button2();	// the lie
-			else if (rf.nextButton.gameObject.activeInHierarchy) rf.conversationTools.NextButton();
-		Assert.True(wof.gameObject.activeInHierarchy, "no lie was offered");
-
-		wof.SpinWheelButton();
-		game.RunUntil(() => wof.tapIcon.activeSelf, 900);
-		if (wof.cheatButton.gameObject.activeSelf)	// a bad lie: pay to respin
-		{
-			uint coins = Player.GetCoins();
-			wof.CheatButtonClicked();
-			Assert.Equal(coins - 10, Player.GetCoins());
-			Assert.False(wof.tapIcon.activeSelf);
-			wof.SpinWheelButton();
-			game.RunUntil(() => wof.tapIcon.activeSelf, 900);
-			Assert.False(wof.cheatButton.gameObject.activeSelf);	// one respin only
-		}
-		wof.LargeWheelButtonPressed();
-		game.Run(40);
-		Assert.False(wof.gameObject.activeSelf);
-		Assert.Equal(1, rf.dateScoring.lies);
-		Assert.True(rf.nextButton.gameObject.activeInHierarchy || rf.stageNumber == 7);
-	}
-
-	[Fact]
-	public void Menu_OrderingADish_GoesOnToTheTopics()
-	{
-		using TestGame game = TestGame.AtMainMenu();
-		RestaurantFlow rf = Restaurant(game, r => r.menuGame.menu.gameObject.activeInHierarchy);
-		Assert.Equal(5, rf.stageNumber);
-		Play(game, rf, () => rf.stageNumber == 6);
-		Assert.NotEqual("", ConversationTools.selectedFood);
-	}
-
-	[Fact]
-	public void Gift_BoughtInTheSalon_IsGivenAtTheTableOnce()
-	{
-		using TestGame game = TestGame.AtMainMenu();
+		Top.Stats.UpdateStat("Dates Completed");	// a date done before (job 65): every unlocked topic is on the reels
 		FlowDate fd = StartDate(game, 1);
-		Top.dateGiftNumber = 0;	// the salon's gift
+		// The salon's gift (job 36): one made for the other sex, which the candidate cannot take.
+		int column = Top.candidate.genderNumber == 0 ? 9 : 8;
+		Top.dateGiftNumber = Enumerable.Range(1, ConversationData.gift_information.Length - 1).First(r => ConversationData.gift_information[r][column] == "0") - 1;
 		fd.taxiToRestaurant.NextScreenInFlow();
 		game.Run(5);
 		RestaurantFlow rf = fd.restaurantFlow;
-		Play(game, rf, () => rf.stageNumber == 4);
-		Play(game, rf, () => rf.stageNumber == 5);
-		Assert.Equal(-1, Top.dateGiftNumber);
-	}
+		// the interests or the weather whenever the reels can show them, with a guess at the candidate's interest that the
+		// bio does not hold or the wrong weather; lies and wrong picks elsewhere, and the wrong waiter for the bill
+		Play(game, rf, () => fd.taxiHome.gameObject.activeInHierarchy, careless: true);
+		Assert.True(rf.dateScoring.candidateStrikes >= 3);
+		Assert.True(rf.dateScoring.badDate);
+		Assert.True(rf.stageNumber < 14);	// the candidate left before the goodbye
 
-	/// <summary>The taxi home after a restaurant date with these scores, played to its end screen.</summary>
-	static FlowDate TaxiHome(TestGame game, int score, Action<FinalChoiceBubble> choose)
-	{
-		FlowDate fd = StartDate(game, 1);
-		fd.restaurantFlow.dateScoring.clientScore = fd.restaurantFlow.dateScoring.candidateScore = score;
-		fd.Flow(2);
 		TaxiHomeScreen th = fd.taxiHome;
-		for (int i = 0; i < 40 && th.gameObject.activeInHierarchy; i++, game.Run(40))
-			if (th.finalChoiceBubble.gameObject.activeInHierarchy) choose(th.finalChoiceBubble);
-			else if (th.nextButton.gameObject.activeInHierarchy) th.miniConvTools.NextButton();
-		return fd;
+		game.Run(90);	// the client's line comes by itself
+		Assert.False(th.candidate.gameObject.activeSelf);
+		Assert.Equal(Top.candidate.firstName + " walked out on me.", th.clientBubble.bubbleText.text);
+		RideHome(game, th, b => b.Button1());
+		Assert.Equal(30, Top.Instance.innerStage);
+		Assert.True(fd.loseScreen.gameObject.activeInHierarchy);
+		fd.loseScreen.NextButton();
+		game.RunUntil(() => fd.analysisScreen.gameObject.activeInHierarchy, 300);
+		Assert.Equal(31, Top.Instance.innerStage);
+		Assert.Equal(DateType.Failed, fd.analysisScreen.howDateWent);
 	}
 
 	[Fact]
-	public void TaxiHome_GreatDate_AskOutConfirmed_GoesToWinScreen_OnlyFirstChoiceBeforeFirstDate()
+	public void VeryLateDate_CandidateHasGone_AnalysisSaysSoAndPays()
 	{
 		using TestGame game = TestGame.AtMainMenu();
-		bool refused = false;
-		FlowDate fd = TaxiHome(game, 100, b =>
+		FlowDate fd = StartDate(game, 1);
+		Top.client.clientMinutesLate = 45;	// the salon's clock: the makeover ran 45 minutes over
+		fd.taxiToRestaurant.NextScreenInFlow();
+		game.Run(5);
+		RestaurantFlow rf = fd.restaurantFlow;
+		Play(game, rf, () => fd.taxiHome.gameObject.activeInHierarchy);
+		Assert.True(rf.dateScoring.extremelyLate);
+		Assert.Equal(0, rf.stageNumber);	// the waiter sends the client home from the door
+		RideHome(game, fd.taxiHome, b => b.Button1());
+		fd.loseScreen.NextButton();
+		uint coins = Player.GetCoins();
+		game.RunUntil(() => fd.analysisScreen.gameObject.activeInHierarchy, 300);
+		Analysis analysis = fd.analysisScreen;
+		Assert.Equal(DateType.Failed, analysis.howDateWent);
+		Assert.Equal(ConversationData.gameText["#postdate22" + "abcde"[Top.client.speechVoice] + "_good"], analysis.clientComment.text);
+		Assert.Equal(ConversationData.gameText["#postdate22" + "abcde"[Top.candidate.speechVoice] + "_bad_dumped"], analysis.candidateComment.text);
+		game.Run(600);
+		Assert.True(Player.GetCoins() > coins);
+	}
+
+	[Fact]
+	public void FirstDate_PlayedTruthfully_AskingOutWins_OnlyTheFirstChoiceBeforeAnyDate_AnalysisPaysSavesAndReturns()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		FlowDate fd = StartDate(game, 1);
+		fd.taxiToRestaurant.NextScreenInFlow();
+		game.Run(5);
+		RestaurantFlow rf = fd.restaurantFlow;
+		Play(game, rf, () => fd.taxiHome.gameObject.activeInHierarchy);
+		Assert.Equal(0, rf.dateScoring.candidateStrikes);
+		TaxiHomeScreen th = fd.taxiHome;
+		// both enjoyed it: the client's "ask out" is open and the candidate says yes
+		int threshold = int.Parse(ConversationData.proposal_thresholds_scoring[2][1 + Top.candidate.successLevel]);
+		Assert.True(rf.dateScoring.candidateScore >= threshold, rf.dateScoring.candidateScore + " < " + threshold);
+		bool refused = false, open = false;
+		RideHome(game, th, b =>
 		{
 			if (!refused)
 			{
+				open = b.choiceButton[0].GetComponent<Collider>().enabled;
 				b.Button3();	// before the first completed date only the first choice can be confirmed
 				refused = !b.sure && b.gameObject.activeInHierarchy;
 			}
 			b.Button1();	// ask out, then confirm
 		});
 		Assert.True(refused);
+		Assert.True(open);
 		Assert.Equal(40, Top.Instance.innerStage);
-		Assert.True(fd.winScreen.gameObject.activeInHierarchy);
+		Assert.True(fd.winScreen.gameObject.activeInHierarchy);	// job 64: the couple celebrates
+
+		uint xp = Player.xpTotal, coins = Player.GetCoins();
+		DateTime saved = DateTime.Now;
+		fd.winScreen.NextScreenInFlow();
+		game.RunUntil(() => fd.analysisScreen.gameObject.activeInHierarchy, 300);
+		Assert.Equal(DateType.PairedOff, fd.analysisScreen.howDateWent);
+		game.Run(600);
+		Assert.True(Player.xpTotal > xp);
+		Assert.True(Player.GetCoins() > coins);
+		Assert.Contains(System.IO.Directory.GetFiles(Application.persistentDataPath, "*", System.IO.SearchOption.AllDirectories), f => System.IO.File.GetLastWriteTime(f) >= saved);
+
+		fd.analysisScreen.NextButton();	// skips the animation
+		game.Run(60);
+		// The skipped animation's clip events (total coins, name badge, XP, reputation) end in the final next button.
+		fd.analysisScreen.ShowNextButton();
+		fd.analysisScreen.NextButton();
+		game.RunUntil(() => Object.FindObjectOfType<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
 	}
 
 	[Fact]
@@ -269,44 +431,5 @@ public class JobsDateTests
 			Assert.True(ev.flyingDateItemCherub.gameObject.activeSelf);
 		}
 		Assert.False(ev.CanSpawn());
-	}
-
-	[Fact]
-	public void LoseScreen_AfterBadDate_ThenFailedAnalysis()
-	{
-		using TestGame game = TestGame.AtMainMenu();
-		FlowDate fd = StartDate(game, 1);
-		fd.restaurantFlow.dateScoring.badDate = true;
-		fd.Flow(30);
-		Assert.True(fd.loseScreen.gameObject.activeInHierarchy);
-		fd.loseScreen.NextButton();
-		game.RunUntil(() => fd.analysisScreen.gameObject.activeInHierarchy, 300);
-		Assert.Equal(31, Top.Instance.innerStage);
-		Assert.Equal(DateType.Failed, fd.analysisScreen.howDateWent);
-	}
-
-	[Fact]
-	public void Analysis_AfterWin_PaysXpAndCoins_Saves_NextReturnsToMainMenu()
-	{
-		using TestGame game = TestGame.AtMainMenu();
-		FlowDate fd = TaxiHome(game, 100, b => b.Button1());
-		Assert.True(fd.winScreen.gameObject.activeInHierarchy);	// job 64: the couple celebrates
-		uint xp = Player.xpTotal, coins = Player.GetCoins();
-		DateTime saved = DateTime.Now;
-		Character client = Top.client;
-		fd.winScreen.NextScreenInFlow();
-		game.RunUntil(() => fd.analysisScreen.gameObject.activeInHierarchy, 300);
-		Assert.Equal(DateType.PairedOff, fd.analysisScreen.howDateWent);
-		game.Run(600);
-		Assert.True(Player.xpTotal > xp);
-		Assert.True(Player.GetCoins() > coins);
-		Assert.Contains(System.IO.Directory.GetFiles(Application.persistentDataPath, "*", System.IO.SearchOption.AllDirectories), f => System.IO.File.GetLastWriteTime(f) >= saved);
-
-		fd.analysisScreen.NextButton();	// skips the animation
-		game.Run(60);
-		// The skipped animation's clip events (total coins, name badge, XP, reputation) end in the final next button.
-		fd.analysisScreen.ShowNextButton();
-		fd.analysisScreen.NextButton();
-		game.RunUntil(() => Object.FindObjectOfType<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
 	}
 }

@@ -87,7 +87,7 @@ public class JobsLettersMailboxTests
 	public void MailboxListsOpensRewardsAndDeletesLetters()
 	{
 		using TestGame game = LettersHelp.AtMainMenu();
-		MatchedCoupleInformation couple = LettersHelp.CoupleLetter(DateTime.UtcNow.AddHours(-2));
+		MatchedCoupleInformation couple = LettersHelp.CoupleLetter(DateTime.UtcNow.AddDays(-3).AddHours(-2));
 		MatchedCoupleInformation notYet = LettersHelp.CoupleLetter(DateTime.UtcNow.AddHours(1));
 		Top.lettersPastCouples.Add(couple);
 		Top.lettersPastCouples.Add(notYet);
@@ -98,6 +98,7 @@ public class JobsLettersMailboxTests
 		MailSubscreen mail = UnityEngine.Object.FindObjectOfType<MainMenu1>().mailSubscreen;
 		MailItemButton button = Assert.Single(LettersHelp.Live<MailItemButton>(mail.grid));
 		Assert.Same(couple, button.letterInfo);
+		Assert.Equal("3 days ago", button.dateLabel.text);	// the letter's age
 		Assert.False(button.deleteButton.gameObject.activeSelf);
 
 		button.OpenLetter();
@@ -187,8 +188,10 @@ public class JobsLettersAvatarDateTests
 		AvatarDateInformation letter = Assert.Single(Top.lettersAvatar);
 		Assert.True(letter.DateEntry.Compare(fresh));
 		Assert.Equal(TypeOfLetter.AvatarLetter, letter.typeOfLetter);
-		Assert.Contains(ConversationData.gameText["#letterFriendDate97"], letter.letterText);
-		Assert.DoesNotContain(ConversationData.gameText["#letterFriendDateDump04"], letter.letterText);
+		// the date it tells of, by the date's name
+		Assert.Contains(letter.GetOtherCharacter().firstName + " asked you out and you said yes!", letter.letterText);
+		Assert.DoesNotContain("turned", letter.letterText);
+		Assert.DoesNotContain("@", letter.letterText);
 	}
 
 	static AvatarDateEntry DateEntry(DateType result, string dish)
@@ -264,6 +267,7 @@ public class JobsLettersLeaderboardTests
 				new Dictionary<string, object> { { "2002", "bob-online" } });
 			Player.onlineID = "ann-online";
 			Player.facebookID = "1001";
+			Player.character.customFirstName = "Ann";	// the first name given at character creation (job 11)
 			Player.highscoreSaveData.lastDailyUpdateTime = DateTime.UtcNow.AddDays(-7);
 
 			OnlineHighScores.Instance.UpdateLocalData();
@@ -271,7 +275,12 @@ public class JobsLettersLeaderboardTests
 
 			FacebookInformation letter = Assert.Single(Top.lettersFacebook);
 			Assert.Equal(5 + 10, letter.bonusCoins);
-			Assert.False(string.IsNullOrEmpty(letter.letterText));
+			// it greets the player, and tells each table's final place and its coins, with the neighbour
+			Assert.StartsWith("Dear Ann,", letter.letterText);
+			Assert.Contains("You finished the week top of Reputation and earn 10 coins! Not even Bob Friend could catch you.", letter.letterText);
+			Assert.Contains("In Couples Made you came last (2nd): 5 coins. Bob Friend is the one to beat there.", letter.letterText);
+			Assert.Contains("See you at the top, Ann!", letter.letterText);
+			Assert.DoesNotContain("@", letter.letterText);
 			Assert.Equal(2, Player.highscoreSaveData.GetWeeklyRank("matches_made"));
 			Assert.InRange(Player.highscoreSaveData.lastDailyUpdateTime, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
 		}

@@ -11,6 +11,7 @@ public class JobsMiniGameTests : IDisposable
 {
 	TestGame game;
 	RestaurantFlow flow;
+	int startClient, startCandidate;
 
 	/// <summary>The game at the restaurant of a date, then the given mini-game started by the flow's stage.</summary>
 	void StartMiniGame(int id)
@@ -29,8 +30,19 @@ public class JobsMiniGameTests : IDisposable
 		bool middle = id < 9 || id == 15 || id == 17;
 		if (middle) { DebugPauseScreen.midDateEvent = id; DebugPauseScreen.useDebugMidEvent = true; }
 		else { DebugPauseScreen.endDateEvent = id; DebugPauseScreen.useDebugEndEvent = true; }
+		startClient = flow.dateScoring.clientScore;
+		startCandidate = flow.dateScoring.candidateScore;
 		flow.Flow(middle ? 10 : 13);
 		game.Run(10);
+	}
+
+	/// <summary>The result on the love bars: the candidate's rises when the game went well and falls when not.</summary>
+	void Scored(bool success)
+	{
+		int candidate = flow.dateScoring.candidateScore - startCandidate;
+		Assert.True(success ? candidate > 0 : candidate < 0, "candidate score moved by " + candidate);
+		Assert.True(flow.dateScoring.clientScore >= startClient);
+		Assert.Equal(flow.dateScoring.candidateScore + "%", flow.dateScoring.candidateTotalBar.percentLabel.text);
 	}
 
 	/// <summary>Presses the date's next button whenever it shows, until done.</summary>
@@ -74,6 +86,9 @@ public class JobsMiniGameTests : IDisposable
 		// A caught lie is a success only with a candidate who takes the ex's side (no romantic trait).
 		Assert.Equal(0, flow.avatarDateMiddleMiniGame);
 		Assert.Equal(!Top.candidate.pRom, flow.avatarDateMiddleMiniGameSuccess);
+		// found out: the candidate's love bar falls and a strike is shown
+		Assert.Equal(startCandidate - 20, flow.dateScoring.candidateScore);
+		Assert.Equal(1, flow.dateScoring.candidateStrikes);
 	}
 
 	[Fact]
@@ -85,6 +100,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(MiddleOver);
 		// Squashing pleases only a candidate who hates spiders (one with the controlled trait).
 		Assert.Equal(Top.candidate.pControl, flow.avatarDateMiddleMiniGameSuccess);
+		Scored(flow.avatarDateMiddleMiniGameSuccess);
 	}
 
 	[Fact]
@@ -97,6 +113,7 @@ public class JobsMiniGameTests : IDisposable
 		phone.Accept();
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -114,6 +131,7 @@ public class JobsMiniGameTests : IDisposable
 		new Action[] { ui.Button1Press, ui.Button2Press, ui.Button3Press, ui.Button4Press }[index]();
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -125,6 +143,7 @@ public class JobsMiniGameTests : IDisposable
 		new Action[] { flow.choiceBubble.Button1, flow.choiceBubble.Button2, flow.choiceBubble.Button3, flow.choiceBubble.Button4, flow.choiceBubble.Button5 }[index]();
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -139,6 +158,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(EndOver);
 		Assert.True(flow.getTheBill.spottedCorrectly);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -153,6 +173,7 @@ public class JobsMiniGameTests : IDisposable
 		clouds.First(c => c != first && c.topic == first.topic).SendMessage("OnClick");
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -173,6 +194,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(MiddleOver);
 		Assert.Equal(3, flow.flirtingGame.gameScore);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -200,6 +222,7 @@ public class JobsMiniGameTests : IDisposable
 		spot.ConfirmAppearance();
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -220,6 +243,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(MiddleOver);
 		Assert.True(dessert.ateDessert);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -234,6 +258,7 @@ public class JobsMiniGameTests : IDisposable
 		picture.CandidateClicked();
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -251,6 +276,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(MiddleOver);
 		Assert.True(flow.findInTheDark.spottedSuccessfully);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 		Assert.Same(candidate, Top.candidate);
 	}
 
@@ -267,6 +293,7 @@ public class JobsMiniGameTests : IDisposable
 		Assert.InRange(perfume.result, 1, 2);
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -290,6 +317,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(EndOver);
 		Assert.StartsWith(Top.client.firstName, board.resultLabel.text);	// "<client> pays"
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -314,6 +342,7 @@ public class JobsMiniGameTests : IDisposable
 		foreach (int b in seen) simon.PressButton(new GameObject("Button" + (b + 1)));
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -334,6 +363,7 @@ public class JobsMiniGameTests : IDisposable
 		}
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -348,5 +378,6 @@ public class JobsMiniGameTests : IDisposable
 		phone.TakePhoto();
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 }

@@ -130,26 +130,29 @@ public class JobsToolsTests
 	{
 		using TestGame game = TestGame.AtTitleScreen();
 		string saved = Application.dataPath + "/Resources/TextFiles/SavedCharacters/";
-		Directory.CreateDirectory(saved);	// the project's folder of saved test characters
 		game.Command("load CharacterTesting");
 		CharacterTesting testing = Live<CharacterTesting>();
 		Assert.Empty(ThrownIn("CharacterTesting"));
+		Assert.Contains("Sample.txt", testing.loadList.items);	// the project's saved test character
 		Character shown = testing.testCharacter;
 		Assert.Same(shown, testing.bigCharacter.character);
 		Assert.Equal(shown.firstName + " " + shown.lastName, testing.bossNameInput.value);
 		Assert.Equal(((Gender)shown.genderNumber).ToString("F"), testing.genGender.text);
 
 		string name = "jobs-tools-" + Guid.NewGuid().ToString("N");
-		testing.saveInput.label = new GameObject("save name").AddComponent<UILabel>();	// the input's label (scene wiring)
-		testing.saveInput.label.text = name;
+		game.Command("set CharacterTesting.saveInput label self");	// the input's own label (scene wiring)
+		game.Command("set CharacterTesting.saveInput value " + name);
 		game.Command("call CharacterTesting SaveCharacter");
 		Assert.Contains(name + ".txt", testing.loadList.items);
 		string face = shown.firstName + shown.face + shown.hairstyle;
 		game.Command("call CharacterTesting RandomCharacter");
-		testing.loadList.value = name + ".txt";
+		game.Command("set CharacterTesting.loadList value " + name + ".txt");
 		game.Command("call CharacterTesting LoadCharacter");
 		File.Delete(saved + name + ".txt");
 		Assert.Equal(face, shown.firstName + shown.face + shown.hairstyle);
+		game.Command("set CharacterTesting.loadList value Sample.txt");
+		game.Command("call CharacterTesting LoadCharacter");
+		Assert.Equal("Tom Thornwood", shown.firstName + " " + shown.lastName);
 
 		game.Command("call CharacterTesting UpdateSpreadsheets");
 		game.Run(60);
@@ -416,7 +419,6 @@ public class JobsToolsTests
 	public void TagAnalysisCountsTheOccupationTags()
 	{
 		using TestGame game = TestGame.AtTitleScreen();
-		Directory.CreateDirectory(Application.dataPath + "/Resources/TextFiles/Interests_Analysis");	// the project's output folder
 		game.Command("load AnalyseInterests");
 		game.Command("call AnalyseInterests SpitOutOccupationMetaData");
 		game.Command("call AnalyseInterests SpitOutInterestsMetaData");

@@ -32,6 +32,7 @@ public class JobsDateTests
 		Top.Instance.topStage = 2;
 		Top.Instance.NextArea();
 		game.RunUntil(() => Object.FindObjectOfType<FlowDate>()?.taxiToRestaurant.gameObject.activeInHierarchy == true && LoadingScreen.lastScreen == 3, 600);
+		TestGame.ParticleCurves();
 		return Object.FindObjectOfType<FlowDate>();
 	}
 

@@ -24,6 +24,7 @@ public class JobsMiniGameTests : IDisposable
 		Application.LoadLevel(3);
 		game.Run(1);
 		top.LoadingFinished();
+		TestGame.ParticleCurves();
 		FlowDate flowDate = Object.FindObjectOfType<FlowDate>();
 		flowDate.NextScreen();	// the taxi's next button
 		flow = flowDate.restaurantFlow;

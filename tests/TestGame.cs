@@ -39,6 +39,18 @@ public sealed class TestGame : IDisposable
 		return game;
 	}
 
+	/// <summary>Scene values the blank scene leaves null (issue 12 gives them blank ones): the particle effects' curves,
+	/// which every love-bar change plays.</summary>
+	public static void ParticleCurves()
+	{
+		foreach (UIParticles p in UnityEngine.Object.FindObjectsOfType(typeof(UIParticles), true))
+		{
+			p.speedOverTime = p.speedOverTime ?? new AnimationCurve();
+			p.sizeOverTime = p.sizeOverTime ?? new AnimationCurve();
+			p.colorOverTime = p.colorOverTime ?? new Gradient();
+		}
+	}
+
 	/// <summary>A host command, as typed on the host's standard input.</summary>
 	public void Command(string line) { Assert.True(Program.Command(line.Split(' ', 4))); }
 

@@ -11,6 +11,7 @@ public class JobsMiniGameTests : IDisposable
 {
 	TestGame game;
 	RestaurantFlow flow;
+	int startClient, startCandidate;
 
 	/// <summary>The game at the restaurant of a date, then the given mini-game started by the flow's stage.</summary>
 	void StartMiniGame(int id, Action<Character> candidate = null)
@@ -23,6 +24,7 @@ public class JobsMiniGameTests : IDisposable
 		Application.LoadLevel(3);
 		game.Run(1);
 		top.LoadingFinished();
+		TestGame.ParticleCurves();
 		FlowDate flowDate = Object.FindObjectOfType<FlowDate>();
 		flowDate.NextScreen();	// the taxi's next button
 		flow = flowDate.restaurantFlow;
@@ -30,8 +32,19 @@ public class JobsMiniGameTests : IDisposable
 		if (middle) { DebugPauseScreen.midDateEvent = id; DebugPauseScreen.useDebugMidEvent = true; }
 		else { DebugPauseScreen.endDateEvent = id; DebugPauseScreen.useDebugEndEvent = true; }
 		candidate?.Invoke(Top.candidate);
+		startClient = flow.dateScoring.clientScore;
+		startCandidate = flow.dateScoring.candidateScore;
 		flow.Flow(middle ? 10 : 13);
 		game.Run(10);
+	}
+
+	/// <summary>The result on the love bars: the candidate's rises when the game went well and falls when not.</summary>
+	void Scored(bool success)
+	{
+		int candidate = flow.dateScoring.candidateScore - startCandidate;
+		Assert.True(success ? candidate > 0 : candidate < 0, "candidate score moved by " + candidate);
+		Assert.True(flow.dateScoring.clientScore >= startClient);
+		Assert.Equal(flow.dateScoring.candidateScore + "%", flow.dateScoring.candidateTotalBar.percentLabel.text);
 	}
 
 	/// <summary>Presses the date's next button whenever it shows, until done.</summary>
@@ -75,6 +88,9 @@ public class JobsMiniGameTests : IDisposable
 		// A caught lie is a success only with a candidate who takes the ex's side (no romantic trait).
 		Assert.Equal(0, flow.avatarDateMiddleMiniGame);
 		Assert.Equal(!Top.candidate.pRom, flow.avatarDateMiddleMiniGameSuccess);
+		// found out: the candidate's love bar falls and a strike is shown
+		Assert.Equal(startCandidate - 20, flow.dateScoring.candidateScore);
+		Assert.Equal(1, flow.dateScoring.candidateStrikes);
 	}
 
 	[Fact]
@@ -94,6 +110,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(MiddleOver);
 		// Squashing pleases only a candidate who hates spiders (one with the controlled trait).
 		Assert.Equal(Top.candidate.pControl, flow.avatarDateMiddleMiniGameSuccess);
+		Scored(flow.avatarDateMiddleMiniGameSuccess);
 	}
 
 	[Fact]
@@ -118,6 +135,9 @@ public class JobsMiniGameTests : IDisposable
 		Assert.Equal(2, flow.avatarDateMiddleMiniGame);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
 		Assert.False(flow.avatarDateEndMiniGameSuccess);
+		// the fart and the lie found out: the candidate's love bar falls and a strike is shown
+		Assert.True(flow.dateScoring.candidateScore < startCandidate);
+		Assert.Equal(1, flow.dateScoring.candidateStrikes);
 	}
 
 	[Fact]
@@ -130,6 +150,7 @@ public class JobsMiniGameTests : IDisposable
 		phone.Accept();
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -147,6 +168,7 @@ public class JobsMiniGameTests : IDisposable
 		new Action[] { ui.Button1Press, ui.Button2Press, ui.Button3Press, ui.Button4Press }[index]();
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -158,6 +180,7 @@ public class JobsMiniGameTests : IDisposable
 		new Action[] { flow.choiceBubble.Button1, flow.choiceBubble.Button2, flow.choiceBubble.Button3, flow.choiceBubble.Button4, flow.choiceBubble.Button5 }[index]();
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -172,6 +195,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(EndOver);
 		Assert.True(flow.getTheBill.spottedCorrectly);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -186,6 +210,7 @@ public class JobsMiniGameTests : IDisposable
 		clouds.First(c => c != first && c.topic == first.topic).SendMessage("OnClick");
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -206,6 +231,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(MiddleOver);
 		Assert.Equal(3, flow.flirtingGame.gameScore);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -233,6 +259,7 @@ public class JobsMiniGameTests : IDisposable
 		spot.ConfirmAppearance();
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -253,6 +280,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(MiddleOver);
 		Assert.True(dessert.ateDessert);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -267,6 +295,7 @@ public class JobsMiniGameTests : IDisposable
 		picture.CandidateClicked();
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -293,6 +322,7 @@ public class JobsMiniGameTests : IDisposable
 		Assert.Contains("Game Name=Find in the Dark}", log);
 		Assert.True(flow.findInTheDark.spottedSuccessfully);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 		Assert.Same(candidate, Top.candidate);
 	}
 
@@ -312,6 +342,7 @@ public class JobsMiniGameTests : IDisposable
 		Assert.InRange(perfume.result, 1, 2);
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -335,6 +366,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(EndOver);
 		Assert.StartsWith(Top.client.firstName, board.resultLabel.text);	// "<client> pays"
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -359,6 +391,7 @@ public class JobsMiniGameTests : IDisposable
 		foreach (int b in seen) simon.PressButton(new GameObject("Button" + (b + 1)));
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -379,6 +412,7 @@ public class JobsMiniGameTests : IDisposable
 		}
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]
@@ -393,5 +427,6 @@ public class JobsMiniGameTests : IDisposable
 		phone.TakePhoto();
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 }

@@ -11,19 +11,22 @@ public static class SceneLoader
 {
 	// Scene index -> the root Top.Flow finds there (LoadingScreen loads the credits, screen 5, as scene 4).
 	static readonly Type[] sceneRoots = { typeof(TitleScreen), typeof(FlowMainMenu), typeof(FlowDatingAgency), typeof(FlowDate), typeof(GameCompleteScreen) };
-	// Arrays get this many blank elements: the largest constant index the game uses on a scene array is 20
-	// (CreateCharacterFlow's continue sounds).
+	// Arrays get this many blank elements unless SceneFacts knows the scene's: the largest constant index the
+	// game uses on a scene array is 20 (CreateCharacterFlow's continue sounds).
 	const int ArrayLength = 21;
 	static readonly Assembly game = typeof(Top).Assembly;
 	static int depth;
-	// The shared instances made so far (inactive ones are not found by FindObjectsOfType).
+	// The shared instances made so far (inactive ones are not found by FindObjectsOfType); Top's outlive a scene.
 	static readonly Dictionary<Type, Component> made = new Dictionary<Type, Component>();
+	// The root being built (shared objects sit under it) and the game objects being filled, outermost first.
+	static Transform root;
+	static List<Component> holders = new List<Component>();
 
 	public static void Install()
 	{
 		EngineLoop.LoadSceneIndex = LoadScene;
 		EngineLoop.LoadSceneName = LoadScene;
-		EngineLoop.BlankComponentAdded = c => { if (c.GetType().Assembly == game) Fill(c, c.transform); };
+		EngineLoop.BlankComponentAdded = c => { if (c.GetType().Assembly == game) FillRoot(c); else FillAssets(c); };
 	}
 
 	public static void LoadScene(int index)
@@ -41,28 +44,21 @@ public static class SceneLoader
 		Type rootType = game.GetType(name);
 		if (rootType == null || !typeof(MonoBehaviour).IsAssignableFrom(rootType)) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no such root type."); return null; }
 		EngineLoop.Hold();
-		made.Clear();
 		try
 		{
-			// Top and the online singletons that nothing references but their own Instance.
-			if (index == 0 && Live(typeof(Top)) == null)
-			{
-				var top = new GameObject("Top", typeof(Top), typeof(PlayerStatsDB), typeof(OnlineHighScores)) { blank = true }.GetComponent<Top>();
-				Fill(top, top.transform);
-			}
-			var root = new GameObject(name, rootType, typeof(UIRoot)) { blank = true };
+			var g = new GameObject(name, rootType, typeof(UIRoot)) { blank = true };
+			PixelPerfect(g.GetComponent<UIRoot>());
 			// A test scene's root sits under a UI root and its camera, as NGUI lays scenes out (CharacterBody
 			// scales its sprites' great-grandparent).
-			if (index < 0) root.transform.SetParent(Child("Camera", Child("UI Root", null).transform).transform, false);
-			var screen = (MonoBehaviour)root.GetComponent(rootType);
-			Fill(screen, root.transform);
+			if (index < 0) g.transform.SetParent(Child("Camera", Child("UI Root", null).transform).transform, false);
+			var screen = (MonoBehaviour)g.GetComponent(rootType);
+			// Top (with the title screen beside it) and the online singletons that nothing references but their own Instance.
+			if (index == 0 && Live(typeof(Top)) == null)
+				FillRoot(new GameObject("Top", typeof(Top), typeof(PlayerStatsDB), typeof(OnlineHighScores)) { blank = true }.GetComponent<Top>());
+			FillRoot(screen);
 			// The first scene's Initialize finds or makes Top; the game-complete scene also shows the credits
 			// (stage 5), so no later scene sets the stage.
-			if (index == 0)
-			{
-				var init = new GameObject("Initialize") { blank = true }.AddComponent<Initialize>();
-				Fill(init, init.transform);
-			}
+			if (index == 0) FillRoot(new GameObject("Initialize") { blank = true }.AddComponent<Initialize>());
 			return screen;
 		}
 		finally { EngineLoop.Release(); }
@@ -71,70 +67,138 @@ public static class SceneLoader
 	static Object Live(Type t)
 	{
 		foreach (Object o in Object.FindObjectsOfType(t)) if (o.GetType() == t) return o;
-		return null;
+		return made.TryGetValue(t, out Component hidden) && hidden ? hidden : null;
 	}
 
-	/// <summary>Fills every null serialized field of a game object with a blank one of the field's type.</summary>
-	static void Fill(object target, Transform parent)
+	static void FillRoot(Component c)
 	{
-		for (Type t = target.GetType(); t != null && t.Assembly == game; t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-				object v = f.GetValue(target);
-				if (v != null && !(v is Object o && !o)) continue;
-				object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, parent, f.Name);
-				if (blank != null) f.SetValue(target, blank);
-			}
+		Transform outer = root;
+		List<Component> outerHolders = holders;
+		root = c.transform.root;
+		holders = new List<Component>();
+		try { Fill(c, c.transform, c.GetType().Name, -1); } finally { root = outer; holders = outerHolders; }
 	}
 
-	static object Blank(Type type, Transform parent, string name)
+	/// <summary>Fills every null serialized field of a game object with a blank one of the field's type, and sets the
+	/// scene facts known for its fields (path: "Holder.field" of the field it sits in; slot: its index in that array).</summary>
+	static void Fill(object target, Transform parent, string path, int slot)
+	{
+		if (target is Component c) holders.Add(c);
+		try
+		{
+			for (Type t = target.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					string key = t.Name + "." + f.Name, at = path + "." + f.Name;
+					object fact = SceneFacts.Get(at) ?? SceneFacts.Get(key);
+					if (fact is Array values && !f.FieldType.IsInstanceOfType(fact)) fact = slot >= 0 && slot < values.Length ? values.GetValue(slot) : null;
+					if (fact == SceneFacts.Self) { f.SetValue(target, ((Component)target).GetComponent(f.FieldType)); continue; }
+					if (f.FieldType.IsInstanceOfType(fact)) { f.SetValue(target, fact); continue; }
+					object v = f.GetValue(target);
+					if (v != null && !(v is Object o && !o)) continue;
+					// A widget that sits in the group of another of the holder's widgets.
+					Transform under = fact is SceneFacts.With w ? ((Component)t.GetField(w.field).GetValue(target)).transform.parent : parent;
+					object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, under, f.Name, key, fact);
+					if (blank is Component made && made.GetType().Assembly != game) Members(made, at, key);
+					if (blank != null) f.SetValue(target, blank);
+				}
+		}
+		finally { if (target is Component) holders.RemoveAt(holders.Count - 1); }
+	}
+
+	/// <summary>A blank of the type for the field "key" (fact: what SceneFacts knows of it), under parent.</summary>
+	static object Blank(Type type, Transform parent, string name, string key, object fact = null, int slot = -1)
 	{
 		if (type == typeof(string)) return "";
 		if (type.IsArray && type.GetArrayRank() == 1)
 		{
 			Type e = type.GetElementType();
+			string[] names = fact as string[];
 			// An array of a type no blank can be made of (abstract, interface) holds nothing.
-			Array a = Array.CreateInstance(e, e.IsAbstract || e.IsInterface ? 0 : ArrayLength);
-			if (!e.IsValueType) for (int i = 0; i < a.Length; i++) a.SetValue(Blank(e, parent, name + i), i);
+			Array a = Array.CreateInstance(e, e.IsAbstract || e.IsInterface ? 0 : names?.Length ?? (fact as int?) ?? ArrayLength);
+			if (!e.IsValueType)
+				for (int i = 0; i < a.Length; i++)
+				{
+					object element = Blank(e, parent, names?[i] ?? name + i, key, null, i);
+					// A named slot: its object and the group it sits in carry the name that the code reads.
+					if (names != null && element is Component s) s.name = s.transform.parent.name = names[i];
+					else if (names != null && element is GameObject g) g.name = g.transform.parent.name = names[i];
+					a.SetValue(element, i);
+				}
 			return a;
 		}
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+		// Curves and gradients as the inspector makes them: a curve with no keys (0 everywhere), a white gradient.
+		if (type == typeof(AnimationCurve)) return new AnimationCurve();
+		if (type == typeof(Gradient)) return new Gradient();
 		if (type.IsAbstract || type.IsInterface || type.IsValueType || typeof(Delegate).IsAssignableFrom(type)) return null;
-		if (type == typeof(GameObject)) return Child(name, parent);
+		if (type == typeof(GameObject))
+		{
+			GameObject g = Child(name, parent);
+			if (fact is SceneFacts.Children k) for (int i = 0; i < k.count; i++) Child(name + i, g.transform).AddComponent(k.type);
+			return g;
+		}
 		if (type == typeof(Transform)) return Child(name, parent).transform;
 		if (typeof(Component).IsAssignableFrom(type))
-		{
-			// The game's own scripts: one shared instance per type, the live one if there is one.
-			if (type.Assembly == game)
-			{
-				Object live = Live(type);
-				if (live == null && made.TryGetValue(type, out Component hidden) && hidden) live = hidden;
-				if (live != null) return live;
-				GameObject holder = Child(type.Name, parent);
-				// A script that shows its own object (a sub-screen, a popup) starts hidden until its code
-				// does; so does another scene's root, which Top.Flow finds once that scene is loaded.
-				if (ShowsItself(type) || Array.IndexOf(sceneRoots, type) >= 0) holder.SetActive(false);
-				Component instance = made[type] = holder.AddComponent(type);
-				Fill(instance, instance.transform);
-				return instance;
-			}
-			Component component = FillAssets(Child(name, parent).AddComponent(type));
-			// An NGUI UI root holds the camera that draws it (Top's UI camera is read back for screenshots).
-			if (type == typeof(UIRoot)) Child("Camera", component.transform).AddComponent<Camera>();
-			return component;
-		}
-		if (typeof(ScriptableObject).IsAssignableFrom(type)) return ScriptableObject.CreateInstance(type);
+			return type.Assembly == game ? Script(type, parent, name, key, slot) : FillAssets(Child(name, parent).AddComponent(type));
+		// A game asset (a character) is the scene author's to assign: unassigned, it stays null.
+		if (typeof(ScriptableObject).IsAssignableFrom(type)) return type.Assembly == game ? null : ScriptableObject.CreateInstance(type);
 		if (typeof(Object).IsAssignableFrom(type)) { var asset = (Object)Activator.CreateInstance(type, true); asset.name = name; return asset; }
 		// Plain serializable classes are nested no deeper than Unity's own limit of 7.
 		if (type.Assembly == game && type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null && depth < 7)
 		{
 			object plain = Activator.CreateInstance(type);
 			depth++;
-			try { Fill(plain, parent); } finally { depth--; }
+			try { Fill(plain, parent, key, slot); } finally { depth--; }
 			return plain;
 		}
 		return null;
+	}
+
+	/// <summary>A game script in a field of the innermost holder: null for the holder's own type; the holder up the
+	/// chain that has the type (a part's way back to its screen); the scene's one instance of a shared type;
+	/// else a part of its own, under the holder (or on the holder's own object, when its code gets the holder
+	/// from there).</summary>
+	static Component Script(Type type, Transform parent, string name, string key, int slot)
+	{
+		Component holder = holders.Count > 0 ? holders[holders.Count - 1] : null;
+		if (holder != null && holder.GetType() == type) return null;
+		for (int i = holders.Count - 2; i >= 0; i--) if (type.IsInstanceOfType(holders[i])) return holders[i];
+		if (Array.IndexOf(sceneRoots, type) >= 0) return (Component)Live(type);
+		// Top is built before the flows' scenes: it holds none of their screens.
+		if (root.GetComponents<Top>().Length > 0 && HeldByFlow(type)) return null;
+		bool shared = Shared(type);
+		if (shared && Live(type) is Component live) return live;
+		GameObject g = holder != null && !shared && GetsOwn(type, holder.GetType()) ? holder.gameObject : Child(name, shared ? root : parent);
+		// A script that shows its own object (a sub-screen, a popup, a bubble) starts hidden until its code does.
+		if (g != holder?.gameObject && ShowsItself(type)) g.SetActive(false);
+		Component instance = g.AddComponent(type);
+		if (shared) made[type] = instance;
+		Fill(instance, instance.transform, key, slot);
+		return instance;
+	}
+
+	/// <summary>What the game holds once per scene: Top and what it holds (its managers), what the scene's flows hold
+	/// (their screens and sound tools), and a script with a static field of its own type (its instance).</summary>
+	static bool Shared(Type type)
+	{
+		if (type == typeof(Top) || Holds(typeof(Top), type) || HeldByFlow(type)) return true;
+		foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			if (f.FieldType == type) return true;
+		return false;
+	}
+
+	static bool HeldByFlow(Type type)
+	{
+		foreach (Type r in sceneRoots) if (r.Name.StartsWith("Flow") && Holds(r, type)) return true;
+		return false;
+	}
+
+	static bool Holds(Type holder, Type type)
+	{
+		foreach (FieldInfo f in holder.GetFields(BindingFlags.Instance | BindingFlags.Public)) if (f.FieldType == type) return true;
+		return false;
 	}
 
 	/// <summary>A popup that hides its own object but never shows it is shown through the first self-showing game
@@ -147,7 +211,7 @@ public static class SceneLoader
 			|| ShowsItself(h.GetType()) || !SetsOwnActive(h.GetType(), 0x16) || h.GetComponents<MonoBehaviour>().Length > 1
 			|| ReachesObjectOf(f)) return null;
 		Component own = h.gameObject.AddComponent(type);
-		Fill(own, own.transform);
+		Fill(own, own.transform, h.GetType().Name + "." + f.Name, -1);
 		return own;
 	}
 
@@ -174,6 +238,20 @@ public static class SceneLoader
 		return setsOwnActive[(type, ldcBool)] = found;
 	}
 
+	/// <summary>Whether the type's own code gets the holder's script from its own object (ldarg.0; call GetComponent&lt;H&gt;).</summary>
+	static bool GetsOwn(Type type, Type holder)
+	{
+		foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		{
+			byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+			if (il == null) continue;
+			for (int i = 1; i + 5 <= il.Length; i++)
+				if (il[i - 1] == 0x02 && (il[i] == 0x28 || il[i] == 0x6F) && Resolve(m.Module, il, i + 1) is MethodInfo c
+					&& c.Name == "GetComponent" && c.IsGenericMethod && c.GetGenericArguments()[0] == holder) return true;
+		}
+		return false;
+	}
+
 	/// <summary>Whether the field's class reads the field's gameObject or transform (ldfld f; call get_gameObject|get_transform).</summary>
 	static bool ReachesObjectOf(FieldInfo f)
 	{
@@ -189,10 +267,24 @@ public static class SceneLoader
 		return false;
 	}
 
-	static bool Named(Module module, byte[] il, int at, string name)
+	static bool Named(Module module, byte[] il, int at, string name) { return Resolve(module, il, at)?.Name == name; }
+
+	static MethodBase Resolve(Module module, byte[] il, int at)
 	{
-		try { return module.ResolveMethod(BitConverter.ToInt32(il, at))?.Name == name; }
-		catch (ArgumentException) { return false; }
+		try { return module.ResolveMethod(BitConverter.ToInt32(il, at)); }
+		catch (ArgumentException) { return null; }
+	}
+
+	/// <summary>Sets the scene facts known for the members of an engine or NGUI component in the field at (or key).</summary>
+	static void Members(Component c, string at, string key)
+	{
+		foreach (MemberInfo m in c.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
+		{
+			object fact = SceneFacts.Get(at + "." + m.Name) ?? SceneFacts.Get(key + "." + m.Name);
+			if (fact == null) continue;
+			if (m is PropertyInfo p) p.SetValue(c, fact);
+			else if (m is FieldInfo f) f.SetValue(c, fact);
+		}
 	}
 
 	/// <summary>An engine or NGUI component from the scene holds its assets (material, texture, clip...): blank ones.</summary>
@@ -201,16 +293,21 @@ public static class SceneLoader
 		foreach (PropertyInfo p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
 			if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && IsAsset(p.PropertyType) && p.GetValue(c) == null)
 			{
-				try { p.SetValue(c, Blank(p.PropertyType, null, p.Name)); }
+				try { p.SetValue(c, Blank(p.PropertyType, null, p.Name, null)); }
 				catch (TargetInvocationException) { }	// a setter that needs more than a blank asset
 			}
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-			if (IsAsset(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Blank(f.FieldType, null, f.Name));
+			if (IsAsset(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Blank(f.FieldType, null, f.Name, null));
 			// and the widgets it is wired to (an input's label): blank ones on its children.
 			else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.GetValue(c) == null)
 				f.SetValue(c, FillAssets(Child(f.Name, c.transform).AddComponent(f.FieldType)));
+		// An NGUI UI root holds the camera that draws it (Top's UI camera is read back for screenshots).
+		if (c is UIRoot r) { PixelPerfect(r); Child("Camera", c.transform).AddComponent<Camera>(); }
 		return c;
 	}
+
+	/// <summary>NGUI scales a pixel-perfect UI root so that its height in pixels spans 2 world units.</summary>
+	static void PixelPerfect(UIRoot r) { r.transform.localScale = Vector3.one * (2f / r.manualHeight); }
 
 	static bool IsAsset(Type t)
 	{

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -18,9 +19,8 @@ public static class SceneLoader
 	static int depth;
 	// The shared instances made so far (inactive ones are not found by FindObjectsOfType); Top's outlive a scene.
 	static readonly Dictionary<Type, Component> made = new Dictionary<Type, Component>();
-	// The root being built (shared objects sit under it) and the game objects being filled, outermost first.
+	// The root being built: shared objects sit under it.
 	static Transform root;
-	static List<Component> holders = new List<Component>();
 
 	public static void Install()
 	{
@@ -73,57 +73,64 @@ public static class SceneLoader
 	static void FillRoot(Component c)
 	{
 		Transform outer = root;
-		List<Component> outerHolders = holders;
 		root = c.transform.root;
-		holders = new List<Component>();
-		try { Fill(c, c.transform, c.GetType().Name, -1); } finally { root = outer; holders = outerHolders; }
+		try { Fill(c, c.transform, c.GetType().Name, -1); } finally { root = outer; }
 	}
 
 	/// <summary>Fills every null serialized field of a game object with a blank one of the field's type, and sets the
 	/// scene facts known for its fields (path: "Holder.field" of the field it sits in; slot: its index in that array).</summary>
 	static void Fill(object target, Transform parent, string path, int slot)
 	{
-		if (target is Component c) holders.Add(c);
-		try
+		// Fields that sit in another field's object come after the rest.
+		var later = new List<(FieldInfo, string, string, SceneFacts.In)>();
+		for (Type t = target.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+				string key = t.Name + "." + f.Name, at = path + "." + f.Name;
+				object fact = SceneFacts.Get(at) ?? SceneFacts.Get(key);
+				if (fact is Array values && !f.FieldType.IsArray) fact = slot >= 0 && slot < values.Length ? values.GetValue(slot) : null;
+				if (fact == SceneFacts.Self) { f.SetValue(target, ((Component)target).GetComponent(f.FieldType)); continue; }
+				if (fact == SceneFacts.Live) { f.SetValue(target, Live(f.FieldType)); continue; }
+				if (fact is SceneFacts.Is same) { f.SetValue(target, Follow(same.path, parent)); continue; }
+				if (f.FieldType.IsInstanceOfType(fact)) { f.SetValue(target, fact); continue; }
+				object v = f.GetValue(target);
+				if (v != null && !(v is Object o && !o)) continue;
+				if (fact is SceneFacts.In inside) { later.Add((f, key, at, inside)); continue; }
+				object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, parent, f.Name, key, fact, -1, target);
+				if (blank is Component widget && widget.GetType().Assembly != game) Members(widget, at, key, target);
+				if (blank != null) f.SetValue(target, blank);
+			}
+		foreach ((FieldInfo f, string key, string at, SceneFacts.In inside) in later)
 		{
-			for (Type t = target.GetType(); t != null && t.Assembly == game; t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-					string key = t.Name + "." + f.Name, at = path + "." + f.Name;
-					object fact = SceneFacts.Get(at) ?? SceneFacts.Get(key);
-					if (fact is Array values && !f.FieldType.IsInstanceOfType(fact)) fact = slot >= 0 && slot < values.Length ? values.GetValue(slot) : null;
-					if (fact == SceneFacts.Self) { f.SetValue(target, ((Component)target).GetComponent(f.FieldType)); continue; }
-					if (f.FieldType.IsInstanceOfType(fact)) { f.SetValue(target, fact); continue; }
-					object v = f.GetValue(target);
-					if (v != null && !(v is Object o && !o)) continue;
-					// A widget that sits in the group of another of the holder's widgets.
-					Transform under = fact is SceneFacts.With w ? ((Component)t.GetField(w.field).GetValue(target)).transform.parent : parent;
-					object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, under, f.Name, key, fact);
-					if (blank is Component made && made.GetType().Assembly != game) Members(made, at, key);
-					if (blank != null) f.SetValue(target, blank);
-				}
+			Transform into = ((Component)f.DeclaringType.GetField(inside.field).GetValue(target)).transform;
+			object blank = Blank(f.FieldType, into, f.Name, key, null, -1, target);
+			Transform own = (blank as Component)?.transform ?? ((GameObject)blank).transform, group = own.parent;
+			own.SetParent(into, false);
+			Object.DestroyImmediate(group.gameObject);
+			if (blank is Component widget && widget.GetType().Assembly != game) Members(widget, at, key, target);
+			f.SetValue(target, blank);
 		}
-		finally { if (target is Component) holders.RemoveAt(holders.Count - 1); }
 	}
 
 	/// <summary>A blank of the type for the field "key" (fact: what SceneFacts knows of it), under parent.</summary>
-	static object Blank(Type type, Transform parent, string name, string key, object fact = null, int slot = -1)
+	static object Blank(Type type, Transform parent, string name, string key, object fact = null, int slot = -1, object holder = null)
 	{
 		if (type == typeof(string)) return "";
 		if (type.IsArray && type.GetArrayRank() == 1)
 		{
 			Type e = type.GetElementType();
-			string[] names = fact as string[];
+			Array slots = fact as Array;
 			// An array of a type no blank can be made of (abstract, interface) holds nothing.
-			Array a = Array.CreateInstance(e, e.IsAbstract || e.IsInterface ? 0 : names?.Length ?? (fact as int?) ?? ArrayLength);
+			Array a = Array.CreateInstance(e, e.IsAbstract || e.IsInterface ? 0 : slots?.Length ?? (fact as int?) ?? ArrayLength);
 			if (!e.IsValueType)
 				for (int i = 0; i < a.Length; i++)
 				{
-					object element = Blank(e, parent, names?[i] ?? name + i, key, null, i);
+					object slotFact = slots?.GetValue(i);
+					object element = Blank(e, parent, slotFact as string ?? name + i, key, slotFact, i, holder);
 					// A named slot: its object and the group it sits in carry the name that the code reads.
-					if (names != null && element is Component s) s.name = s.transform.parent.name = names[i];
-					else if (names != null && element is GameObject g) g.name = g.transform.parent.name = names[i];
+					Transform named = (element as Component)?.transform ?? (element as GameObject)?.transform;
+					if (slotFact is string slotName && named != null) named.name = named.parent.name = slotName;
 					a.SetValue(element, i);
 				}
 			return a;
@@ -136,12 +143,14 @@ public static class SceneLoader
 		if (type == typeof(GameObject))
 		{
 			GameObject g = Child(name, parent);
-			if (fact is SceneFacts.Children k) for (int i = 0; i < k.count; i++) Child(name + i, g.transform).AddComponent(k.type);
+			// Children the scene gives it, with just the component named (not blank ones).
+			if (fact is SceneFacts.Children k)
+				for (int i = 0; i < k.count; i++) new GameObject(name + i, k.types).transform.SetParent(g.transform, false);
 			return g;
 		}
 		if (type == typeof(Transform)) return Child(name, parent).transform;
 		if (typeof(Component).IsAssignableFrom(type))
-			return type.Assembly == game ? Script(type, parent, name, key, slot) : FillAssets(Child(name, parent).AddComponent(type));
+			return type.Assembly == game ? Script(type, parent, name, key, slot, holder as Component) : FillAssets(Child(name, parent).AddComponent(type));
 		// A game asset (a character) is the scene author's to assign: unassigned, it stays null.
 		if (typeof(ScriptableObject).IsAssignableFrom(type)) return type.Assembly == game ? null : ScriptableObject.CreateInstance(type);
 		if (typeof(Object).IsAssignableFrom(type)) { var asset = (Object)Activator.CreateInstance(type, true); asset.name = name; return asset; }
@@ -156,15 +165,15 @@ public static class SceneLoader
 		return null;
 	}
 
-	/// <summary>A game script in a field of the innermost holder: null for the holder's own type; the holder up the
-	/// chain that has the type (a part's way back to its screen); the scene's one instance of a shared type;
-	/// else a part of its own, under the holder (or on the holder's own object, when its code gets the holder
+	/// <summary>A game script in a field of the holder (under parent): null for the holder's own type; the script of
+	/// that type that the holder sits in (a part's way back to its screen); the scene's one instance of a shared
+	/// type; else a part of its own, under the holder (or on the holder's own object, when its code gets the holder
 	/// from there).</summary>
-	static Component Script(Type type, Transform parent, string name, string key, int slot)
+	static Component Script(Type type, Transform parent, string name, string key, int slot, Component holder)
 	{
-		Component holder = holders.Count > 0 ? holders[holders.Count - 1] : null;
 		if (holder != null && holder.GetType() == type) return null;
-		for (int i = holders.Count - 2; i >= 0; i--) if (type.IsInstanceOfType(holders[i])) return holders[i];
+		for (Transform t = parent; t != null; t = t.parent)
+			foreach (Component c in t.gameObject.GetComponents(type)) if (c != holder) return c;
 		if (Array.IndexOf(sceneRoots, type) >= 0) return (Component)Live(type);
 		// Top is built before the flows' scenes: it holds none of their screens.
 		if (root.GetComponents<Top>().Length > 0 && HeldByFlow(type)) return null;
@@ -275,16 +284,34 @@ public static class SceneLoader
 		catch (ArgumentException) { return null; }
 	}
 
-	/// <summary>Sets the scene facts known for the members of an engine or NGUI component in the field at (or key).</summary>
-	static void Members(Component c, string at, string key)
+	/// <summary>Sets the scene facts known for the members of an engine or NGUI component in the holder's field at (or
+	/// key): a value, or a call of the holder's method added to an event list (a tween's onFinished).</summary>
+	static void Members(Component c, string at, string key, object holder)
 	{
 		foreach (MemberInfo m in c.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
 		{
 			object fact = SceneFacts.Get(at + "." + m.Name) ?? SceneFacts.Get(key + "." + m.Name);
-			if (fact == null) continue;
-			if (m is PropertyInfo p) p.SetValue(c, fact);
-			else if (m is FieldInfo f) f.SetValue(c, fact);
+			if (fact is SceneFacts.Calls call && m is FieldInfo list && list.GetValue(c) is List<EventDelegate> events)
+			{
+				MethodInfo method = holder.GetType().GetMethod(call.method);
+				EventDelegate.Add(events, () => method.Invoke(holder, null));
+			}
+			else if (m is PropertyInfo p && fact != null) p.SetValue(c, fact);
+			else if (m is FieldInfo f && fact != null) f.SetValue(c, fact);
 		}
+	}
+
+	/// <summary>The object at a field path ("Type.field.field…") from the script of that type that the place sits in,
+	/// or else the scene's live one.</summary>
+	static object Follow(string path, Transform from)
+	{
+		string[] names = path.Split('.');
+		Type type = game.GetType(names[0]);
+		object v = null;
+		for (Transform t = from; t != null && v == null; t = t.parent) v = t.gameObject.GetComponents(type).FirstOrDefault();
+		v ??= Live(type);
+		for (int i = 1; i < names.Length && v != null; i++) v = v.GetType().GetField(names[i]).GetValue(v);
+		return v;
 	}
 
 	/// <summary>An engine or NGUI component from the scene holds its assets (material, texture, clip...): blank ones.</summary>

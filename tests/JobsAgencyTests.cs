@@ -14,8 +14,6 @@ public class JobsAgencyTests
 		// The player has made a character (job 11) and picked the first stereotype on the map (job 19).
 		Player.createdCharacter = true;
 		game.Command("call MainMenu1 ProgressionScreenFinished 0");
-		// Scene data the blank scene lacks: the loading screen's host cat is silent.
-		Top.Instance.loadingScreen.kitty.noSFX = true;
 		game.Command("call MainMenu1 NextAreaInFlow");
 		// the loading screen has uncovered the lobby
 		game.RunUntil(() => LoadingScreen.lastScreen == 2 && Top.allowPause, 600);
@@ -302,9 +300,6 @@ public class JobsAgencyTests
 	{
 		using TestGame game = AtSalon(out FlowDatingAgency agency);
 		GiftScreen gifts = agency.salon.giftScreenGUI;
-		// Scene data the blank scene lacks: the sort buttons' arrows.
-		foreach (UIButton b in new[] { gifts.sortNameButton, gifts.sortCostButton })
-			foreach (string arrow in new[] { "up", "down" }) new GameObject(arrow).transform.SetParent(b.transform, false);
 
 		game.Command("call SalonScreen ShowGiftsList");
 		GiftItemButton[] buttons = gifts.grid.GetComponentsInChildren<GiftItemButton>();

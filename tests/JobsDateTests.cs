@@ -12,10 +12,6 @@ public class JobsDateTests
 	/// <summary>The game at the taxi ride to venue, reached from the main menu as the agency leaves for the date.</summary>
 	static FlowDate StartDate(TestGame game, int venue)
 	{
-		// Scene value: the loading screen's cat is silent (its voice would need the next area's flow).
-		Top.Instance.loadingScreen.kitty.noSFX = true;
-		// Scene wiring: the loading screen's panel is on its own object, so showing the panel shows the screen again.
-		Top.Instance.loadingScreen.loadingScreen = Top.Instance.loadingScreen.GetComponent<UIPanel>();
 		// The client and candidate the agency's lobby and database would have chosen.
 		CreateCharacters.MakeClientAndCandidate();
 		Top.dateVenue = venue;
@@ -30,13 +26,7 @@ public class JobsDateTests
 	{
 		for (int i = 0; i < maxPresses && !until(); i++)
 		{
-			if (rf.fadeAnim.gameObject.activeInHierarchy)
-			{
-				// the fade tweens' finished event, at the dark midpoint and at the end
-				rf.fadeAnim.HalfWay();
-				game.Run(40);
-				rf.fadeAnim.HalfWay();
-			}
+			if (rf.fadeAnim.gameObject.activeInHierarchy) { }	// the fade runs its course
 			else if (rf.wheelOfFortune.gameObject.activeInHierarchy)
 			{
 				rf.wheelOfFortune.SpinWheelButton();
@@ -122,15 +112,18 @@ public class JobsDateTests
 		FruitMachine fm = rf.fruitMachine;
 		Assert.Equal(6, rf.stageNumber);
 		Player.tutorial.SetMessageSeen("#tutorial28");
+		Top.AddCoinsToPlayer(5);	// for a nudge
 		uint coins = Player.GetCoins();
 		fm.SpinWheels();	// the lever's pull
 		game.RunUntil(() => fm.wheelClass[0].upButton.gameObject.activeSelf, 900);
-		// The scene stand-in gives the three reels one shared blank reel, so every stop is a triple: the jackpot (difficulty 1).
-		Assert.Equal(coins + 20, Player.GetCoins());
-		string paid = fm.wheelClass[0].buttonSubject;
-		fm.wheelClass[0].MoveDown();	// a paid nudge; a new topic's triple pays again, the paid one does not
+		// Three reels showing one topic pay the jackpot (difficulty 1), once per topic.
+		string Triple() { return fm.wheelClass.Take(3).Select(w => w.buttonSubject).Distinct().Count() == 1 ? fm.wheelClass[0].buttonSubject : null; }
+		string paid = Triple();
+		Assert.Equal(coins + (paid != null ? 20 : 0), Player.GetCoins());
+		coins = Player.GetCoins();
+		fm.wheelClass[0].MoveDown();	// a paid nudge
 		game.Run(90);
-		Assert.Equal(coins + 20 - 5 + (fm.wheelClass[0].buttonSubject != paid ? 20 : 0), Player.GetCoins());
+		Assert.Equal(coins - 5 + (Triple() != null && Triple() != paid ? 20 : 0), Player.GetCoins());
 
 		FruitMachineItem lit = Object.FindObjectsOfType<FruitMachineItem>().First(it => it.background.activeSelf);
 		lit.ButtonAnimationFinished();	// its pop-up clip's event

@@ -32,14 +32,6 @@ static class Menu
 		return game;
 	}
 
-	/// <summary>Scene data for a second move between areas: the loading screen's panel is its own object, which
-	/// its transition out hid after the first move and Show shows again.</summary>
-	public static void LoadingPanelIsItsOwnObject()
-	{
-		LoadingScreen loading = global::Top.Instance.loadingScreen;
-		loading.loadingScreen = loading.GetComponent<UIPanel>();
-	}
-
 	public static Dictionary<string, object> Top(Dictionary<string, object> save) { return (Dictionary<string, object>)save["top"]; }
 
 	/// <summary>Taps the host cat's clipboard (or HUD bubble) whenever it takes a tap, until done.</summary>
@@ -65,11 +57,6 @@ public class JobsMenuCreateCharacterTests
 		using TestGame game = TestGame.AtMainMenu();
 		CreateCharacterFlow flow = Menu.Live<MainMenu1>().createCharacter;
 		game.RunUntil(() => flow.gameObject.activeSelf, 100);
-		// The scene holds ten stereotype buttons and the three looks sit in slots named "1".."3"
-		// (the blank scene gives a longer array and unnamed slots).
-		Array.Resize(ref flow.screenStereotype.stereotypeButtons, 10);
-		GameObject look2 = flow.screenChoice.characterButton[1].gameObject;
-		look2.transform.SetParent(new GameObject("2").transform, false);
 
 		Menu.TapUntil(game, () => flow.screenName.gameObject.activeSelf);
 		flow.screenName.firstNameInput.value = "Ada";
@@ -79,7 +66,7 @@ public class JobsMenuCreateCharacterTests
 		flow.screenName.CheckIfProgressOK();
 		Assert.True(flow.nextButton.gameObject.activeSelf);
 		for (int i = 0; i < 3; i++) game.Command("call CreateCharacterFlow NextScreen");	// gender, stereotype, looks
-		flow.screenChoice.SelectCharacter(look2);
+		game.Command("call CreateScreenChoice SelectCharacter CreateScreenChoice.characterButton[1]");	// the second look
 		for (int i = 0; i < 17; i++) game.Command("call CreateCharacterFlow NextScreen");	// quiz intro and 15 questions
 		Assert.True(flow.screenAreYouSure.gameObject.activeSelf);
 		flow.screenAreYouSure.Continue();
@@ -89,7 +76,7 @@ public class JobsMenuCreateCharacterTests
 		game.Command("call CreateCharacterFlow NextScreen");
 		Menu.TapUntil(game, () => Player.createdCharacter);
 
-		Assert.Same(flow.playerCharacter, Player.character);
+		Assert.Same(flow.screenChoice.characterBody[1].character, Player.character);
 		Assert.Equal("Ada Byron", Player.playerName);
 		Assert.Equal(9, Player.character.horoscopeNumber);	// Capricorn
 		Assert.Equal(100u, Menu.Coins);
@@ -330,7 +317,6 @@ public class JobsMenuLevelUpTests
 		});
 		MainMenu1 menu = Menu.Live<MainMenu1>();
 		MapSubscreen map = menu.progressionScreen.mapScreen;
-		Array.Resize(ref map.buildings, 10);	// the scene's map has a building per stereotype
 		Menu.TapUntil(game, () => map.gameObject.activeSelf, 1500);
 		map.StereotypeClicked((int)StereoType.Hippy);
 		map.ContinueButtonClicked();
@@ -355,7 +341,6 @@ public class JobsMenuGameCompleteTests
 			save["town"] = "Oldtown";
 			Menu.Top(save)["defeatedKitty"] = true;
 		});
-		Menu.LoadingPanelIsItsOwnObject();
 		Menu.TapUntil(game, () => global::Top.Instance.topStage == 4 && global::Top.allowPause);
 		GameCompleteScreen credits = global::Top.Instance.completeScreen;
 		Assert.False(credits.tapToContinueLabel.gameObject.activeSelf);
@@ -379,7 +364,6 @@ public class JobsMenuCreditsTests
 	public void CreditsFromThePauseMenuLoopUntilTappedBackToTheMenu()
 	{
 		using TestGame game = Menu.WithSave();
-		Menu.LoadingPanelIsItsOwnObject();
 		global::Top.pauseMenu.ShowCredits();
 		Assert.Equal(5, global::Top.Instance.topStage);
 		game.RunUntil(() => global::Top.Instance.completeScreen != null, 600);
@@ -408,7 +392,6 @@ public class JobsMenuShopTests
 			save["coins"] = 150;
 		});
 		ShopScreen shop = Menu.Live<MainMenu1>().shopScreen;
-		shop.shopButtonPrefab.transform.SetParent(shop.grid.transform, false);	// the scene keeps the button template in the grid
 		game.Command("call MainMenu1 ShowShop");
 		game.Command("call ShopScreen FillRestaurantButtons");
 		shop.shopButtonList[0].BuyItem();	// Le Petit Jardin, level 2, 100 coins

@@ -16,13 +16,10 @@ public class JobsMiniGameTests : IDisposable
 	void StartMiniGame(int id)
 	{
 		game = TestGame.AtMainMenu();
-		// The date scene loaded as the loading screen does it, without its heart transition (the blank scene's
-		// loading kitty is not set silent, and there is no date scene yet for its voice).
-		Top top = Object.FindObjectOfType<Top>();
-		top.topStage = 3;
-		Application.LoadLevel(3);
-		game.Run(1);
-		top.LoadingFinished();
+		// The agency leaves for the date through the loading screen.
+		Top.Instance.topStage = 2;
+		Top.Instance.NextArea();
+		game.RunUntil(() => LoadingScreen.lastScreen == 3, 600);
 		FlowDate flowDate = Object.FindObjectOfType<FlowDate>();
 		flowDate.NextScreen();	// the taxi's next button
 		flow = flowDate.restaurantFlow;
@@ -133,9 +130,8 @@ public class JobsMiniGameTests : IDisposable
 		StartMiniGame(9);
 		LineUp lineUp = flow.getTheBill.lineUp;
 		Talk(() => lineUp.gameObject.activeSelf);
-		// On the first date a wrong pick is refused with a hint, so the player tries the buttons in turn
-		// (the scene names them "Button 1" to "Button 3").
-		for (int i = 1; i <= 3 && !flow.getTheBill.spottedCorrectly; i++) lineUp.ChosenCharacter(new GameObject("Button " + i));
+		// On the first date a wrong pick is refused with a hint, so the player tries the buttons in turn.
+		for (int i = 0; i < 3 && !flow.getTheBill.spottedCorrectly; i++) game.Command("call LineUp ChosenCharacter LineUp.waiterButtons[" + i + "]");
 		Talk(EndOver);
 		Assert.True(flow.getTheBill.spottedCorrectly);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
@@ -180,7 +176,6 @@ public class JobsMiniGameTests : IDisposable
 	{
 		StartMiniGame(5);
 		SpotTheDifferenceGame spot = flow.spotTheDifference.spotTheDifferenceGame;
-		EventDelegate.Add(flow.fadeAnim.blackTween.onFinished, flow.fadeAnim.HalfWay);	// as in the scene
 		// Which part of the candidate's look each answer covers; hair before hair colour (a new style keeps the colour).
 		var parts = new (SpotTheDifferenceGame.AppearanceType type, Func<Character, int>[] fields)[] {
 			(SpotTheDifferenceGame.AppearanceType.HairAccessory, new Func<Character, int>[] { c => c.accessories_hair, c => c.colour_hair_accessory }),
@@ -193,10 +188,7 @@ public class JobsMiniGameTests : IDisposable
 		Talk(() => spot.gameObject.activeSelf && spot.uiParent.activeSelf);
 		int changed = Array.FindIndex(parts, p => !p.fields.Select(f => f(Top.candidate)).SequenceEqual(before[Array.IndexOf(parts, p)]));
 		Assert.True(changed >= 0, "the candidate came back unchanged");
-		// The scene has one button per part; the stand-in shares one, so it is given the changed part.
-		SpotTheDifferenceButton button = spot.buttons[0];
-		button.appearance = parts[changed].type;
-		button.SendMessage("OnClick");
+		game.Command("call SpotTheDifferenceGame.buttons[" + (int)parts[changed].type + "] SendMessage OnClick");
 		spot.ConfirmAppearance();
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
@@ -215,7 +207,7 @@ public class JobsMiniGameTests : IDisposable
 		int n = int.Parse(System.Text.RegularExpressions.Regex.Match(ConversationTools.candidateDessert, @"\d+").Value);
 		string wanted = ConversationData.gameText[ConversationData.dessert_names[rolledPast[rolledPast.Length - n]][7]];
 		int slot = Array.FindIndex(dessert.choice.dessertLabel, l => l.text == wanted);
-		dessert.choice.Selected(new GameObject("Button" + (slot + 1)));
+		game.Command("call DessertChoice Selected DessertChoice.dessertButton[" + slot + "]");
 		dessert.choice.Confirm();
 		Talk(MiddleOver);
 		Assert.True(dessert.ateDessert);
@@ -241,13 +233,10 @@ public class JobsMiniGameTests : IDisposable
 	{
 		StartMiniGame(15);
 		FindInDarkLineUp lineUp = flow.findInTheDark.lineUp;
-		// The scene has three figures; the stand-in shares one body among the slots, so each gets its own copy.
-		CharacterBody figure = lineUp.lineupCharacter[0];
-		for (int i = 0; i < 3; i++) lineUp.lineupCharacter[i] = Object.Instantiate(figure, figure.transform.parent);
 		Character candidate = Top.candidate;
 		Talk(() => lineUp.gameObject.activeSelf);
 		int slot = Array.FindIndex(lineUp.lineupCharacter, b => b.character == candidate);
-		lineUp.ChosenCharacter(new GameObject("Button " + (slot + 1)));
+		game.Command("call FindInDarkLineUp ChosenCharacter FindInDarkLineUp.waiterButtons[" + slot + "]");
 		Talk(MiddleOver);
 		Assert.True(flow.findInTheDark.spottedSuccessfully);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
@@ -275,9 +264,6 @@ public class JobsMiniGameTests : IDisposable
 		StartMiniGame(12);
 		SplitTheBillGame board = flow.splitTheBill.game;
 		Top.candidate.pOld = true;	// an old-school candidate, who expects the client to pay
-		// The scene's peg boards hold pegs; the blank ones hold none, so each is given three.
-		foreach (GameObject pegs in board.pegConfigurations.Take(3))
-			for (int i = 0; i < 3; i++) NGUITools.AddChild(pegs).AddComponent<CircleCollider2D>();
 		Talk(() => board.gameObject.activeSelf);
 		// No physics in the stand-in: each dropped coin falls into the client's scale, whose trigger is called as the physics would.
 		for (int i = 0; i < 8; i++)
@@ -297,7 +283,6 @@ public class JobsMiniGameTests : IDisposable
 	{
 		StartMiniGame(13);
 		SimonSays simon = flow.complimentsToTheChef.simonSays;
-		simon.button = simon.button.Take(9).ToArray();	// the scene's nine compliments (the blank array is longer)
 		Talk(() => simon.gameObject.activeSelf);
 		TapKitty();
 		game.RunUntil(() => flow.nextButton.gameObject.activeInHierarchy, 100);
@@ -311,7 +296,7 @@ public class JobsMiniGameTests : IDisposable
 			if (lit >= 0 && (seen.Count == 0 || seen[seen.Count - 1] != lit)) seen.Add(lit);
 			return simon.button[0].GetComponent<Collider>().enabled;
 		}, 400);
-		foreach (int b in seen) simon.PressButton(new GameObject("Button" + (b + 1)));
+		foreach (int b in seen) game.Command("call SimonSays PressButton SimonSays.button[" + b + "]");
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
 	}
@@ -321,9 +306,6 @@ public class JobsMiniGameTests : IDisposable
 	{
 		StartMiniGame(14);
 		ChocolateBoxGame box = flow.chocolateBox.chocolateBoxGame;
-		// The scene's box holds twelve chocolates; the stand-in shares one, so the box is given twelve copies.
-		ChocolateBoxChocolate chocolate = box.chocolateArray[0];
-		box.chocolateArray = Enumerable.Range(0, 12).Select(i => Object.Instantiate(chocolate, chocolate.transform.parent)).ToArray();
 		Talk(() => box.gameObject.activeSelf);
 		box.AnimateInFinished();	// the box's entrance animation event
 		TapKitty();

@@ -100,13 +100,11 @@ public class JobsShellTests
 	{
 		using TestGame game = TestGame.AtMainMenu();
 		LoadingScreen loading = Top.Instance.loadingScreen;
-		// Scene data the blank scene lacks: the loading screen's host cat is silent (with sound it would ask the
-		// next area's voice tools, not loaded yet).
-		loading.kitty.noSFX = true;
 		// The agency needs an open stereotype: the player's first choice on the map (job 19).
 		Progression.UnlockProgression(1);
 
-		Top.Instance.NextArea();
+		game.Run(30);	// the menu has come in
+		game.Command("call MainMenu1 NextAreaInFlow");	// Play
 		Assert.Contains(loading.loadingLabel.text, ConversationData.loading_lines.Skip(1).Select(r => ConversationData.gameText[r[0]]));
 		// The hearts have covered the screen: the host cat gives a tip.
 		game.RunUntil(() => loading.loadingLabelTween.gameObject.activeSelf, 120);

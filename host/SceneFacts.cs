@@ -47,7 +47,8 @@ public static class SceneFacts
 		["FindInDarkLineUp.lineupCharacter"] = 3,
 		["FindInDarkLineUp.waiterButtons"] = Names("Button ", 1, 3),
 		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
-		["CandidateDatabase.databaseButtons"] = 6,	// a page of the database
+		["CandidateDatabase.databaseButtons"] = 6,
+		["CharacterPortraitTesting.testSprite.atlas"] = new Is { path = "CharacterPortraitTesting.characterPortraitMaker.atlas" },	// the test sprite shows the portraits	// a page of the database
 		["ShopScreen.shopButtonPrefab"] = new In { field = "grid" },	// the shop's button template sits in its grid,
 		["ShopButton.shopScreen"] = Live,	// wired to the shop, as its copies are
 		["SalonScreen.salonStereotypeButtons"] = Names("", 1, 10),	// the stereotype grid, "1".."10"

@@ -81,8 +81,9 @@ public static class SceneLoader
 	/// scene facts known for its fields (path: "Holder.field" of the field it sits in; slot: its index in that array).</summary>
 	static void Fill(object target, Transform parent, string path, int slot)
 	{
-		// Fields that sit in another field's object come after the rest.
+		// Fields that sit in another field's object come after the rest, and then the facts of widgets' members.
 		var later = new List<(FieldInfo, string, string, SceneFacts.In)>();
+		var widgets = new List<(Component, string, string)>();
 		for (Type t = target.GetType(); t != null && t.Assembly == game; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
@@ -98,7 +99,7 @@ public static class SceneLoader
 				if (v != null && !(v is Object o && !o)) continue;
 				if (fact is SceneFacts.In inside) { later.Add((f, key, at, inside)); continue; }
 				object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, parent, f.Name, key, fact, -1, target);
-				if (blank is Component widget && widget.GetType().Assembly != game) Members(widget, at, key, target);
+				if (blank is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
 				if (blank != null) f.SetValue(target, blank);
 			}
 		foreach ((FieldInfo f, string key, string at, SceneFacts.In inside) in later)
@@ -108,9 +109,10 @@ public static class SceneLoader
 			Transform own = (blank as Component)?.transform ?? ((GameObject)blank).transform, group = own.parent;
 			own.SetParent(into, false);
 			Object.DestroyImmediate(group.gameObject);
-			if (blank is Component widget && widget.GetType().Assembly != game) Members(widget, at, key, target);
+			if (blank is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
 			f.SetValue(target, blank);
 		}
+		foreach ((Component widget, string at, string key) in widgets) Members(widget, at, key, target, parent);
 	}
 
 	/// <summary>A blank of the type for the field "key" (fact: what SceneFacts knows of it), under parent.</summary>
@@ -286,7 +288,7 @@ public static class SceneLoader
 
 	/// <summary>Sets the scene facts known for the members of an engine or NGUI component in the holder's field at (or
 	/// key): a value, or a call of the holder's method added to an event list (a tween's onFinished).</summary>
-	static void Members(Component c, string at, string key, object holder)
+	static void Members(Component c, string at, string key, object holder, Transform place)
 	{
 		foreach (MemberInfo m in c.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
 		{
@@ -296,8 +298,12 @@ public static class SceneLoader
 				MethodInfo method = holder.GetType().GetMethod(call.method);
 				EventDelegate.Add(events, () => method.Invoke(holder, null));
 			}
-			else if (m is PropertyInfo p && fact != null) p.SetValue(c, fact);
-			else if (m is FieldInfo f && fact != null) f.SetValue(c, fact);
+			else if (fact != null)
+			{
+				object v = fact is SceneFacts.Is same ? Follow(same.path, place) : fact;
+				if (m is PropertyInfo p) p.SetValue(c, v);
+				else if (m is FieldInfo f) f.SetValue(c, v);
+			}
 		}
 	}
 

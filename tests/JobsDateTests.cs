@@ -248,12 +248,10 @@ public class JobsDateTests
 		}
 		Assert.True(ev.flyingDateItemCoin.gameObject.activeSelf);
 		int stage = rf.stageNumber;
-		ev.flyingDateItemCoin.SendMessage("OnPress");	// the tap
+		game.Command("call FlyingDateItemEvent.flyingDateItemCoin SendMessage OnPress");	// the tap
 		game.Run(60);
 		Assert.Equal(1f, Top.Stats.GetStatValue("Coins caught"));
-		// The caught coin's flight to the tally needs the scene's UI scale (it ends within 0.15 world units), so the
-		// test ends it as its arrival does.
-		ev.EndOfEvent(true);
+		game.RunUntil(() => !ev.flyingDateItemCoin.coinSprite.gameObject.activeSelf, 300);	// the coin has flown to the tally
 		if (ev.nextButtonGameObject.activeSelf) ev.NextButtonClicked();	// the cat's comment
 		game.RunUntil(() => rf.stageNumber == stage + 1, 60);
 		if (ev.CanSpawn())
@@ -295,11 +293,16 @@ public class JobsDateTests
 		Assert.True(Player.GetCoins() > coins);
 		Assert.Contains(System.IO.Directory.GetFiles(Application.persistentDataPath, "*", System.IO.SearchOption.AllDirectories), f => System.IO.File.GetLastWriteTime(f) >= saved);
 
-		fd.analysisScreen.NextButton();	// skips the animation
+		Assert.True(fd.analysisScreen.nextButton.gameObject.activeInHierarchy);	// the skip button
+		game.Command("call Analysis NextButton");	// skips the animation
 		game.Run(60);
-		// The skipped animation's clip events (total coins, name badge, XP, reputation) end in the final next button.
-		fd.analysisScreen.ShowNextButton();
-		fd.analysisScreen.NextButton();
+		// The skipped animation ends in the reputation clip, whose event fills the name badge's meter; a new reputation
+		// level's text then slides out (its clip's event) before the final next button.
+		game.Command("call AnalysisAnimation ReputationAnimationFinished");
+		game.Run(60);
+		if (fd.analysisScreen.idCardInfoWidget.gameObject.activeSelf) game.Command("call FadeOutWidget FadeOut");
+		game.RunUntil(() => fd.analysisScreen.nextButton.gameObject.activeInHierarchy, 300);
+		game.Command("call Analysis NextButton");
 		game.RunUntil(() => Object.FindObjectOfType<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
 	}
 }

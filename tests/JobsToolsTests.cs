@@ -140,8 +140,7 @@ public class JobsToolsTests
 		Assert.Equal(((Gender)shown.genderNumber).ToString("F"), testing.genGender.text);
 
 		string name = "jobs-tools-" + Guid.NewGuid().ToString("N");
-		testing.saveInput.label = new GameObject("save name").AddComponent<UILabel>();	// the input's label (scene wiring)
-		testing.saveInput.label.text = name;
+		game.Command("set CharacterTesting.saveInput value " + name);
 		game.Command("call CharacterTesting SaveCharacter");
 		Assert.Contains(name + ".txt", testing.loadList.items);
 		string face = shown.firstName + shown.face + shown.hairstyle;
@@ -203,7 +202,6 @@ public class JobsToolsTests
 		game.Command("call CharacterPortraitTesting AddCharacter");
 		UIAtlas atlas = testing.characterPortraitMaker.atlas;
 		game.RunUntil(() => atlas.spriteList.Count == 30, 600);
-		testing.testSprite.atlas = atlas;	// the test sprite shows the portrait atlas (scene wiring)
 		game.Command("call CharacterPortraitTesting FillScreen");
 		Assert.Equal(30, testing.spriteArray.Count);
 		Assert.Empty(ThrownIn("CharacterPortraitTesting"));
@@ -270,11 +268,8 @@ public class JobsToolsTests
 		Assert.Empty(ThrownIn("FruitMachine"));
 		Assert.Empty(ThrownIn("Test"));
 
-		// The blank scene's one CharacterBody is both the template and the crowd, so the crowd starts empty here
 		game.Command("load Promo");
 		Promo promo = Live<Promo>();
-		promo.characters = new CharacterBody[0];
-		promo.prefabBody = (CharacterBody)SceneLoader.LoadScene("CharacterBody", -1);
 		int started = EngineLoop.exceptions.Count;
 		game.Command("call Promo GenerateCharacters");
 		Assert.Empty(ThrownIn("Promo", started));

@@ -17,6 +17,8 @@ public static class SceneLoader
 	const int ArrayLength = 21;
 	static readonly Assembly game = typeof(Top).Assembly;
 	static int depth;
+	// Above zero while filling a part that the scene shows from the start, with what it holds.
+	static int shown;
 	// The shared instances made so far (inactive ones are not found by FindObjectsOfType); Top's outlive a scene.
 	static readonly Dictionary<Type, Component> made = new Dictionary<Type, Component>();
 	// The root being built: shared objects sit under it.
@@ -152,7 +154,7 @@ public static class SceneLoader
 		}
 		if (type == typeof(Transform)) return Child(name, parent).transform;
 		if (typeof(Component).IsAssignableFrom(type))
-			return type.Assembly == game ? Script(type, parent, name, key, slot, holder as Component) : FillAssets(Child(name, parent).AddComponent(type));
+			return type.Assembly == game ? Script(type, parent, name, key, slot, holder as Component, fact) : FillAssets(Child(name, parent).AddComponent(type));
 		// A game asset (a character) is the scene author's to assign: unassigned, it stays null.
 		if (typeof(ScriptableObject).IsAssignableFrom(type)) return type.Assembly == game ? null : ScriptableObject.CreateInstance(type);
 		if (typeof(Object).IsAssignableFrom(type)) { var asset = (Object)Activator.CreateInstance(type, true); asset.name = name; return asset; }
@@ -171,7 +173,7 @@ public static class SceneLoader
 	/// that type that the holder sits in (a part's way back to its screen); the scene's one instance of a shared
 	/// type; else a part of its own, under the holder (or on the holder's own object, when its code gets the holder
 	/// from there).</summary>
-	static Component Script(Type type, Transform parent, string name, string key, int slot, Component holder)
+	static Component Script(Type type, Transform parent, string name, string key, int slot, Component holder, object fact)
 	{
 		if (holder != null && holder.GetType() == type) return null;
 		for (Transform t = parent; t != null; t = t.parent)
@@ -182,11 +184,13 @@ public static class SceneLoader
 		bool shared = Shared(type);
 		if (shared && Live(type) is Component live) return live;
 		GameObject g = holder != null && !shared && GetsOwn(type, holder.GetType()) ? holder.gameObject : Child(name, shared ? root : parent);
-		// A script that shows its own object (a sub-screen, a popup, a bubble) starts hidden until its code does.
-		if (g != holder?.gameObject && ShowsItself(type)) g.SetActive(false);
+		// A script that shows its own object (a sub-screen, a popup, a bubble) starts hidden until its code does,
+		// unless the scene shows it from the start, with what it holds.
+		if (fact == SceneFacts.Shown) shown++;
+		if (g != holder?.gameObject && ShowsItself(type) && shown == 0) g.SetActive(false);
 		Component instance = g.AddComponent(type);
 		if (shared) made[type] = instance;
-		Fill(instance, instance.transform, key, slot);
+		try { Fill(instance, instance.transform, key, slot); } finally { if (fact == SceneFacts.Shown) shown--; }
 		return instance;
 	}
 

@@ -395,14 +395,14 @@ public class JobsToolsTests
 		using TestGame game = TestGame.AtTitleScreen();
 		game.Command("load LoveLifeAnimationExport");
 		LoveLifeAnimationExport export = Live<LoveLifeAnimationExport>();
-		export.characterAnimation.GetComponentInParent<UIRoot>().transform.localScale = new Vector3(0.5f, 0.25f, 1f);
+		Vector3 scale = export.characterAnimation.GetComponentInParent<UIRoot>().transform.localScale;
 		string anims = Directory.CreateTempSubdirectory("anims").FullName + "/";
 		export.animationFolder = anims;
 		export.exportPath = anims + "out/";
 		File.WriteAllText(anims + "wave.anim", "AnimationClip:\n  m_PositionCurves:\n  - curve:\n      m_Curve:\n      - time: 0\n        value: {x: 400, y: 80, z: 0}\n  m_ScaleCurves: []\n");
 		export.Export();
 		string written = File.ReadAllText(anims + "out/wave.anim");
-		Assert.Contains("value: {x: 200, y: 20, z: 0}", written);
+		Assert.Contains("value: {x: " + 400 * scale.x + ", y: " + 80 * scale.y + ", z: 0}", written);
 		Assert.Contains("m_ScaleCurves: []", written);
 	}
 

@@ -14,10 +14,6 @@ public class JobsDateTests
 	/// random.</summary>
 	static FlowDate StartDate(TestGame game, int venue, bool lobbyPair = true)
 	{
-		// Scene value: the loading screen's cat is silent (its voice would need the next area's flow).
-		Top.Instance.loadingScreen.kitty.noSFX = true;
-		// Scene wiring: the loading screen's panel is on its own object, so showing the panel shows the screen again.
-		Top.Instance.loadingScreen.loadingScreen = Top.Instance.loadingScreen.GetComponent<UIPanel>();
 		if (lobbyPair)
 		{
 			// The player has made a character (job 11) and picked the first stereotype on the map (job 19), which fills the
@@ -32,7 +28,6 @@ public class JobsDateTests
 		Top.Instance.topStage = 2;
 		Top.Instance.NextArea();
 		game.RunUntil(() => Object.FindObjectOfType<FlowDate>()?.taxiToRestaurant.gameObject.activeInHierarchy == true && LoadingScreen.lastScreen == 3, 600);
-		TestGame.ParticleCurves();
 		return Object.FindObjectOfType<FlowDate>();
 	}
 
@@ -91,13 +86,7 @@ public class JobsDateTests
 		answer = answer ?? (careless ? (Func<RestaurantFlow, int>)Careless : Truthful);
 		for (int i = 0; i < maxPresses && !until(); i++)
 		{
-			if (rf.fadeAnim.gameObject.activeInHierarchy)
-			{
-				// the fade tweens' finished event, at the dark midpoint and at the end
-				rf.fadeAnim.HalfWay();
-				game.Run(40);
-				rf.fadeAnim.HalfWay();
-			}
+			if (rf.fadeAnim.gameObject.activeInHierarchy) { }	// the fade runs its course
 			else if (rf.wheelOfFortune.gameObject.activeInHierarchy)
 			{
 				rf.wheelOfFortune.SpinWheelButton();
@@ -280,15 +269,18 @@ public class JobsDateTests
 		FruitMachine fm = rf.fruitMachine;
 		Assert.Equal(6, rf.stageNumber);
 		Player.tutorial.SetMessageSeen("#tutorial28");
+		Top.AddCoinsToPlayer(5);	// for a nudge
 		uint coins = Player.GetCoins();
 		fm.SpinWheels();	// the lever's pull
 		game.RunUntil(() => fm.wheelClass[0].upButton.gameObject.activeSelf, 900);
-		// The scene stand-in gives the three reels one shared blank reel, so every stop is a triple: the jackpot (difficulty 1).
-		Assert.Equal(coins + 20, Player.GetCoins());
-		string paid = fm.wheelClass[0].buttonSubject;
-		fm.wheelClass[0].MoveDown();	// a paid nudge; a new topic's triple pays again, the paid one does not
+		// Three reels showing one topic pay the jackpot (difficulty 1), once per topic.
+		string Triple() { return fm.wheelClass.Take(3).Select(w => w.buttonSubject).Distinct().Count() == 1 ? fm.wheelClass[0].buttonSubject : null; }
+		string paid = Triple();
+		Assert.Equal(coins + (paid != null ? 20 : 0), Player.GetCoins());
+		coins = Player.GetCoins();
+		fm.wheelClass[0].MoveDown();	// a paid nudge
 		game.Run(90);
-		Assert.Equal(coins + 20 - 5 + (fm.wheelClass[0].buttonSubject != paid ? 20 : 0), Player.GetCoins());
+		Assert.Equal(coins - 5 + (Triple() != null && Triple() != paid ? 20 : 0), Player.GetCoins());
 
 		FruitMachineItem lit = Object.FindObjectsOfType<FruitMachineItem>().First(it => it.background.activeSelf);
 		lit.ButtonAnimationFinished();	// its pop-up clip's event
@@ -394,11 +386,16 @@ public class JobsDateTests
 		Assert.True(Player.GetCoins() > coins);
 		Assert.Contains(System.IO.Directory.GetFiles(Application.persistentDataPath, "*", System.IO.SearchOption.AllDirectories), f => System.IO.File.GetLastWriteTime(f) >= saved);
 
-		fd.analysisScreen.NextButton();	// skips the animation
+		Assert.True(fd.analysisScreen.nextButton.gameObject.activeInHierarchy);	// the skip button
+		game.Command("call Analysis NextButton");	// skips the animation
 		game.Run(60);
-		// The skipped animation's clip events (total coins, name badge, XP, reputation) end in the final next button.
-		fd.analysisScreen.ShowNextButton();
-		fd.analysisScreen.NextButton();
+		// The skipped animation ends in the reputation clip, whose event fills the name badge's meter; a new reputation
+		// level's text then slides out (its clip's event) before the final next button.
+		game.Command("call AnalysisAnimation ReputationAnimationFinished");
+		game.Run(60);
+		if (fd.analysisScreen.idCardInfoWidget.gameObject.activeSelf) game.Command("call FadeOutWidget FadeOut");
+		game.RunUntil(() => fd.analysisScreen.nextButton.gameObject.activeInHierarchy, 300);
+		game.Command("call Analysis NextButton");
 		game.RunUntil(() => Object.FindObjectOfType<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
 	}
 
@@ -418,12 +415,10 @@ public class JobsDateTests
 		}
 		Assert.True(ev.flyingDateItemCoin.gameObject.activeSelf);
 		int stage = rf.stageNumber;
-		ev.flyingDateItemCoin.SendMessage("OnPress");	// the tap
+		game.Command("call FlyingDateItemEvent.flyingDateItemCoin SendMessage OnPress");	// the tap
 		game.Run(60);
 		Assert.Equal(1f, Top.Stats.GetStatValue("Coins caught"));
-		// The caught coin's flight to the tally needs the scene's UI scale (it ends within 0.15 world units), so the
-		// test ends it as its arrival does.
-		ev.EndOfEvent(true);
+		game.RunUntil(() => !ev.flyingDateItemCoin.coinSprite.gameObject.activeSelf, 300);	// the coin has flown to the tally
 		if (ev.nextButtonGameObject.activeSelf) ev.NextButtonClicked();	// the cat's comment
 		game.RunUntil(() => rf.stageNumber == stage + 1, 60);
 		if (ev.CanSpawn())

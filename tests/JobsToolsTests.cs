@@ -140,7 +140,6 @@ public class JobsToolsTests
 		Assert.Equal(((Gender)shown.genderNumber).ToString("F"), testing.genGender.text);
 
 		string name = "jobs-tools-" + Guid.NewGuid().ToString("N");
-		game.Command("set CharacterTesting.saveInput label self");	// the input's own label (scene wiring)
 		game.Command("set CharacterTesting.saveInput value " + name);
 		game.Command("call CharacterTesting SaveCharacter");
 		Assert.Contains(name + ".txt", testing.loadList.items);
@@ -206,7 +205,6 @@ public class JobsToolsTests
 		game.Command("call CharacterPortraitTesting AddCharacter");
 		UIAtlas atlas = testing.characterPortraitMaker.atlas;
 		game.RunUntil(() => atlas.spriteList.Count == 30, 600);
-		testing.testSprite.atlas = atlas;	// the test sprite shows the portrait atlas (scene wiring)
 		game.Command("call CharacterPortraitTesting FillScreen");
 		Assert.Equal(30, testing.spriteArray.Count);
 		Assert.Empty(ThrownIn("CharacterPortraitTesting"));
@@ -273,11 +271,8 @@ public class JobsToolsTests
 		Assert.Empty(ThrownIn("FruitMachine"));
 		Assert.Empty(ThrownIn("Test"));
 
-		// The blank scene's one CharacterBody is both the template and the crowd, so the crowd starts empty here
 		game.Command("load Promo");
 		Promo promo = Live<Promo>();
-		promo.characters = new CharacterBody[0];
-		promo.prefabBody = (CharacterBody)SceneLoader.LoadScene("CharacterBody", -1);
 		int started = EngineLoop.exceptions.Count;
 		game.Command("call Promo GenerateCharacters");
 		Assert.Empty(ThrownIn("Promo", started));
@@ -422,14 +417,14 @@ public class JobsToolsTests
 		using TestGame game = TestGame.AtTitleScreen();
 		game.Command("load LoveLifeAnimationExport");
 		LoveLifeAnimationExport export = Live<LoveLifeAnimationExport>();
-		export.characterAnimation.GetComponentInParent<UIRoot>().transform.localScale = new Vector3(0.5f, 0.25f, 1f);
+		Vector3 scale = export.characterAnimation.GetComponentInParent<UIRoot>().transform.localScale;
 		string anims = Directory.CreateTempSubdirectory("anims").FullName + "/";
 		export.animationFolder = anims;
 		export.exportPath = anims + "out/";
 		File.WriteAllText(anims + "wave.anim", "AnimationClip:\n  m_PositionCurves:\n  - curve:\n      m_Curve:\n      - time: 0\n        value: {x: 400, y: 80, z: 0}\n  m_ScaleCurves: []\n");
 		export.Export();
 		string written = File.ReadAllText(anims + "out/wave.anim");
-		Assert.Contains("value: {x: 200, y: 20, z: 0}", written);
+		Assert.Contains("value: {x: " + 400 * scale.x + ", y: " + 80 * scale.y + ", z: 0}", written);
 		Assert.Contains("m_ScaleCurves: []", written);
 	}
 

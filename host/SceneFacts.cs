@@ -1,0 +1,98 @@
+// Scene facts for the scene stand-in (SceneLoader.cs): what the game's code reads from its scenes and no rule
+// derives, one a line, named after the field it fills: "Type.field", or "Holder.field.member" for a member of
+// the object in the holder's field. The value is the field's, or else:
+// - for an array: a number, its length; a list, one fact a slot (a name: the slot's object and its group);
+// - for a field of an array's slots: a list, its value in each slot;
+// - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
+//   field path; In: sits in the object of the holder's other field; Shown: a part up from the start, with
+//   what it holds; Children: an object's children; Calls: the holder's method in an event list.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class SceneFacts
+{
+	public static readonly object Self = new object(), Live = new object(), Shown = new object();
+	public sealed class Is { public string path; }
+	public sealed class In { public string field; }
+	public sealed class Calls { public string method; }
+	public sealed class Children
+	{
+		public readonly int count;
+		public readonly Type[] types;
+		public Children(int count, params Type[] types) { this.count = count; this.types = types; }
+	}
+
+	static readonly Dictionary<string, object> facts = new Dictionary<string, object>
+	{
+		// Top's managers
+		["LoadingScreen.kitty.noSFX"] = true,	// the loading screen's host cat is silent (the next area's sound tools are not loaded yet)
+		["LoadingScreen.loadingScreen"] = Self,	// the loading panel is the loading screen's own object
+		["PauseMenu.kitty"] = Shown,	// the pause screens' host cats and bubbles are up, their tips tweened in
+		["OptionsPauseScreen.smallKitty"] = Shown,
+		["QuitGameScreen.smallKitty"] = Shown,
+		["KittyMessageTitle.label"] = new In { field = "bubbleSprite" },	// the title's text sits in its bubble,
+		["KittyMessageTitle.bubbleSprite.spriteName"] = "speechbubble",	// which the glitzy frame finds by name
+		["KittyMessageGlitzyBubble.lightsParent"] = new Children(32, typeof(UISprite)),	// 13 lights a row, 3 a side
+		// main menu
+		["CreateScreenStereotype.stereotypeButtons"] = Names("Button ", 1, 10),	// a stereotype each, "Button N" read as N - 1
+		["CreateScreenChoice.characterButton"] = Names("", 1, 3),	// the three looks sit in slots "1".."3"
+		["CreateScreenChoice.characterBody"] = Names("", 1, 3),
+		["AppearanceProgressBar.segments"] = 5,	// face, hair, eyes, head decor, clothes
+		["PersonalityProgressBar.segments"] = 5,	// a personality category each
+		["MapSubscreen.buildings"] = Player.playerTownOrder.Length,	// a building a place in the town order
+		["SwapProfileScreen.profileButton"] = 3,	// a save slot each
+		["ShopScreen.shopButtonPrefab"] = new In { field = "grid" },	// the shop's button template sits in its grid,
+		["ShopButton.shopScreen"] = Live,	// wired to the shop, as its copies are
+		// agency
+		["CandidateDatabase.databaseButtons"] = 6,	// a page of the database
+		["DatabaseTabs.tabButtons"] = 8,	// a tab a page, eight pages
+		["DatabaseTabs.buttonSprites"] = 8,
+		["DatabaseTabs.tabLabel"] = 8,
+		["EnvelopeScreen.envelopeConfigurations"] = Names("", 2, 15),	// a layout per envelope count, named after it,
+		["EnvelopePositioner.row1Amount"] = Rows(0),	// its envelopes five a row
+		["EnvelopePositioner.row2Amount"] = Rows(1),
+		["EnvelopePositioner.row3Amount"] = Rows(2),
+		["SalonScreen.mannequinBody"] = 3,	// the salon's three options
+		["SalonScreen.salonStereotypeButtons"] = Names("", 1, 10),	// the stereotype grid, "1".."10",
+		["SalonStereotypeButton.stereotypeKey"] = new[] { 0, 1, 2, 3, 6, 5, 4, 7, 8, 9 }.Select(i => "#stereo0" + i).ToArray(),	// slots 4 and 6 swapped, as the grid reads them
+		["SalonColouristScreen.hairColourButtons"] = 5,	// colour_hair_*.csv's six colours less the current one
+		// date
+		["FadeAnim.blackTween.onFinished"] = new Calls { method = "HalfWay" },	// the restaurant's fade turns at dark and ends
+		["SpotTheDifferenceGame.fadeAnim"] = new Is { path = "RestaurantFlow.fadeAnim" },	// the restaurant's one fade
+		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// the gift box that the fade hides
+		["FruitMachine.wheel"] = 3,	// three reels
+		["FruitMachine.wheelClass"] = 3,
+		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments
+		["NegativeScoringEffect.lightningBolts"] = 4,
+		["SpotTheDifferenceGame.buttons"] = 6,	// a button a part of the look,
+		["SpotTheDifferenceButton.appearance"] = Enum.GetValues(typeof(SpotTheDifferenceGame.AppearanceType)),	// in their order
+		["LineUp.lineupCharacter"] = 3,	// three waiters,
+		["LineUp.waiterButtons"] = Names("Button ", 1, 3),	// "Button N" read as slot N - 1
+		["FindInDarkLineUp.lineupCharacter"] = 3,
+		["FindInDarkLineUp.waiterButtons"] = Names("Button ", 1, 3),
+		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
+		["SelfiePhone.characterBody"] = 2,	// the client and the candidate
+		["SimonSays.button"] = Names("Button", 1, 9),	// the chef's nine compliments, "ButtonN" read as N - 1
+		["ChocolateBoxGame.chocolateArray"] = 12,	// four by three
+		["SplitTheBillGame.heads"] = 2,	// the client's and the candidate's
+		["SplitTheBillGame.scaleLight"] = 2,
+		["SplitTheBillGame.portraitBackground"] = 2,
+		["SplitTheBillGame.bonusCoins"] = 3,	// one a gold peg
+		["SplitTheBillGame.pegConfigurations"] = Same(3, new Children(3, typeof(UISprite), typeof(CircleCollider2D))),	// a board a difficulty, three of its pegs gold
+		// test scenes
+		["ExpressionsTesting.body"] = 2,
+		["CharacterTesting.featureButton"] = 16,
+		["CharacterTesting.colourButton"] = 6,
+		["CharacterPortraitTesting.testSprite.atlas"] = new Is { path = "CharacterPortraitTesting.characterPortraitMaker.atlas" },	// the portraits
+	};
+
+	public static object Get(string key) { return facts.TryGetValue(key, out object v) ? v : null; }
+
+	static object[] Same(int n, object slot) { return Enumerable.Repeat(slot, n).ToArray(); }
+
+	static int[] Rows(int row) { return Enumerable.Range(2, 14).Select(n => Math.Clamp(n - 5 * row, 0, 5)).ToArray(); }
+
+	static string[] Names(string prefix, int first, int last) { return Enumerable.Range(first, last - first + 1).Select(i => prefix + i).ToArray(); }
+}

@@ -5,7 +5,8 @@
 // - for a field of an array's slots: a list, its value in each slot;
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
 //   field path; In: sits in the object of the holder's other field; Shown: a part up from the start, with
-//   what it holds; Children: an object's children; Calls: the holder's method in an event list.
+//   what it holds; Children: an object's children; Calls: the holder's method in an event list;
+// - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +23,16 @@ public static class SceneFacts
 		public readonly int count;
 		public readonly Type[] types;
 		public Children(int count, params Type[] types) { this.count = count; this.types = types; }
+	}
+	/// <summary>A place in pixels of the UI root (its 720 pixels span 2 world units) and the collider there: a box of that
+	/// side or a 2D circle of that radius, a trigger or not; held: with a 2D body kept still (kinematic).</summary>
+	public sealed class Place { public float x, y, box, circle; public bool trigger, held; }
+	/// <summary>Children at places, each with its place's collider and just the components of those types.</summary>
+	public sealed class Pegs
+	{
+		public readonly Place[] places;
+		public readonly Type[] types;
+		public Pegs(Place[] places, params Type[] types) { this.places = places; this.types = types; }
 	}
 
 	static readonly Dictionary<string, object> facts = new Dictionary<string, object>
@@ -64,7 +75,9 @@ public static class SceneFacts
 		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// the gift box that the fade hides
 		["FruitMachine.wheel"] = 3,	// three reels
 		["FruitMachine.wheelClass"] = 3,
-		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments
+		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments,
+		["WheelOfFortune.wheel"] = new Pegs(Ring(12, 300f)),	// a peg at each bound of the twelve 30° bands that CheckWheelPosition reads, the first at the top
+		["WheelOfFortune.wheelArrow"] = new Place { y = 340f, box = 80f },	// the pointer over the top peg, its collider's foot (Start reads bounds.min.y) on the pegs' circle
 		["NegativeScoringEffect.lightningBolts"] = 4,
 		["SpotTheDifferenceGame.buttons"] = 6,	// a button a part of the look,
 		["SpotTheDifferenceButton.appearance"] = Enum.GetValues(typeof(SpotTheDifferenceGame.AppearanceType)),	// in their order
@@ -80,7 +93,14 @@ public static class SceneFacts
 		["SplitTheBillGame.scaleLight"] = 2,
 		["SplitTheBillGame.portraitBackground"] = 2,
 		["SplitTheBillGame.bonusCoins"] = 3,	// one a gold peg
-		["SplitTheBillGame.pegConfigurations"] = Same(3, new Children(3, typeof(UISprite), typeof(CircleCollider2D))),	// a board a difficulty, three of its pegs gold
+		["SplitTheBillGame.pegConfigurations"] = new object[] { Board(4), Board(5), Board(6) },	// a board a difficulty, a row more a level; three of its pegs turn gold
+		["SplitTheBillGame.coinPrefab"] = new Place { circle = 15f, held = true },	// a coin at rest until DropCoin lets it fall
+		["SplitTheBillGame.dropperTweenPosition.from"] = new Vector3(-200f, 320f),	// the dropper swings over the board's top
+		["SplitTheBillGame.dropperTweenPosition.to"] = new Vector3(200f, 320f),
+		["SplitTheBillGame.dropperTweenPosition.style"] = UITweener.Style.PingPong,
+		["SplitTheBillGame.dropperCoinSpawnTransform"] = new In { field = "dropperTweenPosition" },	// with the coins' spawn point
+		["SplitTheBillGame.leftScale"] = new Place { x = -150f, y = -300f, circle = 150f, trigger = true },	// the client's scale under the board's left half,
+		["SplitTheBillGame.rightScale"] = new Place { x = 150f, y = -300f, circle = 150f, trigger = true },	// the candidate's under its right half
 		// test scenes
 		["ExpressionsTesting.body"] = 2,
 		["CharacterTesting.featureButton"] = 16,
@@ -90,7 +110,19 @@ public static class SceneFacts
 
 	public static object Get(string key) { return facts.TryGetValue(key, out object v) ? v : null; }
 
-	static object[] Same(int n, object slot) { return Enumerable.Repeat(slot, n).ToArray(); }
+	/// <summary>Trigger pegs round a wheel's centre, radius out, the first at the top.</summary>
+	static Place[] Ring(int count, float radius)
+	{
+		return Enumerable.Range(0, count).Select(k => 2f * MathF.PI * k / count)
+			.Select(a => new Place { x = -radius * MathF.Sin(a), y = radius * MathF.Cos(a), box = 40f, trigger = true }).ToArray();
+	}
+
+	/// <summary>A pachinko board: rows of pegs 60 pixels apart from 200 above the centre down, every other row shifted by half.</summary>
+	static Pegs Board(int rows)
+	{
+		return new Pegs(Enumerable.Range(0, rows).SelectMany(r => Enumerable.Range(0, 7 - r % 2)
+			.Select(c => new Place { x = -180f + 30f * (r % 2) + 60f * c, y = 200f - 60f * r, circle = 10f })).ToArray(), typeof(UISprite), typeof(PachinkoPeg));
+	}
 
 	static int[] Rows(int row) { return Enumerable.Range(2, 14).Select(n => Math.Clamp(n - 5 * row, 0, 5)).ToArray(); }
 

@@ -103,6 +103,7 @@ public static class SceneLoader
 				object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, parent, f.Name, key, fact, -1, target);
 				if (blank is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
 				if (blank != null) f.SetValue(target, blank);
+				Put(blank, fact);
 			}
 		foreach ((FieldInfo f, string key, string at, SceneFacts.In inside) in later)
 		{
@@ -135,6 +136,7 @@ public static class SceneLoader
 					// A named slot: its object and the group it sits in carry the name that the code reads.
 					Transform named = (element as Component)?.transform ?? (element as GameObject)?.transform;
 					if (slotFact is string slotName && named != null) named.name = named.parent.name = slotName;
+					Put(element, slotFact);
 					a.SetValue(element, i);
 				}
 			return a;
@@ -167,6 +169,26 @@ public static class SceneLoader
 			return plain;
 		}
 		return null;
+	}
+
+	/// <summary>Gives the object made for a field or slot its place for the physics stand-in, or its pegs.</summary>
+	static void Put(object made, object fact)
+	{
+		GameObject g = (made as Component)?.gameObject ?? made as GameObject;
+		if (g != null && fact is SceneFacts.Place p)
+		{
+			g.transform.localPosition = new Vector3(p.x, p.y);
+			if (p.box > 0f) { var b = g.AddComponent<BoxCollider>(); b.size = new Vector3(p.box, p.box, 1f); b.isTrigger = p.trigger; }
+			if (p.circle > 0f) { var c = g.AddComponent<CircleCollider2D>(); c.radius = p.circle; c.isTrigger = p.trigger; }
+			if (p.held) g.AddComponent<Rigidbody2D>().isKinematic = true;
+		}
+		else if (g != null && fact is SceneFacts.Pegs pegs)
+			for (int i = 0; i < pegs.places.Length; i++)
+			{
+				var peg = new GameObject(g.name + " peg " + (i + 1), pegs.types);
+				peg.transform.SetParent(g.transform, false);
+				Put(peg, pegs.places[i]);
+			}
 	}
 
 	/// <summary>A game script in a field of the holder (under parent): null for the holder's own type; the script of

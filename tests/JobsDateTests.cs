@@ -188,7 +188,7 @@ public class JobsDateTests
 	}
 
 	[Fact]
-	public void LieWheel_LieAboutTheExOpensWheel_PaidRespinOnBadLie_GoodLiePleasesTheCandidate_CaughtLieIsAStrike()
+	public void LieWheel_FirstDatesLieAboutTheExSpinsToAGoodLie_CountedWithNoStrike_PleasesTheCandidate()
 	{
 		using TestGame game = TestGame.AtMainMenu();
 		// the first date's middle mini-game: an ex turns up and the client is asked who that was
@@ -199,38 +199,55 @@ public class JobsDateTests
 		rf.choiceBubble.Button2();	// the lie
 		Assert.True(wof.gameObject.activeInHierarchy);
 
+		// the spin button: the wheel turns until the pointer, catching on its pegs, settles on a segment
 		wof.SpinWheelButton();
 		game.RunUntil(() => wof.tapIcon.activeSelf, 900);
-		if (wof.cheatButton.gameObject.activeSelf)	// a bad lie: pay to respin
-		{
-			uint coins = Player.GetCoins();
-			wof.CheatButtonClicked();
-			Assert.Equal(coins - 10, Player.GetCoins());
-			Assert.False(wof.tapIcon.activeSelf);
-			wof.SpinWheelButton();
-			game.RunUntil(() => wof.tapIcon.activeSelf, 900);
-			Assert.False(wof.cheatButton.gameObject.activeSelf);	// one respin only
-		}
-		float badLies = Top.Stats.GetStatValue("Bad Lies");
+		Assert.False(wof.cheatButton.gameObject.activeSelf);	// the first date's wheel has no bad segment
+		Assert.NotEqual("bad_icon", wof.wheelIcon.spriteName);
 		wof.LargeWheelButtonPressed();
 		game.Run(40);
 		Assert.False(wof.gameObject.activeSelf);
-		Assert.Equal(1, scoring.lies);
+		Assert.Equal("Lies Told: 1", scoring.noOfLies.text);
 		Play(game, rf, () => rf.stageNumber == 11);
-		if (Top.Stats.GetStatValue("Bad Lies") > badLies)
-		{
-			// found out when the ex comes back: the candidate's love bar falls and a strike is shown
-			Assert.Equal(candidate - 20, scoring.candidateScore);
-			Assert.Equal(strikes + 1, scoring.candidateStrikes);
-		}
-		else
-		{
-			// the candidate believes it: their love bar rises
-			Assert.Equal(candidate + 10, scoring.candidateScore);
-			Assert.Equal(strikes, scoring.candidateStrikes);
-		}
+		// the candidate believes it: their love bar rises, and no strike is shown
+		Assert.Equal(candidate + 10, scoring.candidateScore);
+		Assert.Equal(strikes, scoring.candidateStrikes);
 		Assert.Equal(client, scoring.clientScore);
 		Assert.Equal(scoring.candidateScore + "%", scoring.candidateTotalBar.percentLabel.text);
+	}
+
+	[Fact]
+	public void LieWheel_LaterDatesLieCanLandOnABadSegment_PaidRespinShowsOnce()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		Top.Stats.UpdateStat("Dates Completed");	// a date behind the player, as its analysis counts it
+		RestaurantFlow rf = Restaurant(game, r => r.fruitMachine.gameObject.activeInHierarchy, lobbyPair: false);
+		Top.candidate.successLevel = 4;	// a candidate in a top job: eight of the wheel's twelve segments are bad
+		WheelOfFortune wof = rf.wheelOfFortune;
+		NGUITools.SetActive(rf.fruitMachine.gameObject, false);
+		rf.fruitMachine.conversationTopic = "Occupation";	// the topic button's choice
+		rf.ConversationChoice();
+		Play(game, rf, () => rf.choiceBubble.gameObject.activeInHierarchy);
+		// the wheel's segments are shuffled and its spin drawn from a known seed, one that lands on a bad segment
+		UnityEngine.Random.InitState(1);
+		rf.choiceBubble.Button2();	// the lie
+		Assert.True(wof.gameObject.activeInHierarchy);
+		wof.SpinWheelButton();
+		game.RunUntil(() => wof.tapIcon.activeSelf, 900);
+		Assert.True(wof.cheatButton.gameObject.activeSelf, "the lie landed on a good segment");
+		Assert.Equal("bad_icon", wof.wheelIcon.spriteName);
+		Top.AddCoinsToPlayer(10);	// the respin's price, earned on the way
+		uint coins = Player.GetCoins();
+		wof.CheatButtonClicked();
+		Assert.Equal(coins - 10, Player.GetCoins());
+		Assert.False(wof.tapIcon.activeSelf);
+		wof.SpinWheelButton();
+		game.RunUntil(() => wof.tapIcon.activeSelf, 900);
+		Assert.False(wof.cheatButton.gameObject.activeSelf);	// one respin only
+		wof.LargeWheelButtonPressed();	// the respin's result stands
+		game.Run(40);
+		Assert.False(wof.gameObject.activeSelf);
+		Assert.Equal("Lies Told: 1", rf.dateScoring.noOfLies.text);
 	}
 
 	[Fact]

@@ -334,24 +334,31 @@ public class JobsMiniGameTests : IDisposable
 	}
 
 	[Fact]
-	public void SplitTheBillWithEveryCoinInTheClientsScaleMakesTheClientPay()
+	public void SplitTheBillCoinsFallIntoTheScaleUnderWhereTheyDropAndMostOnTheClientsSideMakeTheClientPay()
 	{
 		StartMiniGame(12);
 		SplitTheBillGame board = flow.splitTheBill.game;
 		Top.candidate.pOld = true;	// an old-school candidate, who expects the client to pay
 		Talk(() => board.gameObject.activeSelf);
-		// No physics in the stand-in: each dropped coin falls into the client's scale, whose trigger is called as the physics would.
+		// The dropper swings over the board: the first coin goes when it is well over the candidate's (right) half,
+		// the other seven over the client's (left) half.
 		for (int i = 0; i < 8; i++)
 		{
-			board.PerformButtonAction();
-			Transform coin = board.coinParent.transform.GetChild(board.coinParent.transform.childCount - 1);
-			board.leftScale.SendMessage("OnTriggerEnter2D", coin.GetComponent<Collider2D>());
-			game.Run(15);
+			game.RunUntil(() => board.dropCoinButtonSprite.spriteName == "button_green" && board.dropperTweenPosition.transform.localPosition.x * (i == 0 ? 1 : -1) > 50, 300);
+			game.Command("call SplitTheBillGame PerformButtonAction");
+			if (i == 0)
+			{
+				game.RunUntil(() => board.coinParent.transform.childCount == 0, 90);
+				Assert.True(board.scaleLight[1].gameObject.activeSelf);	// the candidate's side lights up
+			}
 		}
 		Talk(EndOver);
-		Assert.StartsWith(Top.client.firstName, board.resultLabel.text);	// "<client> pays"
+		Assert.True(board.scaleLight[0].gameObject.activeSelf);
+		Assert.StartsWith(Top.client.firstName, board.resultLabel.text);	// "<client> pays": 7 of 8 coins
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
 		Scored(true);
+		// the coins met pegs on their way down, and each peg hit darkened
+		Assert.Contains(board.pegConfigurations[0].GetComponentsInChildren<UISprite>(true), s => s.spriteName == "peg_medium" || s.spriteName == "peg_dark" || s.spriteName == "peg_empty");
 	}
 
 	[Fact]

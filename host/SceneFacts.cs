@@ -73,6 +73,7 @@ public static class SceneFacts
 		["FadeAnim.blackTween.onFinished"] = new Calls { method = "HalfWay" },	// the restaurant's fade turns at dark and ends
 		["SpotTheDifferenceGame.fadeAnim"] = new Is { path = "RestaurantFlow.fadeAnim" },	// the restaurant's one fade
 		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// the gift box that the fade hides
+		["Menu.buttonText"] = Names("", 1, 5),	// each dish's label sits in its button, "1".."5", which FoodButton reads by name
 		["FruitMachine.wheel"] = 3,	// three reels
 		["FruitMachine.wheelClass"] = 3,
 		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments,

@@ -62,6 +62,8 @@ public static class SceneFacts
 		["FadeAnim.blackTween.onFinished"] = new Calls { method = "HalfWay" },	// the restaurant's fade turns at dark and ends
 		["SpotTheDifferenceGame.fadeAnim"] = new Is { path = "RestaurantFlow.fadeAnim" },	// the restaurant's one fade
 		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// the gift box that the fade hides
+		["Menu.buttonText"] = Names("", 1, 5),	// the five dishes' buttons, named "1".."5" (their on-screen place + 1)
+		["Menu.questionButtonBackground"] = Names("", 1, 5),	// and their question buttons, likewise
 		["FruitMachine.wheel"] = 3,	// three reels
 		["FruitMachine.wheelClass"] = 3,
 		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments

@@ -94,13 +94,13 @@ public class JobsDateTests
 				rf.wheelOfFortune.LargeWheelButtonPressed();
 			}
 			else if (rf.menuGame.menu.gameObject.activeInHierarchy)
-				for (int b = 1; b <= 5 && rf.menuGame.menu.gameObject.activeInHierarchy; b++) rf.menuGame.menu.FoodButton(new GameObject(b.ToString()));
+				for (int b = 0; b < 5 && rf.menuGame.menu.gameObject.activeInHierarchy; b++) game.Command("call Menu FoodButton Menu.buttonText[" + b + "]");
 			else if (rf.getTheBill.lineUp.gameObject.activeInHierarchy)
 			{
-				// the line-up's buttons are named "Button 1" to "Button 3"; a wrong pick on a first date is refused
+				// a wrong pick on a first date is refused
 				LineUp lineUp = rf.getTheBill.lineUp;
-				if (careless) lineUp.ChosenCharacter(new GameObject("Button " + (Array.FindIndex(lineUp.lineupCharacter, w => w.characterBody.character != Top.waiter) + 1)));
-				else for (int b = 1; b <= 3 && !rf.getTheBill.spottedCorrectly; b++) lineUp.ChosenCharacter(new GameObject("Button " + b));
+				if (careless) game.Command("call LineUp ChosenCharacter LineUp.waiterButtons[" + Array.FindIndex(lineUp.lineupCharacter, w => w.characterBody.character != Top.waiter) + "]");
+				else for (int b = 0; b < 3 && !rf.getTheBill.spottedCorrectly; b++) game.Command("call LineUp ChosenCharacter LineUp.waiterButtons[" + b + "]");
 			}
 			else if (rf.choiceBubble.gameObject.activeInHierarchy)
 			{

@@ -40,8 +40,8 @@ static class Menu
 		KittySubscreen clipboard = Live<MainMenu1>().kittyScreen;
 		game.RunUntil(() =>
 		{
-			if (clipboard.gameObject.activeInHierarchy && clipboard.advanceButtonObject.activeSelf) clipboard.AdvanceColliderClicked();
-			else if (global::Top.Kitty.gameObject.activeSelf) global::Top.Kitty.HideMessage();
+			if (clipboard.gameObject.activeInHierarchy && clipboard.advanceButtonObject.activeSelf) game.Command("call KittySubscreen AdvanceColliderClicked");
+			else if (global::Top.Kitty.gameObject.activeSelf) game.Command("call TopKittyMessage HideMessage");
 			return done();
 		}, maxFrames);
 	}
@@ -59,19 +59,25 @@ public class JobsMenuCreateCharacterTests
 		game.RunUntil(() => flow.gameObject.activeSelf, 100);
 
 		Menu.TapUntil(game, () => flow.screenName.gameObject.activeSelf);
-		flow.screenName.firstNameInput.value = "Ada";
-		flow.screenName.lastNameInput.value = "Byron";
-		flow.screenName.dateMonth = 12;
-		flow.screenName.dateDay = 25;
-		flow.screenName.ChangeGenderUp();	// a man
+		game.Command("set CreateScreenName.firstNameInput value Ada");
+		game.Command("set CreateScreenName.lastNameInput value Byron");
+		game.Command("call CreateScreenName InputBoxValueChanged");	// the inputs' change event
+		game.Command("call CreateScreenName ChangeMonthDown");	// December
+		game.Command("call CreateScreenName ChangeDayDown");	// the 31st
+		game.Command("call CreateScreenName ChangeGenderUp");	// a man
 		Assert.True(flow.nextButton.gameObject.activeSelf);
 		game.Command("call CreateCharacterFlow NextScreen");
 		Assert.Equal("Women", flow.screenGenderSex.likesLabel.text);	// whom a straight man likes
-		for (int i = 0; i < 2; i++) game.Command("call CreateCharacterFlow NextScreen");	// stereotype, looks
+		game.Command("call CreateCharacterFlow NextScreen");
+		game.Command("call CreateScreenStereotype SelectStereotype CreateScreenStereotype.stereotypeButtons[3]");
+		game.Command("call CreateCharacterFlow NextScreen");
 		game.Command("call CreateScreenChoice SelectCharacter CreateScreenChoice.characterButton[1]");	// the second look
-		for (int i = 0; i < 17; i++) game.Command("call CreateCharacterFlow NextScreen");	// quiz intro and 15 questions
-		Assert.True(flow.screenAreYouSure.gameObject.activeSelf);
-		flow.screenAreYouSure.Continue();
+		for (int i = 0; i < 20 && !flow.screenAreYouSure.gameObject.activeSelf; i++)
+		{
+			if (flow.createPersonality.gameObject.activeSelf) game.Command("call CreateScreenPersonality ChooseRight");
+			game.Command("call CreateCharacterFlow NextScreen");	// the quiz's intro and its questions
+		}
+		game.Command("call CreateScreenAreYouSure Continue");
 		game.RunUntil(() => flow.nextButton.gameObject.activeSelf, 300);	// ID card
 		for (int i = 0; i < 3; i++) game.Command("call CreateCharacterFlow NextScreen");	// phone, coins, clipboard
 		Menu.TapUntil(game, () => flow.createOnline.gameObject.activeSelf);
@@ -81,6 +87,7 @@ public class JobsMenuCreateCharacterTests
 		Assert.Same(flow.screenChoice.characterBody[1].character, Player.character);
 		Assert.Equal("Ada Byron", Player.playerName);
 		Assert.Equal(9, Player.character.horoscopeNumber);	// Capricorn
+		Assert.Equal(3, Player.character.stereotypeNumber);
 		Assert.Equal(0, Player.character.genderNumber);
 		Assert.Equal(0, Player.character.sexualityNumber);
 		Assert.Equal(100u, Menu.Coins);

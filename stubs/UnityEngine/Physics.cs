@@ -8,6 +8,7 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
+		public Collider() { Simulation.parts.Add(this); }
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -27,6 +28,7 @@ namespace UnityEngine
 	/// <summary>A body that falls under gravity and is pushed by its forces; it is awake while it moves or was woken this frame.</summary>
 	public class Rigidbody2D : Component
 	{
+		public Rigidbody2D() { Simulation.parts.Add(this); }
 		int wokenFrame = -1;
 		bool kinematic;
 		internal Vector2 force;
@@ -40,6 +42,7 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
+		public Collider2D() { Simulation.parts.Add(this); }
 		public bool isTrigger { get; set; }
 		internal virtual Bounds Box { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
@@ -67,19 +70,20 @@ namespace UnityEngine
 	/// <summary>The fixed step: moves the bodies, then sends the enter messages of the pairs that started to overlap.</summary>
 	internal static class Simulation
 	{
+		// the colliders and bodies made so far (the destroyed ones leave at the next step)
+		internal static readonly List<Component> parts = new List<Component>();
 		static HashSet<(Component, Component)> touching = new HashSet<(Component, Component)>();
 
 		internal static void Step(float dt)
 		{
-			var colliders = new List<Collider>();
-			var colliders2D = new List<Collider2D>();
+			var colliders = new List<(Collider, Bounds)>();
+			var colliders2D = new List<(Collider2D, Bounds, Rigidbody2D)>();
 			var bodies = new List<Rigidbody2D>();
-			foreach (Object o in Object.Snapshot())
+			parts.RemoveAll(c => c.destroyed);
+			foreach (Component c in parts)
 			{
-				if (o.destroyed || !(o is Component c) || c.go == null || !c.go.activeInHierarchy) continue;
-				if (o is Collider c3 && c3.enabled) colliders.Add(c3);
-				else if (o is Collider2D c2 && c2.enabled) colliders2D.Add(c2);
-				else if (o is Rigidbody2D b) bodies.Add(b);
+				if (c.go == null || !c.go.activeInHierarchy) continue;
+				if (c is Rigidbody2D b) bodies.Add(b);
 			}
 			foreach (Rigidbody2D b in bodies)
 			{
@@ -88,25 +92,32 @@ namespace UnityEngine
 				b.force = Vector2.zero;
 				b.transform.position += (Vector3)(b.velocity * dt);
 			}
+			foreach (Component c in parts)
+			{
+				if (c.go == null || !c.go.activeInHierarchy) continue;
+				if (c is Collider c3 && c3.enabled) colliders.Add((c3, c3.bounds));
+				else if (c is Collider2D c2 && c2.enabled) colliders2D.Add((c2, c2.Box, Body(c2)));
+			}
 
 			var now = new HashSet<(Component, Component)>();
 			var enter = new List<(Component, Component, string)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
-					Collider a = colliders[i], b = colliders[j];
-					if ((a.isTrigger || b.isTrigger) && Overlap(a.bounds, b.bounds)) Touch(a, b, "OnTriggerEnter", now, enter);
+					var (a, ba) = colliders[i];
+					var (b, bb) = colliders[j];
+					if ((a.isTrigger || b.isTrigger) && Overlap(ba, bb)) Touch(a, b, "OnTriggerEnter", now, enter);
 				}
 			for (int i = 0; i < colliders2D.Count; i++)
 				for (int j = i + 1; j < colliders2D.Count; j++)
 				{
-					Collider2D a = colliders2D[i], b = colliders2D[j];
-					Rigidbody2D ra = Body(a), rb = Body(b);
+					var (a, ba, ra) = colliders2D[i];
+					var (b, bb, rb) = colliders2D[j];
 					// Unity pairs 2D colliders only through a body: any body for a trigger, a moving (non-kinematic) one for a collision.
 					if (ra == null && rb == null) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-					if (Overlap(a.Box, b.Box)) Touch(a, b, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", now, enter);
+					if (Overlap(ba, bb)) Touch(a, b, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", now, enter);
 				}
 			touching = now;
 			foreach (var (a, b, message) in enter)
@@ -143,6 +154,6 @@ namespace UnityEngine
 			return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
 		}
 
-		internal static void Reset() { touching.Clear(); }
+		internal static void Reset() { touching.Clear(); parts.Clear(); }
 	}
 }

@@ -311,6 +311,7 @@ public class JobsDateTests
 	public void ThreeBadAnswers_CandidateWalksOut_ClientRidesHomeAlone_LoseScreen_FailedAnalysis()
 	{
 		using TestGame game = TestGame.AtMainMenu();
+		UnityEngine.Random.InitState(2);	// the reels and the lie wheel draw from a known seed, one where this careless play earns three strikes
 		Top.Stats.UpdateStat("Dates Completed");	// a date done before (job 65): every unlocked topic is on the reels
 		FlowDate fd = StartDate(game, 1);
 		// The salon's gift (job 36): one made for the other sex, which the candidate cannot take.

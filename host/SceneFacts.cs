@@ -4,7 +4,7 @@
 // - for an array: a number, its length; a list, one fact a slot (a name: the slot's object and its group);
 // - for a field of an array's slots: a list, its value in each slot;
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
-//   field path; In: sits in the object of the holder's other field; Shown: a part up from the start, with
+//   field path; In: sits in the object of the holder's other field (a slot in the same slot of it); Shown: a part up from the start, with
 //   what it holds; Children: an object's children; Calls: the holder's method in an event list;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
@@ -83,7 +83,10 @@ public static class SceneFacts
 		["NegativeScoringEffect.lightningBolts"] = 4,
 		["SpotTheDifferenceGame.buttons"] = 6,	// a button a part of the look,
 		["SpotTheDifferenceButton.appearance"] = Enum.GetValues(typeof(SpotTheDifferenceGame.AppearanceType)),	// in their order
-		["LineUp.lineupCharacter"] = 3,	// three waiters,
+		["ChoiceBubble.buttonLabel"] = new In { field = "choiceButton" },	// an answer's text and sprites sit in its button
+		["ChoiceBubble.backgroundSprite"] = new In { field = "choiceButton" },
+		["ChoiceBubble.truthSprite"] = new In { field = "choiceButton" },
+		["LineUp.lineupCharacter"] = new[] { Shown, Shown, Shown },	// three waiters, standing from the start,
 		["LineUp.waiterButtons"] = Names("Button ", 1, 3),	// "Button N" read as slot N - 1
 		["FindInDarkLineUp.lineupCharacter"] = 3,
 		["FindInDarkLineUp.waiterButtons"] = Names("Button ", 1, 3),

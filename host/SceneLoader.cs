@@ -107,11 +107,16 @@ public static class SceneLoader
 			}
 		foreach ((FieldInfo f, string key, string at, SceneFacts.In inside) in later)
 		{
-			Transform into = ((Component)f.DeclaringType.GetField(inside.field).GetValue(target)).transform;
-			object blank = Blank(f.FieldType, into, f.Name, key, null, -1, target);
-			Transform own = (blank as Component)?.transform ?? ((GameObject)blank).transform, group = own.parent;
-			own.SetParent(into, false);
-			Object.DestroyImmediate(group.gameObject);
+			// an array's slots each sit in the same slot of the other field's array
+			object into = f.DeclaringType.GetField(inside.field).GetValue(target);
+			object blank = Blank(f.FieldType, parent, f.Name, key, (into as Array)?.Length, -1, target);
+			for (int i = 0; i < ((blank as Array)?.Length ?? 1); i++)
+			{
+				object part = blank is Array slots ? slots.GetValue(i) : blank;
+				Transform own = (part as Component)?.transform ?? ((GameObject)part).transform, group = own.parent;
+				own.SetParent(((Component)(into is Array holders ? holders.GetValue(i) : into)).transform, false);
+				Object.DestroyImmediate(group.gameObject);
+			}
 			if (blank is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
 			f.SetValue(target, blank);
 		}

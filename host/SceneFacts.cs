@@ -50,6 +50,8 @@ public static class SceneFacts
 		["CreateScreenStereotype.stereotypeButtons"] = Names("Button ", 1, 10),	// a stereotype each, "Button N" read as N - 1
 		["CreateScreenChoice.characterButton"] = Names("", 1, 3),	// the three looks sit in slots "1".."3"
 		["CreateScreenChoice.characterBody"] = Names("", 1, 3),
+		["CreateScreenOnline.toggle.onChange"] = new Calls { method = "OnToggleChanged" },	// the online opt-in toggles call their screens
+		["PlayerProfileScreen.onlineToggle.onChange"] = new Calls { method = "OnOnlineToggleChanged" },
 		["AppearanceProgressBar.segments"] = 5,	// face, hair, eyes, head decor, clothes
 		["PersonalityProgressBar.segments"] = 5,	// a personality category each
 		["MapSubscreen.buildings"] = Player.playerTownOrder.Length,	// a building a place in the town order
@@ -65,6 +67,8 @@ public static class SceneFacts
 		["EnvelopePositioner.row1Amount"] = Rows(0),	// its envelopes five a row
 		["EnvelopePositioner.row2Amount"] = Rows(1),
 		["EnvelopePositioner.row3Amount"] = Rows(2),
+		["HotSeatScreen.candidateBio"] = Shown,	// the match's bio stands beside the client's (nothing shows these bios)
+		["SalonScreen.candidateBio"] = Shown,
 		["SalonScreen.mannequinBody"] = 3,	// the salon's three options
 		["SalonScreen.salonStereotypeButtons"] = Names("", 1, 10),	// the stereotype grid, "1".."10",
 		["SalonStereotypeButton.stereotypeKey"] = new[] { 0, 1, 2, 3, 6, 5, 4, 7, 8, 9 }.Select(i => "#stereo0" + i).ToArray(),	// slots 4 and 6 swapped, as the grid reads them
@@ -108,6 +112,11 @@ public static class SceneFacts
 		["SplitTheBillGame.rightScale"] = new Place { x = 150f, y = -300f, circle = 150f, trigger = true },	// the candidate's under its right half
 		// test scenes
 		["ExpressionsTesting.body"] = 2,
+		["CharacterMatch.leftBio"] = Shown,	// the test scenes' bios stand from the start (nothing shows them)
+		["CharacterMatch.rightBio"] = Shown,
+		["CharacterTesting.bio"] = Shown,
+		["DatabaseCheckerScene.bio"] = Shown,
+		["DatabaseTesting.bio"] = Shown,
 		["CharacterTesting.featureButton"] = 16,
 		["CharacterTesting.colourButton"] = 6,
 		["CharacterPortraitTesting.testSprite.atlas"] = new Is { path = "CharacterPortraitTesting.characterPortraitMaker.atlas" },	// the portraits

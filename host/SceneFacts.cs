@@ -90,6 +90,8 @@ public static class SceneFacts
 		["ChoiceBubble.buttonLabel"] = new In { field = "choiceButton" },	// an answer's text and sprites sit in its button
 		["ChoiceBubble.backgroundSprite"] = new In { field = "choiceButton" },
 		["ChoiceBubble.truthSprite"] = new In { field = "choiceButton" },
+		["ChoiceBubble.answerSprite"] = new In { field = "choiceButton" },
+		["ChoiceBubble.truthLabel"] = new In { field = "choiceButton" },
 		["LineUp.lineupCharacter"] = new[] { Shown, Shown, Shown },	// three waiters, standing from the start,
 		["LineUp.waiterButtons"] = Names("Button ", 1, 3),	// "Button N" read as slot N - 1
 		["FindInDarkLineUp.lineupCharacter"] = 3,

@@ -175,14 +175,15 @@ public static class Program
 		return o;
 	}
 
-	/// <summary>Prints what the screens show: the active labels' texts and sprites' names.</summary>
+	/// <summary>Prints what the screens show: the active labels' texts, sprites' names and buttons' names.</summary>
 	public static void Show()
 	{
 		foreach (GameObject root in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null && g.activeInHierarchy))
 		{
 			var labels = root.GetComponentsInChildren<UILabel>().Where(l => l.enabled && !string.IsNullOrEmpty(l.text)).Select(l => "\"" + l.text + "\"");
 			var sprites = root.GetComponentsInChildren<UISprite>().Where(s => s.enabled && !string.IsNullOrEmpty(s.spriteName)).Select(s => "[" + s.spriteName + "]");
-			string shown = string.Join(" ", labels.Concat(sprites));
+			var buttons = root.GetComponentsInChildren<UIButton>().Where(b => b.enabled).Select(b => "<" + b.name + ">");
+			string shown = string.Join(" ", labels.Concat(sprites).Concat(buttons));
 			if (shown.Length > 0) Console.WriteLine(root.name + ": " + shown);
 		}
 	}

@@ -81,6 +81,7 @@ public static class SceneFacts
 		["Menu.questionButtonBackground"] = Names("", 1, 5),	// and their question buttons, likewise
 		["FruitMachine.wheel"] = 3,	// three reels
 		["FruitMachine.wheelClass"] = 3,
+		["WheelOfFortune.cheatCostLabel"] = new In { field = "cheatButton" },	// the respin's price sits on its button
 		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments,
 		["WheelOfFortune.wheel"] = new Pegs(Ring(12, 300f)),	// a peg at each bound of the twelve 30° bands that CheckWheelPosition reads, the first at the top
 		["WheelOfFortune.wheelArrow"] = new Place { y = 340f, box = 80f },	// the pointer over the top peg, its collider's foot (Start reads bounds.min.y) on the pegs' circle

@@ -40,6 +40,9 @@ public static class SceneFacts
 		// Top's managers
 		["LoadingScreen.kitty.noSFX"] = true,	// the loading screen's host cat is silent (the next area's sound tools are not loaded yet)
 		["LoadingScreen.loadingScreen"] = Self,	// the loading panel is the loading screen's own object
+		["PauseMenu.musicButtons"] = 2,	// a volume's down and up
+		["PauseMenu.sfxButtons"] = 2,
+		["PauseMenu.voxButtons"] = 2,
 		["PauseMenu.kitty"] = Shown,	// the pause screens' host cats and bubbles are up, their tips tweened in
 		["OptionsPauseScreen.smallKitty"] = Shown,
 		["QuitGameScreen.smallKitty"] = Shown,
@@ -52,6 +55,8 @@ public static class SceneFacts
 		["CreateScreenChoice.characterBody"] = Names("", 1, 3),
 		["CreateScreenOnline.toggle.onChange"] = new Calls { method = "OnToggleChanged" },	// the online opt-in toggles call their screens
 		["PlayerProfileScreen.onlineToggle.onChange"] = new Calls { method = "OnOnlineToggleChanged" },
+		["BioTabs.tabButtons"] = 4,	// a bio's four tabs
+		["MailSubscreen.tabButtons"] = 3,
 		["AppearanceProgressBar.segments"] = 5,	// face, hair, eyes, head decor, clothes
 		["PersonalityProgressBar.segments"] = 5,	// a personality category each
 		["MapSubscreen.buildings"] = Player.playerTownOrder.Length,	// a building a place in the town order
@@ -88,17 +93,21 @@ public static class SceneFacts
 		["NegativeScoringEffect.lightningBolts"] = 4,
 		["SpotTheDifferenceGame.buttons"] = 6,	// a button a part of the look,
 		["SpotTheDifferenceButton.appearance"] = Enum.GetValues(typeof(SpotTheDifferenceGame.AppearanceType)),	// in their order
-		["ChoiceBubble.buttonLabel"] = new In { field = "choiceButton" },	// an answer's text and sprites sit in its button
+		["ChoiceBubble.choiceButton"] = 5,	// up to five answers (Button1..Button5),
+		["ChoiceBubble.buttonLabel"] = new In { field = "choiceButton" },	// each one's text and sprites in its button,
 		["ChoiceBubble.backgroundSprite"] = new In { field = "choiceButton" },
 		["ChoiceBubble.truthSprite"] = new In { field = "choiceButton" },
 		["ChoiceBubble.answerSprite"] = new In { field = "choiceButton" },
-		["ChoiceBubble.truthLabel"] = new In { field = "choiceButton" },
+		["ChoiceBubble.truthLabel"] = new In { field = "truthSprite" },	// its truth tag's text in the tag
+		["FinalChoiceBubble.choiceButton"] = 3,
 		["LineUp.lineupCharacter"] = new[] { Shown, Shown, Shown },	// three waiters, standing from the start,
 		["LineUp.waiterButtons"] = Names("Button ", 1, 3),	// "Button N" read as slot N - 1
 		["FindInDarkLineUp.lineupCharacter"] = 3,
 		["FindInDarkLineUp.waiterButtons"] = Names("Button ", 1, 3),
 		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
-		["SelfiePhone.characterBody"] = 2,	// the client and the candidate
+		["SelfiePhone.characterBody"] = 2,
+		["Phone.phoneButtons"] = Names("", 0, 9),	// the keypad, each button named after its digit (NumberButton reads it)
+		["TipTheWaiterUI.buttons"] = 4,	// four tips, one right	// the client and the candidate
 		["SimonSays.button"] = Names("Button", 1, 9),	// the chef's nine compliments, "ButtonN" read as N - 1
 		["ChocolateBoxGame.chocolateArray"] = 12,	// four by three
 		["SplitTheBillGame.heads"] = 2,	// the client's and the candidate's

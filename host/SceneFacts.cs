@@ -105,9 +105,9 @@ public static class SceneFacts
 		["FindInDarkLineUp.lineupCharacter"] = 3,
 		["FindInDarkLineUp.waiterButtons"] = Names("Button ", 1, 3),
 		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
-		["SelfiePhone.characterBody"] = 2,
+		["SelfiePhone.characterBody"] = 2,	// the client and the candidate
 		["Phone.phoneButtons"] = Names("", 0, 9),	// the keypad, each button named after its digit (NumberButton reads it)
-		["TipTheWaiterUI.buttons"] = 4,	// four tips, one right	// the client and the candidate
+		["TipTheWaiterUI.buttons"] = 4,	// four tips, one right
 		["SimonSays.button"] = Names("Button", 1, 9),	// the chef's nine compliments, "ButtonN" read as N - 1
 		["ChocolateBoxGame.chocolateArray"] = 12,	// four by three
 		["SplitTheBillGame.heads"] = 2,	// the client's and the candidate's

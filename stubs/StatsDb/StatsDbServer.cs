@@ -1,4 +1,4 @@
-// Stand-in for the online document database (CouchDB/Cloudant style) behind URL.matchmakerDB and URL.playerStatsDB, plus the internet check and the save-file upload host: an in-memory HTTP server on 127.0.0.1.
+// Stand-in for the online document database (CouchDB/Cloudant style) behind URL.matchmakerDB and URL.playerStatsDB, plus the internet check, the save-file upload host and the published sheets: an in-memory HTTP server on 127.0.0.1.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,7 +46,7 @@ namespace StatsDb
 				break;
 			}
 			string hostPort = "127.0.0.1:" + server.Port;
-			server.HostMap = "stats-db.example=" + hostPort + ";www.google.com=" + hostPort + ";savedata.example=" + hostPort;
+			server.HostMap = "stats-db.example=" + hostPort + ";www.google.com=" + hostPort + ";savedata.example=" + hostPort + ";docs.google.com=" + hostPort;
 			server.thread = new Thread(server.Serve) { IsBackground = true, Name = "StatsDbServer" };
 			server.thread.Start();
 			return server;
@@ -74,12 +74,22 @@ namespace StatsDb
 				try { context = listener.GetContext(); }
 				catch (Exception) { return; }
 				int status;
-				JsonNode reply;
+				JsonNode reply = null;
+				byte[] sheet = null;
 				try
 				{
 					string body;
 					using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
-					lock (gate) reply = Handle(context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.QueryString, body, out status);
+					string file = SheetFile(context.Request.Url.AbsolutePath, context.Request.QueryString);
+					if (file == null)
+						lock (gate) reply = Handle(context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.QueryString, body, out status);
+					else
+					{
+						// a published sheet byte for byte, 404 where none is
+						sheet = File.Exists(file) ? File.ReadAllBytes(file) : null;
+						status = sheet != null ? 200 : 404;
+						reply = Error("not_found", "sheet not published");
+					}
 				}
 				catch (Exception e)
 				{
@@ -88,15 +98,25 @@ namespace StatsDb
 				}
 				try
 				{
-					byte[] bytes = Encoding.UTF8.GetBytes(reply.ToJsonString());
+					byte[] bytes = sheet ?? Encoding.UTF8.GetBytes(reply.ToJsonString());
 					context.Response.StatusCode = status;
-					context.Response.ContentType = "application/json";
+					context.Response.ContentType = sheet != null ? "text/csv" : "application/json";
 					context.Response.ContentLength64 = bytes.Length;
 					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 					context.Response.Close();
 				}
 				catch (Exception) { }
 			}
+		}
+
+		// A published sheet's file, <sheets folder>/<key>/<gid>.csv, for /spreadsheet/pub?key=K&gid=G or /spreadsheets/d/[e/]K/pub?gid=G; null for other paths
+		static string SheetFile(string path, System.Collections.Specialized.NameValueCollection query)
+		{
+			string[] parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length < 2 || !parts[0].StartsWith("spreadsheet", StringComparison.Ordinal) || parts[parts.Length - 1] != "pub") return null;
+			string folder = Environment.GetEnvironmentVariable("STUB_SHEETS_PATH");
+			if (string.IsNullOrEmpty(folder)) folder = Path.Combine(UnityEngine.Application.persistentDataPath, "Sheets");
+			return Path.Combine(folder, query["key"] ?? parts[parts.Length - 2], query["gid"] + ".csv");
 		}
 
 		JsonNode Handle(string method, string path, System.Collections.Specialized.NameValueCollection query, string body, out int status)

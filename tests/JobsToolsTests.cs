@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text.Json.Nodes;
+using System.Web;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -384,7 +387,7 @@ public class JobsToolsTests
 		Assert.Contains(Docs(game, "playerstats"), d => (string)d["doc"]["online_name"] == "Stat Tester");
 	}
 
-	// ---- 86 download spreadsheets (the sheets' host is not reachable) ----
+	// ---- 86 download spreadsheets (no sheet published: each fails as with no network) ----
 	[Fact]
 	public void SpreadsheetDownloadFailsWithoutNetworkAndReloadsNothing()
 	{
@@ -401,6 +404,45 @@ public class JobsToolsTests
 		Assert.Same(faces, CharacterData.faces);
 		Assert.Empty(ThrownIn("GetCharacterData"));
 		Assert.Empty(ThrownIn("GetConversationData"));
+	}
+
+	// ---- 86 download spreadsheets, every sheet of the character downloader published ----
+	[Fact]
+	public void SpreadsheetDownloadWritesTheChangedSheetAndReportsTheRestSame()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		game.Command("load UpdateSpreadsheets");
+		GetCharacterData chars = Live<UpdateSpreadsheets>().getCharData;
+		// Publishes the build's tables as the sheets the downloader names (a sheet's CSV ends without a line break), the
+		// first with its last line changed; each URL array sits between its folder and its sheet names
+		FieldInfo[] fields = typeof(GetCharacterData).GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
+		string changed = null, original = null;
+		for (int i = 1; i + 1 < fields.Length; i++)
+		{
+			if (!(fields[i].GetValue(chars) is string[] urls) || !urls[0].StartsWith("https://docs.google.com/")) continue;
+			string[] names = (string[])fields[i + 1].GetValue(chars);
+			for (int n = 0; n < urls.Length; n++)
+			{
+				string table = Application.dataPath + fields[i - 1].GetValue(chars) + names[n] + ".txt";
+				string sheet = File.ReadAllText(table)[..^1];
+				if (changed == null) { changed = table; original = sheet + "\n"; sheet += " (changed)"; }
+				NameValueCollection q = HttpUtility.ParseQueryString(new Uri(urls[n]).Query);
+				Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Sheets", q["key"]));
+				File.WriteAllText(Path.Combine(Application.persistentDataPath, "Sheets", q["key"], q["gid"] + ".csv"), sheet);
+			}
+		}
+		try
+		{
+			string log = JobsShellTests.Logged(() =>
+			{
+				game.Command("call UpdateSpreadsheets UpdateTheSpreadsheets");
+				game.RunUntil(() => chars.downloaded == chars.totalSheets, 300);
+			});
+			Assert.Equal(original[..^1] + " (changed)\n", File.ReadAllText(changed));
+			Assert.Contains(Path.GetFileNameWithoutExtension(changed) + " updated!", log);
+			Assert.Equal(chars.totalSheets - 1, log.Split('\n').Count(l => l.EndsWith(" same")));
+		}
+		finally { File.WriteAllText(changed, original); }
 	}
 
 	// ---- 87 translation export ----

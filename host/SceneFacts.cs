@@ -1,11 +1,13 @@
 // Scene facts for the scene stand-in (SceneLoader.cs): what the game's code reads from its scenes and no rule
 // derives, one a line, named after the field it fills: "Type.field", or "Holder.field.member" for a member of
-// the object in the holder's field. The value is the field's, or else:
+// the object in the holder's field (a prefab's Resources path: the game script the prefab holds). The value is the
+// field's, or else:
 // - for an array: a number, its length; a list, one fact a slot (a name: the slot's object and its group);
 // - for a field of an array's slots: a list, its value in each slot;
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
 //   field path; In: sits in the object of the holder's other field (a slot in the same slot of it); Shown: a part up from the start, with
-//   what it holds; Children: an object's children; Calls: the holder's method in an event list;
+//   what it holds; Children: an object's children; Calls: the holder's method in an event list; Shows: an event list shows
+//   the object at a field path;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
 using System.Collections.Generic;
@@ -18,6 +20,7 @@ public static class SceneFacts
 	public sealed class Is { public string path; }
 	public sealed class In { public string field; }
 	public sealed class Calls { public string method; }
+	public sealed class Shows { public string path; }
 	public sealed class Children
 	{
 		public readonly int count;
@@ -38,6 +41,7 @@ public static class SceneFacts
 	static readonly Dictionary<string, object> facts = new Dictionary<string, object>
 	{
 		// Top's managers
+		["Top.characterAtlas1.spriteList"] = Sprites("body01", "body02", "body03"),	// the characters' atlas holds their art (body.txt's bodies here)
 		["LoadingScreen.kitty.noSFX"] = true,	// the loading screen's host cat is silent (the next area's sound tools are not loaded yet)
 		["LoadingScreen.loadingScreen"] = Self,	// the loading panel is the loading screen's own object
 		["PauseMenu.musicButtons"] = 2,	// a volume's down and up
@@ -48,6 +52,8 @@ public static class SceneFacts
 		["QuitGameScreen.smallKitty"] = Shown,
 		["KittyMessageTitle.label"] = new In { field = "bubbleSprite" },	// the title's text sits in its bubble,
 		["KittyMessageTitle.bubbleSprite.spriteName"] = "speechbubble",	// which the glitzy frame finds by name
+		["SmallKitty.bubble.bubbleSprite.spriteName"] = "speechbubble",	// a host cat's bubble too, which the glitzy frame lights up
+		["PauseMenu.debugMenuButton.onClick"] = new Shows { path = "PauseMenu.debugScreen" },	// the debug button opens the debug menu
 		["KittyMessageGlitzyBubble.lightsParent"] = new Children(32, typeof(UISprite)),	// 13 lights a row, 3 a side
 		// main menu
 		["CreateScreenStereotype.stereotypeButtons"] = Names("Button ", 1, 10),	// a stereotype each, "Button N" read as N - 1
@@ -79,6 +85,7 @@ public static class SceneFacts
 		["SalonStereotypeButton.stereotypeKey"] = new[] { 0, 1, 2, 3, 6, 5, 4, 7, 8, 9 }.Select(i => "#stereo0" + i).ToArray(),	// slots 4 and 6 swapped, as the grid reads them
 		["SalonColouristScreen.hairColourButtons"] = 5,	// colour_hair_*.csv's six colours less the current one
 		// date
+		["RestaurantPrefabs/American/American - background"] = typeof(AmericanBackgroundAnimation),	// the diner's background blinks its neon signs
 		["FadeAnim.blackTween.onFinished"] = new Calls { method = "HalfWay" },	// the restaurant's fade turns at dark and ends
 		["SpotTheDifferenceGame.fadeAnim"] = new Is { path = "RestaurantFlow.fadeAnim" },	// the restaurant's one fade
 		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// the gift box that the fade hides
@@ -131,6 +138,12 @@ public static class SceneFacts
 		["DatabaseTesting.bio"] = Shown,
 		["CharacterTesting.featureButton"] = 16,
 		["CharacterTesting.colourButton"] = 6,
+		["WaiterTesting.waiter"] = Shown,	// the test waiter stands from the start (only the date's flow shows a waiter)
+		["DatabaseCheckerScene.urlInput.label"] = new Is { path = "DatabaseCheckerScene.urlLabel" },	// the checker's URL input shows on its label
+		["TransitionHorizontalSlide.offscreenPositionLeft"] = -960f,	// the slide starts and ends a screen width (960 UI pixels at 1024x768) off the middle, just off the screen
+		["TransitionHorizontalSlide.offscreenPositionRight"] = 960f,
+		["TranslationExport.newLanguages"] = new[] { GameLanguage.Spanish.ToString() },	// the game's one translation (TextFiles/Translation/Spanish)
+		["CompressionTestScene.sprites.atlas"] = new Is { path = "Top.characterAtlas1" },	// each sprite draws from the characters' atlas
 		["CharacterPortraitTesting.testSprite.atlas"] = new Is { path = "CharacterPortraitTesting.characterPortraitMaker.atlas" },	// the portraits
 	};
 
@@ -151,6 +164,8 @@ public static class SceneFacts
 	}
 
 	static int[] Rows(int row) { return Enumerable.Range(2, 14).Select(n => Math.Clamp(n - 5 * row, 0, 5)).ToArray(); }
+
+	static List<UISpriteData> Sprites(params string[] names) { return names.Select(n => new UISpriteData { name = n }).ToList(); }
 
 	static string[] Names(string prefix, int first, int last) { return Enumerable.Range(first, last - first + 1).Select(i => prefix + i).ToArray(); }
 }

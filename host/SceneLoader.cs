@@ -29,6 +29,8 @@ public static class SceneLoader
 		EngineLoop.LoadSceneIndex = LoadScene;
 		EngineLoop.LoadSceneName = LoadScene;
 		EngineLoop.BlankComponentAdded = c => { if (c.GetType().Assembly == game) FillRoot(c); else FillAssets(c); };
+		// A prefab placeholder holds the game script that its prefab holds (a blank one, filled as above).
+		EngineLoop.PrefabMade = (path, g) => { if (SceneFacts.Get(path) is Type t) g.GetComponent(t); };
 	}
 
 	public static void LoadScene(int index)
@@ -102,6 +104,8 @@ public static class SceneLoader
 				if (fact is SceneFacts.In inside) { later.Add((f, key, at, inside)); continue; }
 				object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, parent, f.Name, key, fact, -1, target);
 				if (blank is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
+				// the facts of an array's widgets hold for each slot
+				else if (blank is Component[] slots && f.FieldType.GetElementType().Assembly != game) foreach (Component s in slots) widgets.Add((s, at, key));
 				if (blank != null) f.SetValue(target, blank);
 				Put(blank, fact);
 			}
@@ -212,12 +216,14 @@ public static class SceneLoader
 		if (shared && Live(type) is Component live) return live;
 		GameObject g = holder != null && !shared && GetsOwn(type, holder.GetType()) ? holder.gameObject : Child(name, shared ? root : parent);
 		// A script that shows its own object (a sub-screen, a popup, a bubble) starts hidden until its code does,
-		// unless the scene shows it from the start, with what it holds.
+		// unless the scene shows it from the start, with what it holds (a shared object is none of its holder's).
+		int outer = shown;
+		if (shared) shown = 0;
 		if (fact == SceneFacts.Shown) shown++;
 		if (g != holder?.gameObject && ShowsItself(type) && shown == 0) g.SetActive(false);
 		Component instance = g.AddComponent(type);
 		if (shared) made[type] = instance;
-		try { Fill(instance, instance.transform, key, slot); } finally { if (fact == SceneFacts.Shown) shown--; }
+		try { Fill(instance, instance.transform, key, slot); } finally { shown = outer; }
 		return instance;
 	}
 
@@ -318,7 +324,7 @@ public static class SceneLoader
 	}
 
 	/// <summary>Sets the scene facts known for the members of an engine or NGUI component in the holder's field at (or
-	/// key): a value, or a call of the holder's method added to an event list (a tween's onFinished).</summary>
+	/// key): a value, or a call of the holder's method or the showing of an object added to an event list (a tween's onFinished).</summary>
 	static void Members(Component c, string at, string key, object holder, Transform place)
 	{
 		foreach (MemberInfo m in c.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
@@ -328,6 +334,11 @@ public static class SceneLoader
 			{
 				MethodInfo method = holder.GetType().GetMethod(call.method);
 				EventDelegate.Add(events, () => method.Invoke(holder, null));
+			}
+			else if (fact is SceneFacts.Shows shows && m is FieldInfo onTap && onTap.GetValue(c) is List<EventDelegate> taps)
+			{
+				GameObject g = ((Component)Follow(shows.path, place)).gameObject;
+				EventDelegate.Add(taps, () => NGUITools.SetActive(g, true));
 			}
 			else if (fact != null)
 			{

@@ -16,6 +16,8 @@ namespace UnityEngine
 		public static readonly List<Exception> exceptions = new List<Exception>();
 		/// <summary>Called when a blank GameObject answers GetComponent with a new blank component (before its Awake), so the scene stand-in can fill it.</summary>
 		public static Action<Component> BlankComponentAdded;
+		/// <summary>Called when Resources makes a prefab placeholder (with its path), so the scene stand-in can give it the scripts its prefab holds.</summary>
+		public static Action<string, GameObject> PrefabMade;
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool quitRequested;
 

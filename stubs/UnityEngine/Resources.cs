@@ -23,6 +23,7 @@ namespace UnityEngine
 			if (file != null && type.IsAssignableFrom(typeof(TextAsset))) r = new TextAsset(file, name);
 			else if (type == typeof(TextAsset)) r = null;
 			else r = Placeholder(type, name);
+			if (r is GameObject prefab) EngineLoop.PrefabMade?.Invoke(path, prefab);
 			if (r != null) cache[key] = r;
 			return r;
 		}

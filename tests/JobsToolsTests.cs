@@ -41,8 +41,10 @@ public class JobsToolsTests
 		using TestGame game = TestGame.AtMainMenu();
 		game.Command("call Top Pause");
 		game.Command("call PauseMenu PrivacyPolicy");
-		// The debug panel is shown by scene wiring (PauseMenu.debugMenuButton): its buttons are pressed on it directly
+		// The debug button opens the panel; its buttons are wired by the scene alone, so they are pressed on it directly
+		game.Command("call PauseMenu.debugMenuButton SendMessage OnClick");
 		DebugPauseScreen debug = Live<PauseMenu>().debugScreen;
+		Assert.True(debug.gameObject.activeInHierarchy);
 		Assert.Equal("(default flow)", debug.middleMinigameLabel.text);
 
 		debug.MidMinigameUp();
@@ -177,21 +179,16 @@ public class JobsToolsTests
 		game.Command("call ExpressionsTesting MouthUp");
 		Assert.Empty(ThrownIn("ExpressionsTesting"));
 
-		// The compression scene's sprites show one sprite of their atlas (scene data): one atlas of two sprites here
+		// The compression scene's sprites all show one sprite of the characters' atlas
 		game.Command("load CompressionTestScene");
-		int started = EngineLoop.exceptions.Count;
 		CompressionTestScene compression = Live<CompressionTestScene>();
-		UIAtlas atlas = new GameObject("atlas").AddComponent<UIAtlas>();
-		atlas.spriteList.Add(new UISpriteData { name = "one" });
-		atlas.spriteList.Add(new UISpriteData { name = "two" });
-		foreach (UISprite s in compression.sprites) s.atlas = atlas;
-		game.Command("call CompressionTestScene GenerateCharacters");
-		Assert.Empty(ThrownIn("CompressionTestScene", started));
+		Assert.Empty(ThrownIn("CompressionTestScene"));
 		Assert.True(compression.bodies[0].generated);
 		Assert.Single(compression.sprites.Select(s => s.spriteName).Distinct());
 
 		game.Command("load WaiterTesting");
 		Assert.Empty(ThrownIn("WaiterTesting"));
+		Assert.True(Live<WaiterTesting>().waiter.gameObject.activeInHierarchy);
 		Assert.Equal(Live<WaiterTesting>().restaurantNumber, Top.dateVenue);
 		game.Command("call WaiterTesting Bill");
 		game.Command("call WaiterTesting Neutral");
@@ -222,7 +219,7 @@ public class JobsToolsTests
 		RestaurantTesting testing = Live<RestaurantTesting>();
 		Assert.Empty(ThrownIn("RestaurantTesting"));
 		Assert.NotNull(testing.backgroundPanel.transform.FindChild("background"));
-		game.Command("key 2");
+		game.Command("key 3");	// the American diner, whose neon signs z stops and x starts
 		game.Command("key z");
 		game.Command("key x");
 		Assert.Empty(ThrownIn("RestaurantTesting"));
@@ -253,19 +250,23 @@ public class JobsToolsTests
 		Assert.Equal("2", Live<NameBadgeTesting>().nameBadge.levelNumberText.text);
 		Assert.Empty(ThrownIn("NameBadgeTesting"));
 
+		int before = EngineLoop.exceptions.Count;
 		game.Command("load KittyMessageTesting");
 		KittyMessageTesting kitty = Live<KittyMessageTesting>();
 		game.Command("key up");
 		Assert.Equal(1, kitty.messageNumber);
 		game.Command("key down");
 		Assert.Equal(0, kitty.messageNumber);
-		Assert.Empty(ThrownIn("KittyMessageTesting"));
+		game.Run(30);	// the glitzy bubble's lights tick
+		Assert.Empty(EngineLoop.exceptions.Skip(before));
 
 		game.Command("load TransitionTesting");
 		TransitionTesting transitions = Live<TransitionTesting>();
 		Assert.False(transitions.slideTransition.gameObject.activeSelf);
 		game.Command("key q");
 		Assert.True(transitions.slideTransition.gameObject.activeSelf);
+		game.Run(240);	// 8 s in, still sliding in from off the left edge
+		Assert.InRange(transitions.slideTransition.uiParent.transform.localPosition.x, -960f, -1f);
 		game.RunUntil(() => !transitions.slideTransition.gameObject.activeSelf, 600);
 		game.Command("key e");
 		Assert.True(transitions.heartScaleTransition.gameObject.activeSelf);
@@ -346,6 +347,8 @@ public class JobsToolsTests
 		FillDatabase(game);
 
 		game.Command("load DatabaseCheckerScene");
+		game.Command("call DatabaseCheckerScene ClearURL");
+		game.Command("set DatabaseCheckerScene.urlInput value _all_docs");	// typed: the search reads it off the URL label
 		game.Command("call DatabaseCheckerScene SearchDB");
 		OnlineDatabaseChecker checker = Live<OnlineDatabaseChecker>();
 		game.RunUntil(() => !checker.IsRunning, 600);
@@ -457,7 +460,7 @@ public class JobsToolsTests
 		export.exportMaster = false;	// the master file goes under Application.dataPath + the export folder
 		game.Command("call TranslationExport ExportAllEnglishToSpreadsheets");
 		Assert.Empty(ThrownIn("TranslationExport"));
-		Assert.NotEmpty(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
+		Assert.Equal("hashcode,spreadsheet,english,Spanish", File.ReadLines(dir + "translationMaster/Misc.csv").First());	// a column for the one translation
 	}
 
 	// ---- 88 animation export ----

@@ -1,13 +1,15 @@
 // Scene facts for the scene stand-in (SceneLoader.cs): what the game's code reads from its scenes and no rule
 // derives, one a line, named after the field it fills: "Type.field", or "Holder.field.member" for a member of
-// the object in the holder's field (a prefab's Resources path: the game script the prefab holds). The value is the
-// field's, or else:
-// - for an array: a number, its length; a list, one fact a slot (a name: the slot's object and its group);
+// the object in the holder's field (of each, in an array; a prefab's Resources path: the game script the prefab
+// holds). The value is the field's, or else:
+// - for an array: a number, its length; a list, one fact a slot (a name: the slot's object and its group); and
+//   "Type.field.group": a component type that each slot's group carries (a button);
 // - for a field of an array's slots: a list, its value in each slot;
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
-//   field path; In: sits in the object of the holder's other field (a slot in the same slot of it); Shown: a part up from the start, with
-//   what it holds; Children: an object's children; Calls: the holder's method in an event list; Shows: an event list shows
-//   the object at a field path;
+//   field path; In: sits in the object (a component's or a GameObject) of the holder's other field (a slot in the same
+//   slot of it, a single part in the slot named), with the fact given (else the other array's length); Shown: a part
+//   up from the start, with what it holds; Children: an object's children; Calls: the holder's method in an event list;
+//   Shows: an event list shows the object at a field path;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
 using System.Collections.Generic;
@@ -18,7 +20,7 @@ public static class SceneFacts
 {
 	public static readonly object Self = new object(), Live = new object(), Shown = new object();
 	public sealed class Is { public string path; }
-	public sealed class In { public string field; }
+	public sealed class In { public string field; public int slot; public object fact; }
 	public sealed class Calls { public string method; }
 	public sealed class Shows { public string path; }
 	public sealed class Children
@@ -44,6 +46,7 @@ public static class SceneFacts
 		["Top.characterAtlas1.spriteList"] = Sprites("body01", "body02", "body03"),	// the characters' atlas holds their art (body.txt's bodies here)
 		["LoadingScreen.kitty.noSFX"] = true,	// the loading screen's host cat is silent (the next area's sound tools are not loaded yet)
 		["LoadingScreen.loadingScreen"] = Self,	// the loading panel is the loading screen's own object
+		["LoadingScreen.kitty.bubble"] = Shown,	// its tip bubble is up in the cat, which the code shows and hides
 		["PauseMenu.musicButtons"] = 2,	// a volume's down and up
 		["PauseMenu.sfxButtons"] = 2,
 		["PauseMenu.voxButtons"] = 2,
@@ -63,6 +66,12 @@ public static class SceneFacts
 		["PlayerProfileScreen.onlineToggle.onChange"] = new Calls { method = "OnOnlineToggleChanged" },
 		["BioTabs.tabButtons"] = 4,	// a bio's four tabs
 		["MailSubscreen.tabButtons"] = 3,
+		["MailSubscreen.deleteMailItem"] = new In { field = "deleteDialog" },	// the letter to delete sits in its dialog
+		["OnlineHighScoresScreen.highscoreButtonPrefab"] = new In { field = "highscoreTableParent" },	// the friends' table's row template (so its rows) in the table,
+		["OnlineHighScoresScreen.comparisonPersonalityParent"] = new In { field = "friendComparisonParent" },	// the comparison's two views in it,
+		["OnlineHighScoresScreen.comparisonStatsParent"] = new In { field = "friendComparisonParent" },
+		["OnlineHighScoresScreen.yourBio"] = new In { field = "comparisonPersonalityParent" },	// the two bios in its personality view
+		["OnlineHighScoresScreen.otherBio"] = new In { field = "comparisonPersonalityParent" },
 		["AppearanceProgressBar.segments"] = 5,	// face, hair, eyes, head decor, clothes
 		["PersonalityProgressBar.segments"] = 5,	// a personality category each
 		["MapSubscreen.buildings"] = Player.playerTownOrder.Length,	// a building a place in the town order
@@ -80,24 +89,57 @@ public static class SceneFacts
 		["EnvelopePositioner.row3Amount"] = Rows(2),
 		["HotSeatScreen.candidateBio"] = Shown,	// the match's bio stands beside the client's (nothing shows these bios)
 		["SalonScreen.candidateBio"] = Shown,
+		["HotSeatScreen.candidateStereotypeSprite"] = new In { field = "candidateStereotypeUIAnimation" },	// the candidate's stereotype in what its reveal shows
+		["HotSeatScreen.candidateStereotypeLabel"] = new In { field = "candidateStereotypeUIAnimation" },
+		["HotSeatScreen.candidateStereotypeRevealCostLabel"] = new In { field = "candidateStereotypeRevealButton" },	// the reveal's price on its button
+		["SalonScreen.candidateStereotypeSprite"] = new In { field = "candidateStereotypeUIAnimation" },
+		["SalonScreen.candidateStereotypeLabel"] = new In { field = "candidateStereotypeUIAnimation" },
+		["SalonScreen.candidateStereotypeRevealCostLabel"] = new In { field = "candidateStereotypeRevealButton" },
+		["SalonScreen.coinCostLabel"] = new In { field = "optionsGUI" },	// the three options' prices and colours in the options view
+		["SalonScreen.timeCostLabel"] = new In { field = "optionsGUI" },
+		["SalonScreen.hairColourLabel"] = new In { field = "optionsGUI" },
 		["SalonScreen.mannequinBody"] = 3,	// the salon's three options
 		["SalonScreen.salonStereotypeButtons"] = Names("", 1, 10),	// the stereotype grid, "1".."10",
 		["SalonStereotypeButton.stereotypeKey"] = new[] { 0, 1, 2, 3, 6, 5, 4, 7, 8, 9 }.Select(i => "#stereo0" + i).ToArray(),	// slots 4 and 6 swapped, as the grid reads them
 		["SalonColouristScreen.hairColourButtons"] = 5,	// colour_hair_*.csv's six colours less the current one
+		["GiftItemButton.costLabel"] = new In { field = "costParentGO" },	// a gift row's price and count in what shows them
+		["GiftItemButton.amountOwnedLabel"] = new In { field = "ownedParentGO" },
 		// date
 		["RestaurantPrefabs/American/American - background"] = typeof(AmericanBackgroundAnimation),	// the diner's background blinks its neon signs
 		["FadeAnim.blackTween.onFinished"] = new Calls { method = "HalfWay" },	// the restaurant's fade turns at dark and ends
 		["SpotTheDifferenceGame.fadeAnim"] = new Is { path = "RestaurantFlow.fadeAnim" },	// the restaurant's one fade
 		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// the gift box that the fade hides
 		["Menu.buttonText"] = Names("", 1, 5),	// the five dishes' buttons, named "1".."5" (their on-screen place + 1)
+		["Menu.buttonText.group"] = typeof(UIButton),	// each a button
 		["Menu.questionButtonBackground"] = Names("", 1, 5),	// and their question buttons, likewise
+		["Menu.questionButtonCoin"] = 5,	// a coin on each, till its dish is revealed,
+		["Menu.questionCostLabel"] = new In { field = "questionButtonCoin" },	// with the question's price
 		["FruitMachine.wheel"] = 3,	// three reels
 		["FruitMachine.wheelClass"] = 3,
 		["WheelOfFortune.cheatCostLabel"] = new In { field = "cheatButton" },	// the respin's price sits on its button
+		["ChildhoodMemories.cheatButtonLabel"] = new In { field = "cheatButton" },	// and the mini-games' cheats' prices on theirs
+		["ChocolateBoxGame.cheatButtonLabel"] = new In { field = "cheatButton" },
+		["DessertChoice.cheatCostLabel"] = new In { field = "cheatButton" },
+		["FindInDarkLineUp.cheatCostLabel"] = new In { field = "cheatButton" },
+		["FindInPictureGame.cheatButtonCoinLabel"] = new In { field = "cheatButton" },
+		["LineUp.cheatCostLabel"] = new In { field = "cheatButton" },
+		["PerfumeUI.cheatCostLabel"] = new In { field = "cheatButton" },
+		["Phone.cheatCostLabel"] = new In { field = "cheatButton" },
+		["RockPaperScissors.cheatCostLabel"] = new In { field = "cheatButton" },
+		["SelfiePhone.cheatCostLabel"] = new In { field = "cheatButton" },
+		["SimonSays.cheatCostLabel"] = new In { field = "cheatButton" },
+		["SpotTheDifferenceGame.cheatCostLabel"] = new In { field = "cheatButton" },
+		["TipTheWaiterUI.cheatCostLabel"] = new In { field = "cheatButton" },
 		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments,
 		["WheelOfFortune.wheel"] = new Pegs(Ring(12, 300f)),	// a peg at each bound of the twelve 30° bands that CheckWheelPosition reads, the first at the top
 		["WheelOfFortune.wheelArrow"] = new Place { y = 340f, box = 80f },	// the pointer over the top peg, its collider's foot (Start reads bounds.min.y) on the pegs' circle
 		["NegativeScoringEffect.lightningBolts"] = 4,
+		["Strikes.strikeIcons"] = 3,	// three strike marks, which the code lights or dims
+		["Strikes.strikeIcons.spriteName"] = "strike",
+		["MakeWaiter.leftArmMale"] = new In { field = "maleUniform" },	// a waiter's arms in the uniform the code shows
+		["MakeWaiter.rightArmMale"] = new In { field = "maleUniform" },
+		["MakeWaiter.leftArmFemale"] = new In { field = "femaleUniform" },
+		["MakeWaiter.rightArmFemale"] = new In { field = "femaleUniform" },
 		["SpotTheDifferenceGame.buttons"] = 6,	// a button a part of the look,
 		["SpotTheDifferenceButton.appearance"] = Enum.GetValues(typeof(SpotTheDifferenceGame.AppearanceType)),	// in their order
 		["ChoiceBubble.choiceButton"] = 5,	// up to five answers (Button1..Button5),
@@ -107,14 +149,25 @@ public static class SceneFacts
 		["ChoiceBubble.answerSprite"] = new In { field = "choiceButton" },
 		["ChoiceBubble.truthLabel"] = new In { field = "truthSprite" },	// its truth tag's text in the tag
 		["FinalChoiceBubble.choiceButton"] = 3,
-		["LineUp.lineupCharacter"] = new[] { Shown, Shown, Shown },	// three waiters, standing from the start,
-		["LineUp.waiterButtons"] = Names("Button ", 1, 3),	// "Button N" read as slot N - 1
-		["FindInDarkLineUp.lineupCharacter"] = 3,
+		["LineUp.waiterButtons"] = Names("Button ", 1, 3),	// three buttons, "Button N" read as slot N - 1,
+		["LineUp.lineupCharacter"] = new In { field = "waiterButtons", fact = new[] { Shown, Shown, Shown } },	// a waiter in each, standing from the start,
+		["LineUp.buttonLabel"] = new In { field = "waiterButtons" },	// with its label, cross and background
+		["LineUp.crossSprite"] = new In { field = "waiterButtons" },
+		["LineUp.buttonBackground"] = new In { field = "waiterButtons" },
 		["FindInDarkLineUp.waiterButtons"] = Names("Button ", 1, 3),
+		["FindInDarkLineUp.lineupCharacter"] = new In { field = "waiterButtons" },
+		["FindInDarkLineUp.buttonLabel"] = new In { field = "waiterButtons" },
+		["FindInDarkLineUp.crossSprite"] = new In { field = "waiterButtons" },
+		["FindInDarkLineUp.buttonBackground"] = new In { field = "waiterButtons" },
 		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
 		["SelfiePhone.characterBody"] = 2,	// the client and the candidate
+		["SelfiePhone.perfectLabel"] = new In { field = "perfectSprite" },	// the photo's verdict on the light the cheat shows
 		["Phone.phoneButtons"] = Names("", 0, 9),	// the keypad, each button named after its digit (NumberButton reads it)
 		["TipTheWaiterUI.buttons"] = 4,	// four tips, one right
+		["TipTheWaiterUI.button1Label"] = new In { field = "buttons" },	// each tip's amount on its button
+		["TipTheWaiterUI.button2Label"] = new In { field = "buttons", slot = 1 },
+		["TipTheWaiterUI.button3Label"] = new In { field = "buttons", slot = 2 },
+		["TipTheWaiterUI.button4Label"] = new In { field = "buttons", slot = 3 },
 		["SimonSays.button"] = Names("Button", 1, 9),	// the chef's nine compliments, "ButtonN" read as N - 1
 		["ChocolateBoxGame.chocolateArray"] = 12,	// four by three
 		["SplitTheBillGame.heads"] = 2,	// the client's and the candidate's
@@ -145,6 +198,11 @@ public static class SceneFacts
 		["TranslationExport.newLanguages"] = new[] { GameLanguage.Spanish.ToString() },	// the game's one translation (TextFiles/Translation/Spanish)
 		["CompressionTestScene.sprites.atlas"] = new Is { path = "Top.characterAtlas1" },	// each sprite draws from the characters' atlas
 		["CharacterPortraitTesting.testSprite.atlas"] = new Is { path = "CharacterPortraitTesting.characterPortraitMaker.atlas" },	// the portraits
+		["DebugLetterScoring.informationObject"] = new In { field = "uiElementsObject" },	// the letter scoring's stats panel in its debug UI
+		["DebugLetterScoring.dateOutcomeLabel"] = new In { field = "uiElementsObject" },	// beside the grade (so showing the UI keeps the panel's state),
+		["DebugLetterScoring.categoryNameLabel"] = new In { field = "informationObject" },	// the rows' templates in the panel
+		["DebugLetterScoring.clientNameLabel"] = new In { field = "informationObject" },
+		["DebugLetterScoring.candidateNameLabel"] = new In { field = "informationObject" },
 	};
 
 	public static object Get(string key) { return facts.TryGetValue(key, out object v) ? v : null; }

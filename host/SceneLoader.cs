@@ -103,22 +103,21 @@ public static class SceneLoader
 				if (v != null && !(v is Object o && !o)) continue;
 				if (fact is SceneFacts.In inside) { later.Add((f, key, at, inside)); continue; }
 				object blank = OwnObjectPart(target, f, parent) ?? Blank(f.FieldType, parent, f.Name, key, fact, -1, target);
-				if (blank is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
-				// the facts of an array's widgets hold for each slot
-				else if (blank is Component[] slots && f.FieldType.GetElementType().Assembly != game) foreach (Component s in slots) widgets.Add((s, at, key));
+				foreach (object part in blank as Array ?? new[] { blank })	// a widget, or each of an array's
+					if (part is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
 				if (blank != null) f.SetValue(target, blank);
 				Put(blank, fact);
 			}
 		foreach ((FieldInfo f, string key, string at, SceneFacts.In inside) in later)
 		{
-			// an array's slots each sit in the same slot of the other field's array
+			// an array's slots each sit in the same slot of the other field's array (a single part in the slot named)
 			object into = f.DeclaringType.GetField(inside.field).GetValue(target);
-			object blank = Blank(f.FieldType, parent, f.Name, key, (into as Array)?.Length, -1, target);
+			object blank = Blank(f.FieldType, parent, f.Name, key, inside.fact ?? (into as Array)?.Length, -1, target);
 			for (int i = 0; i < ((blank as Array)?.Length ?? 1); i++)
 			{
-				object part = blank is Array slots ? slots.GetValue(i) : blank;
+				object part = blank is Array slots ? slots.GetValue(i) : blank, holder = into is Array holders ? holders.GetValue(inside.slot + i) : into;
 				Transform own = (part as Component)?.transform ?? ((GameObject)part).transform, group = own.parent;
-				own.SetParent(((Component)(into is Array holders ? holders.GetValue(i) : into)).transform, false);
+				own.SetParent((holder as Component)?.transform ?? ((GameObject)holder).transform, false);
 				Object.DestroyImmediate(group.gameObject);
 			}
 			if (blank is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
@@ -145,6 +144,7 @@ public static class SceneLoader
 					// A named slot: its object and the group it sits in carry the name that the code reads.
 					Transform named = (element as Component)?.transform ?? (element as GameObject)?.transform;
 					if (slotFact is string slotName && named != null) named.name = named.parent.name = slotName;
+					if (SceneFacts.Get(key + ".group") is Type group && named != null) named.parent.gameObject.AddComponent(group);
 					Put(element, slotFact);
 					a.SetValue(element, i);
 				}

@@ -109,6 +109,9 @@ public class JobsToolsTests
 		Assert.Contains(total, l => l.text == couple.clientMatchScore + "%");
 		Assert.Contains(total, l => l.text == couple.candidateMatchScore + "%");
 		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text.StartsWith("Job (" ));
+		// the stats switch hides the rows with their panel
+		game.Command("call DebugLetterScoring ToggleStats");
+		Assert.DoesNotContain(Object.FindObjectsOfType<UILabel>(), l => l.name == "Total Match");
 		Assert.Empty(ThrownIn("DebugLetterScoring"));
 	}
 

@@ -157,10 +157,12 @@ public class JobsMiniGameTests : IDisposable
 		Talk(() => ui.gameObject.activeSelf);
 		decimal bill = decimal.Parse(ui.billTotalLabel.text.Substring(1), System.Globalization.CultureInfo.InvariantCulture);
 		int percent = int.Parse(new string(ui.percentageLabel.text.TakeWhile(char.IsDigit).ToArray()));
-		string right = "£" + (bill * percent / 100).ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
+		decimal right = bill * percent / 100;
+		// a tip is shown to the penny, so the right one is the nearest to the percentage of the bill, within half a penny
 		UILabel[] labels = { ui.button1Label, ui.button2Label, ui.button3Label, ui.button4Label };
-		int index = Array.FindIndex(labels, l => l.text == right);
-		Assert.True(index >= 0, "no button shows " + right);
+		decimal[] off = labels.Select(l => Math.Abs(decimal.Parse(l.text.Substring(1), System.Globalization.CultureInfo.InvariantCulture) - right)).ToArray();
+		int index = Array.IndexOf(off, off.Min());
+		Assert.True(off[index] <= 0.005m, "no button shows £" + right);
 		new Action[] { ui.Button1Press, ui.Button2Press, ui.Button3Press, ui.Button4Press }[index]();
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);

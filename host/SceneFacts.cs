@@ -159,6 +159,8 @@ public static class SceneFacts
 		["FindInDarkLineUp.buttonLabel"] = new In { field = "waiterButtons" },
 		["FindInDarkLineUp.crossSprite"] = new In { field = "waiterButtons" },
 		["FindInDarkLineUp.buttonBackground"] = new In { field = "waiterButtons" },
+		["FindInPictureTarget.gameCamera"] = Live,	// the picture is drawn by the (orthographic) UI camera,
+		["FindInPictureGame.target"] = new Place { box = 1600f },	// and the target's collider covers it: a tap there counts where it lies on the candidate
 		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
 		["SelfiePhone.characterBody"] = 2,	// the client and the candidate
 		["SelfiePhone.perfectLabel"] = new In { field = "perfectSprite" },	// the photo's verdict on the light the cheat shows

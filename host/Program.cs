@@ -1,5 +1,5 @@
 // The start: plays the engine's part. Loads the first scene, runs frames at a fixed step and reads typed
-// commands from standard input, one a line (see README): call, set, frames, show, load, key, quit.
+// commands from standard input, one a line (see README): call, set, frames, show, load, key, click, quit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -52,7 +52,11 @@ public static class Program
 			case "show": Show(); break;
 			case "load": SceneLoader.LoadScene(words[1]); Run(1); break;
 			case "key": Input.PressKey(words[1]); Run(2); break;
-			case "click": Input.Click(new Vector3(float.Parse(words[1]), float.Parse(words[2])), words.Length > 3 ? int.Parse(words[3]) : 0); Run(2); break;
+			case "click":
+				if (float.TryParse(words[1], out float x)) Input.Click(new Vector3(x, float.Parse(words[2])), words.Length > 3 ? int.Parse(words[3]) : 0);
+				else Input.Click(DrawnAt(Resolve(words[1])), words.Length > 2 ? int.Parse(words[2]) : 0);
+				Run(2);
+				break;
 			case "quit": return false;
 			default: Console.WriteLine("unknown command: " + words[0]); break;
 		}
@@ -175,16 +179,38 @@ public static class Program
 		return o;
 	}
 
-	/// <summary>Prints what the screens show: the active labels' texts, sprites' names and buttons' names.</summary>
+	/// <summary>The screen pixel at the centre of where an object's widgets (else the object) are drawn, through the camera that draws it.</summary>
+	static Vector3 DrawnAt(object target)
+	{
+		Transform t = (target as Component)?.transform ?? ((GameObject)target).transform;
+		Bounds b = NGUIMath.CalculateAbsoluteWidgetBounds(t);
+		return UICamera.CameraFor(t.gameObject).WorldToScreenPoint(b.size == Vector3.zero ? t.position : b.center);
+	}
+
+	/// <summary>Prints what the screens show: the drawn labels' texts, sprites' names, textures (name, size) and pressable buttons' names,
+	/// then the texts that scripts drew with GUI.Label in the last frame.</summary>
 	public static void Show()
 	{
 		foreach (GameObject root in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null && g.activeInHierarchy))
 		{
-			var labels = root.GetComponentsInChildren<UILabel>().Where(l => l.enabled && !string.IsNullOrEmpty(l.text)).Select(l => "\"" + l.text + "\"");
-			var sprites = root.GetComponentsInChildren<UISprite>().Where(s => s.enabled && !string.IsNullOrEmpty(s.spriteName)).Select(s => "[" + s.spriteName + "]");
-			var buttons = root.GetComponentsInChildren<UIButton>().Where(b => b.enabled).Select(b => "<" + b.name + ">");
-			string shown = string.Join(" ", labels.Concat(sprites).Concat(buttons));
+			var labels = root.GetComponentsInChildren<UILabel>().Where(l => Drawn(l) && !string.IsNullOrEmpty(l.text)).Select(l => "\"" + l.text + "\"");
+			var sprites = root.GetComponentsInChildren<UISprite>().Where(s => Drawn(s) && !string.IsNullOrEmpty(s.spriteName)).Select(s => "[" + s.spriteName + "]");
+			var textures = root.GetComponentsInChildren<UITexture>().Where(t => Drawn(t) && t.mainTexture != null && t.mainTexture.width > 0)
+				.Select(t => "[texture " + (t.mainTexture.name == "" ? "" : t.mainTexture.name + " ") + t.width + "x" + t.height + "]");
+			var buttons = root.GetComponentsInChildren<UIButton>().Where(b => b.isEnabled).Select(b => "<" + b.name + ">");
+			string shown = string.Join(" ", labels.Concat(sprites).Concat(textures).Concat(buttons));
 			if (shown.Length > 0) Console.WriteLine(root.name + ": " + shown);
 		}
+		foreach (var drawn in GUI.labels.GroupBy(l => l.Key))
+			Console.WriteLine(drawn.Key.GetType().Name + ": " + string.Join(" ", drawn.Select(l => "\"" + l.Value + "\"")));
+	}
+
+	/// <summary>Whether a widget draws: enabled, and its alpha times its parents' (widgets and panels, as NGUI fades a group) above zero.</summary>
+	static bool Drawn(UIWidget w)
+	{
+		float alpha = w.alpha;
+		for (Transform t = w.transform.parent; t != null; t = t.parent)
+			foreach (UIRect r in t.GetComponents<UIRect>()) alpha *= r.alpha;
+		return w.enabled && alpha > 0f;
 	}
 }

@@ -376,8 +376,9 @@ public static class SceneLoader
 			// and the widgets it is wired to (an input's label): blank ones on its children.
 			else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.GetValue(c) == null)
 				f.SetValue(c, FillAssets(Child(f.Name, c.transform).AddComponent(f.FieldType)));
-		// An NGUI UI root holds the camera that draws it (Top's UI camera is read back for screenshots).
-		if (c is UIRoot r) { PixelPerfect(r); Child("Camera", c.transform).AddComponent<Camera>(); }
+		// An NGUI UI root holds the camera that draws it (Top's UI camera is read back for screenshots): orthographic over the root's
+		// 2 units, with NGUI's event system on it.
+		if (c is UIRoot r) { PixelPerfect(r); Camera cam = Child("Camera", c.transform).AddComponent<Camera>(); cam.orthographic = true; cam.orthographicSize = 1f; cam.gameObject.AddComponent<UICamera>(); }
 		return c;
 	}
 

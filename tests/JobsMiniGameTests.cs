@@ -284,8 +284,11 @@ public class JobsMiniGameTests : IDisposable
 		Talk(() => picture.gameObject.activeSelf && picture.viewPictureParentObject.activeSelf);
 		picture.ViewPictureClicked();
 		game.Run(30);
-		// What the target's OnClick calls when the pointer lies on the candidate (the stand-in's pointer stays at 0,0).
-		picture.CandidateClicked();
+		// a tap on a seat two rows away misses; a tap on the candidate's portrait finds them
+		game.Command("click FindInPictureGame.characterObjectArray[" + (picture.target.targetTransform.localPosition.y < -400f ? 79 : 0) + "]");
+		Assert.False(picture.resultLabel.gameObject.activeSelf);
+		game.Command("click FindInPictureGame.target.targetTransform");
+		Assert.True(picture.resultLabel.gameObject.activeSelf);
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
 		Scored(true);

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UICamera: keeps the last touch and the object it is over, and delivers UI events (OnClick, OnPress, OnDrag...) to objects as messages.
+// Stand-in for NGUI's UICamera: keeps the last touch and the object it is over, and delivers UI events (OnClick, OnPress, OnDrag...) to objects as messages;
+// a mouse button pressed (Input) taps the object whose collider is under the pointer.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,6 +30,48 @@ public class UICamera : MonoBehaviour
 	{
 		list.Remove(this);
 		if (current == this) current = list.Count > 0 ? list[list.Count - 1] : null;
+	}
+
+	/// <summary>The tap: in the frame a mouse button goes down, the object whose collider is under the pointer is pressed, released and clicked, as a finger there.</summary>
+	void Update()
+	{
+		if (!Input.GetMouseButtonDown(0) && !Input.GetMouseButtonDown(1)) return;
+		lastTouchPosition = Input.mousePosition;
+		GameObject hit = Raycast(Input.mousePosition);
+		if (hit == null) return;
+		Notify(hit, "OnPress", true);
+		Notify(hit, "OnPress", false);
+		Notify(hit, "OnClick", null);
+	}
+
+	/// <summary>The object whose enabled collider lies under a screen point, seen through the camera that draws it: a box collider's box, another
+	/// the widgets of its object (as the scene sizes it to them); of several, the one whose widgets are drawn on top.</summary>
+	public static GameObject Raycast(Vector3 screen)
+	{
+		GameObject hit = null;
+		int top = int.MinValue;
+		foreach (Collider c in Object.FindObjectsOfType<Collider>())
+		{
+			if (!c.enabled) continue;
+			Vector3 p = CameraFor(c.gameObject).ScreenToWorldPoint(screen);
+			Bounds b = c is BoxCollider ? c.bounds : NGUIMath.CalculateAbsoluteWidgetBounds(c.transform);
+			if (p.x < b.min.x || p.x > b.max.x || p.y < b.min.y || p.y > b.max.y) continue;
+			int depth = 0;
+			foreach (UIWidget w in c.GetComponentsInChildren<UIWidget>()) depth = Mathf.Max(depth, w.depth);
+			if (depth <= top) continue;
+			top = depth;
+			hit = c.gameObject;
+			lastWorldPosition = p;
+		}
+		return hit;
+	}
+
+	/// <summary>The camera that draws an object: the nearest enabled one up its hierarchy (on an ancestor or under one, as a UI root holds its camera), else the main camera.</summary>
+	public static Camera CameraFor(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+			foreach (Camera c in t.GetComponentsInChildren<Camera>()) if (c.enabled) return c;
+		return Camera.main;
 	}
 
 	/// <summary>

@@ -66,7 +66,8 @@ namespace UnityEngine
 				RunInvokes();
 				RunRoutines(false);
 				Pass(mbs, l => l.lateUpdate);
-				Pass(mbs, l => l.onGUI);
+				GUI.labels.Clear();
+				Pass(mbs, l => l.onGUI, true);
 				RunDestroys();
 				RunRoutines(true);
 				if (pendingScene != null && (pendingOp == null || pendingOp.allowSceneActivation)) DoLoad();
@@ -100,12 +101,13 @@ namespace UnityEngine
 			exceptions.Clear();
 		}
 
-		static void Pass(MonoBehaviour[] mbs, Func<Reflect.Methods, MethodInfo> pick)
+		static void Pass(MonoBehaviour[] mbs, Func<Reflect.Methods, MethodInfo> pick, bool gui = false)
 		{
 			foreach (MonoBehaviour mb in mbs)
 			{
 				if (mb.destroyed || !mb.started || !mb.enableCalled) continue;
 				MethodInfo m = pick(Reflect.Life(mb.GetType()));
+				if (gui) GUI.drawing = mb;
 				if (m != null) Guard(() => m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, null, null));
 			}
 		}

@@ -39,6 +39,14 @@ namespace UnityEngine
 			float vx = p.x / Mathf.Max(1, Width) * 2f - 1f, vy = p.y / Mathf.Max(1, Height) * 2f - 1f;
 			return transform.position + transform.rotation * new Vector3(vx * hh * aspect, vy * hh, p.z);
 		}
+
+		/// <summary>World space to screen pixels (z = distance in front of the camera): the inverse of ScreenToWorldPoint.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 v = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			float hh = orthographic ? orthographicSize : v.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return new Vector3((v.x / (hh * aspect) + 1f) * 0.5f * Mathf.Max(1, Width), (v.y / hh + 1f) * 0.5f * Mathf.Max(1, Height), v.z);
+		}
 	}
 
 	public static class GL

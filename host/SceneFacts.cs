@@ -60,6 +60,7 @@ public static class SceneFacts
 		["AppearanceProgressBar.segments"] = 5,	// face, hair, eyes, head decor, clothes
 		["PersonalityProgressBar.segments"] = 5,	// a personality category each
 		["MapSubscreen.buildings"] = Player.playerTownOrder.Length,	// a building a place in the town order
+		["MapBuilding.stereotypeIndex"] = Enumerable.Range(0, Player.playerTownOrder.Length).ToArray(),	// building i stands for stereotype i (Populate moves it to its place in the town order)
 		["SwapProfileScreen.profileButton"] = 3,	// a save slot each
 		["ShopScreen.shopButtonPrefab"] = new In { field = "grid" },	// the shop's button template sits in its grid,
 		["ShopButton.shopScreen"] = Live,	// wired to the shop, as its copies are

@@ -5,7 +5,8 @@
 // - for a field of an array's slots: a list, its value in each slot;
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
 //   field path; In: sits in the object of the holder's other field (a slot in the same slot of it); Shown: a part up from the start, with
-//   what it holds; Children: an object's children; Calls: the holder's method in an event list;
+//   what it holds; Children: an object's children; Within: sits in an object with those components; Calls: the
+//   holder's method in an event list;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
 using System.Collections.Generic;
@@ -18,6 +19,12 @@ public static class SceneFacts
 	public sealed class Is { public string path; }
 	public sealed class In { public string field; }
 	public sealed class Calls { public string method; }
+	/// <summary>The object sits in a parent with just the components of those types (a grid in its scroll view).</summary>
+	public sealed class Within
+	{
+		public readonly Type[] types;
+		public Within(params Type[] types) { this.types = types; }
+	}
 	public sealed class Children
 	{
 		public readonly int count;
@@ -78,11 +85,13 @@ public static class SceneFacts
 		["SalonScreen.mannequinBody"] = 3,	// the salon's three options
 		["SalonScreen.salonStereotypeButtons"] = Names("", 1, 10),	// the stereotype grid, "1".."10",
 		["SalonStereotypeButton.stereotypeKey"] = new[] { 0, 1, 2, 3, 6, 5, 4, 7, 8, 9 }.Select(i => "#stereo0" + i).ToArray(),	// slots 4 and 6 swapped, as the grid reads them
+		["GiftScreen.grid"] = new Within(typeof(UIScrollView)),	// the gift list scrolls
 		["SalonColouristScreen.hairColourButtons"] = 5,	// colour_hair_*.csv's six colours less the current one
 		// date
 		["FadeAnim.blackTween.onFinished"] = new Calls { method = "HalfWay" },	// the restaurant's fade turns at dark and ends
 		["SpotTheDifferenceGame.fadeAnim"] = new Is { path = "RestaurantFlow.fadeAnim" },	// the restaurant's one fade
-		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// the gift box that the fade hides
+		["FadeAnim.giftEvent"] = new In { field = "restaurantFlow" },	// the gift box sits in the restaurant, not in the fade that hides it at the meal,
+		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// and the gift conversation shows it
 		["Menu.buttonText"] = Names("", 1, 5),	// the five dishes' buttons, named "1".."5" (their on-screen place + 1)
 		["Menu.questionButtonBackground"] = Names("", 1, 5),	// and their question buttons, likewise
 		["FruitMachine.wheel"] = 3,	// three reels

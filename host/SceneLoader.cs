@@ -176,7 +176,7 @@ public static class SceneLoader
 		return null;
 	}
 
-	/// <summary>Gives the object made for a field or slot its place for the physics stand-in, or its pegs.</summary>
+	/// <summary>Gives the object made for a field or slot its place for the physics stand-in, its pegs, or the components of its parent.</summary>
 	static void Put(object made, object fact)
 	{
 		GameObject g = (made as Component)?.gameObject ?? made as GameObject;
@@ -187,6 +187,8 @@ public static class SceneLoader
 			if (p.circle > 0f) { var c = g.AddComponent<CircleCollider2D>(); c.radius = p.circle; c.isTrigger = p.trigger; }
 			if (p.held) g.AddComponent<Rigidbody2D>().isKinematic = true;
 		}
+		else if (g != null && fact is SceneFacts.Within within)
+			foreach (Type t in within.types) g.transform.parent.gameObject.AddComponent(t);
 		else if (g != null && fact is SceneFacts.Pegs pegs)
 			for (int i = 0; i < pegs.places.Length; i++)
 			{

@@ -80,6 +80,10 @@ public static class SceneFacts
 		["EnvelopePositioner.row1Amount"] = Rows(0),	// its envelopes five a row
 		["EnvelopePositioner.row2Amount"] = Rows(1),
 		["EnvelopePositioner.row3Amount"] = Rows(2),
+		["EnvelopePositioner.row1Transform.localPosition"] = new Vector3(-280f, 160f),	// the rows' first places, 160 pixels apart down the screen,
+		["EnvelopePositioner.row2Transform.localPosition"] = new Vector3(-280f, 0f),
+		["EnvelopePositioner.row3Transform.localPosition"] = new Vector3(-280f, -160f),
+		["EnvelopePositioner.horizontalOffset"] = 140f,	// and an envelope every 140 pixels along its row
 		["HotSeatScreen.candidateBio"] = Shown,	// the match's bio stands beside the client's (nothing shows these bios)
 		["SalonScreen.candidateBio"] = Shown,
 		["SalonScreen.mannequinBody"] = 3,	// the salon's three options

@@ -4,9 +4,9 @@
 // - for an array: a number, its length; a list, one fact a slot (a name: the slot's object and its group);
 // - for a field of an array's slots: a list, its value in each slot;
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
-//   field path; In: sits in the object of the holder's other field (a slot in the same slot of it); Shown: a part up from the start, with
-//   what it holds; Children: an object's children; Within: sits in an object with those components; Calls: the
-//   holder's method in an event list;
+//   field path (an array's: its slot in the same slot); In: sits in the object of the holder's other field (a slot in the same slot of it);
+//   Shown: a part up from the start, with what it holds; Children: an object's children; With: the object holds components
+//   of those types, whose members' facts are "Holder.field.Type.member"; Calls: the holder's method in an event list;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
 using System.Collections.Generic;
@@ -19,11 +19,10 @@ public static class SceneFacts
 	public sealed class Is { public string path; }
 	public sealed class In { public string field; }
 	public sealed class Calls { public string method; }
-	/// <summary>The object sits in a parent with just the components of those types (a grid in its scroll view).</summary>
-	public sealed class Within
+	public sealed class With
 	{
 		public readonly Type[] types;
-		public Within(params Type[] types) { this.types = types; }
+		public With(params Type[] types) { this.types = types; }
 	}
 	public sealed class Children
 	{
@@ -89,7 +88,7 @@ public static class SceneFacts
 		["SalonScreen.mannequinBody"] = 3,	// the salon's three options
 		["SalonScreen.salonStereotypeButtons"] = Names("", 1, 10),	// the stereotype grid, "1".."10",
 		["SalonStereotypeButton.stereotypeKey"] = new[] { 0, 1, 2, 3, 6, 5, 4, 7, 8, 9 }.Select(i => "#stereo0" + i).ToArray(),	// slots 4 and 6 swapped, as the grid reads them
-		["GiftScreen.grid"] = new Within(typeof(UIScrollView)),	// the gift list scrolls
+		["GiftScreen.grid"] = new With(typeof(UIScrollView)),	// the gift list's grid scrolls
 		["SalonColouristScreen.hairColourButtons"] = 5,	// colour_hair_*.csv's six colours less the current one
 		// date
 		["FadeAnim.blackTween.onFinished"] = new Calls { method = "HalfWay" },	// the restaurant's fade turns at dark and ends
@@ -98,8 +97,16 @@ public static class SceneFacts
 		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// and the gift conversation shows it
 		["Menu.buttonText"] = Names("", 1, 5),	// the five dishes' buttons, named "1".."5" (their on-screen place + 1)
 		["Menu.questionButtonBackground"] = Names("", 1, 5),	// and their question buttons, likewise
-		["FruitMachine.wheel"] = 3,	// three reels
-		["FruitMachine.wheelClass"] = 3,
+		["FruitMachine.wheel"] = 3,	// three reels, the transforms that the spin moves,
+		["FruitMachine.wheelClass"] = new In { field = "wheel" },	// each with its reel script in it,
+		["FruitMachineWheel.parentObject"] = new Is { path = "FruitMachine.wheel" },	// which nudges the same transform,
+		["FruitMachineWheel.panel"] = new In { field = "fruitMachine" },	// and its window, still in the machine at the reels' rest place
+		["FruitMachineWheel.itemPrefab"] = new With(typeof(UIButtonMessage)),	// a topic's tap
+		["FruitMachineWheel.itemPrefab.UIButtonMessage.functionName"] = "ChooseConversation",	// chooses it
+		["FruitMachineItem.background"] = new With(typeof(UISprite)),	// the frame lit behind the topic a reel stops on
+		["FruitMachineItem.background.UISprite.spriteName"] = "fruit_machine_lit",
+		["FruitMachine.wheelStartVelocity"] = 20f,	// the reels start at 2000 pixels a second (velocity x 100)
+		["FruitMachine.wheelStopInterval"] = new[] { 1f, 0.5f, 0.5f },	// and slow one by one: the first after 1 s, each next 0.5 s after the last stopped
 		["WheelOfFortune.cheatCostLabel"] = new In { field = "cheatButton" },	// the respin's price sits on its button
 		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments,
 		["WheelOfFortune.wheel"] = new Pegs(Ring(12, 300f)),	// a peg at each bound of the twelve 30° bands that CheckWheelPosition reads, the first at the top

@@ -95,7 +95,7 @@ public static class SceneLoader
 				if (fact is Array values && !f.FieldType.IsArray) fact = slot >= 0 && slot < values.Length ? values.GetValue(slot) : null;
 				if (fact == SceneFacts.Self) { f.SetValue(target, ((Component)target).GetComponent(f.FieldType)); continue; }
 				if (fact == SceneFacts.Live) { f.SetValue(target, Live(f.FieldType)); continue; }
-				if (fact is SceneFacts.Is same) { f.SetValue(target, Follow(same.path, parent)); continue; }
+				if (fact is SceneFacts.Is same) { object found = Follow(same.path, parent); f.SetValue(target, found is Array all && !f.FieldType.IsArray ? all.GetValue(slot) : found); continue; }
 				if (f.FieldType.IsInstanceOfType(fact)) { f.SetValue(target, fact); continue; }
 				object v = f.GetValue(target);
 				if (v != null && !(v is Object o && !o)) continue;
@@ -104,6 +104,9 @@ public static class SceneLoader
 				if (blank is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
 				if (blank != null) f.SetValue(target, blank);
 				Put(blank, fact);
+				if (fact is SceneFacts.With with)
+					foreach (Type held in with.types)
+						widgets.Add((FillAssets(((blank as Component)?.gameObject ?? (GameObject)blank).AddComponent(held)), at + "." + held.Name, key + "." + held.Name));
 			}
 		foreach ((FieldInfo f, string key, string at, SceneFacts.In inside) in later)
 		{
@@ -176,7 +179,7 @@ public static class SceneLoader
 		return null;
 	}
 
-	/// <summary>Gives the object made for a field or slot its place for the physics stand-in, its pegs, or the components of its parent.</summary>
+	/// <summary>Gives the object made for a field or slot its place for the physics stand-in, or its pegs.</summary>
 	static void Put(object made, object fact)
 	{
 		GameObject g = (made as Component)?.gameObject ?? made as GameObject;
@@ -187,8 +190,6 @@ public static class SceneLoader
 			if (p.circle > 0f) { var c = g.AddComponent<CircleCollider2D>(); c.radius = p.circle; c.isTrigger = p.trigger; }
 			if (p.held) g.AddComponent<Rigidbody2D>().isKinematic = true;
 		}
-		else if (g != null && fact is SceneFacts.Within within)
-			foreach (Type t in within.types) g.transform.parent.gameObject.AddComponent(t);
 		else if (g != null && fact is SceneFacts.Pegs pegs)
 			for (int i = 0; i < pegs.places.Length; i++)
 			{

@@ -6,7 +6,7 @@
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
 //   field path (an array's: its slot in the same slot); In: sits in the object of the holder's other field (a slot in the same slot of it);
 //   Shown: a part up from the start, with what it holds; Children: an object's children; With: the object holds components
-//   of those types, whose members' facts are "Holder.field.Type.member"; Calls: the holder's method in an event list;
+//   of those types, whose members' facts are "Holder.field.Type.member"; Calls: the holder's method (or a script's beside it) in an event list;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
 using System.Collections.Generic;
@@ -111,6 +111,13 @@ public static class SceneFacts
 		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments,
 		["WheelOfFortune.wheel"] = new Pegs(Ring(12, 300f)),	// a peg at each bound of the twelve 30° bands that CheckWheelPosition reads, the first at the top
 		["WheelOfFortune.wheelArrow"] = new Place { y = 340f, box = 80f },	// the pointer over the top peg, its collider's foot (Start reads bounds.min.y) on the pegs' circle
+		["AnalysisAnimation.coinsTotalTweenAlpha.onFinished"] = new Calls { method = "TotalCoinsFadedIn" },	// the analysis runs on as its tweens end: the coin lines after the total,
+		["Analysis.coinsParentObject"] = new With(typeof(TweenAlpha)),	// the ID card once the coins fade out,
+		["Analysis.coinsParentObject.TweenAlpha.onFinished"] = new Calls { method = "ShowCard" },
+		["Analysis.xpRepParentObject"] = new With(typeof(TweenAlpha)),	// the XP or reputation once the card is in,
+		["Analysis.xpRepParentObject.TweenAlpha.onFinished"] = new Calls { method = "OnIDCardVisible" },
+		["Analysis.xpTweenAlpha.onFinished"] = new Calls { method = "XPFadedIn" },	// and the count of each once it is in
+		["Analysis.reputationTweenAlpha.onFinished"] = new Calls { method = "ReputationFadedIn" },
 		["NegativeScoringEffect.lightningBolts"] = 4,
 		["SpotTheDifferenceGame.buttons"] = 6,	// a button a part of the look,
 		["SpotTheDifferenceButton.appearance"] = Enum.GetValues(typeof(SpotTheDifferenceGame.AppearanceType)),	// in their order
@@ -126,6 +133,8 @@ public static class SceneFacts
 		["FindInDarkLineUp.lineupCharacter"] = 3,
 		["FindInDarkLineUp.waiterButtons"] = Names("Button ", 1, 3),
 		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
+		["Spider.moveStartPosition"] = new Vector3(0f, -150f),	// the spider lands mid-table,
+		["Spider.jumpOffTablePosition"] = new Vector3(260f, -150f),	// and runs to the table's edge on the candidate's side
 		["SelfiePhone.characterBody"] = 2,	// the client and the candidate
 		["Phone.phoneButtons"] = Names("", 0, 9),	// the keypad, each button named after its digit (NumberButton reads it)
 		["TipTheWaiterUI.buttons"] = 4,	// four tips, one right

@@ -321,7 +321,7 @@ public static class SceneLoader
 	}
 
 	/// <summary>Sets the scene facts known for the members of an engine or NGUI component in the holder's field at (or
-	/// key): a value, or a call of the holder's method added to an event list (a tween's onFinished).</summary>
+	/// key): a value, or a call of the holder's (or a script's beside it) method added to an event list (a tween's onFinished).</summary>
 	static void Members(Component c, string at, string key, object holder, Transform place)
 	{
 		foreach (MemberInfo m in c.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
@@ -329,8 +329,15 @@ public static class SceneLoader
 			object fact = SceneFacts.Get(at + "." + m.Name) ?? SceneFacts.Get(key + "." + m.Name);
 			if (fact is SceneFacts.Calls call && m is FieldInfo list && list.GetValue(c) is List<EventDelegate> events)
 			{
-				MethodInfo method = holder.GetType().GetMethod(call.method);
-				EventDelegate.Add(events, () => method.Invoke(holder, null));
+				// the holder's method, or that of a script beside it on its object
+				EventDelegate.Add(events, () =>
+				{
+					object on = holder.GetType().GetMethod(call.method) != null ? holder
+						: ((Component)holder).GetComponents<MonoBehaviour>().First(b => b.GetType().GetMethod(call.method) != null);
+					on.GetType().GetMethod(call.method).Invoke(on, null);
+				});
+				// a tween that leads on waits, disabled, until its code plays it
+				if (c is UITweener tween) tween.enabled = false;
 			}
 			else if (fact != null)
 			{

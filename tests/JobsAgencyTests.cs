@@ -261,7 +261,7 @@ public class JobsAgencyTests
 		Assert.Equal(5u, Player.GetCoins());
 	}
 
-	static TestGame AtSalon(out FlowDatingAgency agency)
+	internal static TestGame AtSalon(out FlowDatingAgency agency)
 	{
 		TestGame game = AtEnvelopes(out agency);
 		// Shop purchases (job 22): the hair stylist and the cheap gifts.

@@ -115,7 +115,7 @@ public class JobsDateTests
 				var lit = Object.FindObjectsOfType<FruitMachineItem>().Where(it => it.background.activeSelf).ToList();
 				lit.ForEach(it => it.ButtonAnimationFinished());
 				if (lit.Count > 0) fm.ChooseConversation((lit.FirstOrDefault(it => careless && Blunders.Contains(it.buttonTopic)) ?? lit[0]).gameObject);
-				else fm.SpinWheels();	// the lever's pull
+				else if (!fm.wheelSpun.Take(3).Contains(true)) fm.SpinWheels();	// the lever's pull, once the reels are still
 			}
 			else if (rf.nextButton.gameObject.activeInHierarchy) rf.conversationTools.NextButton();
 			// a flying bonus left to pass by ends in the cat's comment and its own next button
@@ -265,45 +265,48 @@ public class JobsDateTests
 	}
 
 	[Fact]
-	public void Gift_BoughtInTheSalon_IsGivenAtTheTableOnce()
+	public void Gift_BoughtInTheSalon_ComesOutOfItsBoxOnTheDate_AndRaisesTheLoveBar()
 	{
-		using TestGame game = TestGame.AtMainMenu();
-		FlowDate fd = StartDate(game, 1);
-		Top.dateGiftNumber = 0;	// the salon's gift
-		fd.taxiToRestaurant.NextScreenInFlow();
-		game.Run(5);
-		RestaurantFlow rf = fd.restaurantFlow;
-		Play(game, rf, () => rf.stageNumber == 4);
+		using TestGame game = JobsAgencyTests.AtSalon(out FlowDatingAgency agency);
+		// The player buys a gift that the candidate's type loves (2 in its type's column) and takes it on the date.
+		game.Command("call SalonScreen ShowGiftsList");
+		GiftItemButton[] buttons = agency.salon.giftScreenGUI.grid.GetComponentsInChildren<GiftItemButton>();
+		int loved = Array.FindIndex(buttons, b => ConversationData.gift_information[b.GiftInfo.itemNumber + 1][10 + Top.candidate.stereotypeNumber] == "2");
+		game.Command("call DebugPauseScreen AddCoins");
+		game.Command("call GiftItemButton#" + (loved + 1) + " Selected");
+		game.Command("call GiftScreen DetailButtonPressed");	// buy
+		game.Command("call GiftScreen DetailButtonPressed");	// take on the date
+		game.Command("call SalonScreen NextAreaInFlow");
+		game.RunUntil(() => Object.FindObjectOfType<FlowDate>()?.taxiToRestaurant.gameObject.activeInHierarchy == true && LoadingScreen.lastScreen == 3, 600);
+		game.Command("call TaxiToRestaurantScreen NextScreenInFlow");
+		RestaurantFlow rf = Object.FindObjectOfType<FlowDate>().restaurantFlow;
+		GiftEvent box = rf.giftConversation.giftEvent;
+		Play(game, rf, () => box.presentParent.activeInHierarchy);
+		Assert.Equal(ConversationData.gift_information[buttons[loved].GiftInfo.itemNumber + 1][4], box.presentSprite.spriteName);
+		UILabel bar = rf.dateScoring.candidateTotalBar.percentLabel;
+		int before = int.Parse(bar.text.TrimEnd('%'));
 		Play(game, rf, () => rf.stageNumber == 5);
-		Assert.Equal(-1, Top.dateGiftNumber);
+		Assert.True(int.Parse(bar.text.TrimEnd('%')) > before, bar.text);
 	}
 
 	[Fact]
-	public void FruitMachine_SpinPaysJackpotOncePerTopic_NudgeCosts_ChosenTopicStartsConversation()
+	public void FruitMachine_ReelsLightTheTopicInTheirWindow_TappingItStartsItsConversation()
 	{
 		using TestGame game = TestGame.AtMainMenu();
 		RestaurantFlow rf = Restaurant(game, r => r.fruitMachine.gameObject.activeInHierarchy);
 		FruitMachine fm = rf.fruitMachine;
-		Assert.Equal(6, rf.stageNumber);
-		Player.tutorial.SetMessageSeen("#tutorial28");
-		Top.AddCoinsToPlayer(5);	// for a nudge
-		uint coins = Player.GetCoins();
-		fm.SpinWheels();	// the lever's pull
-		game.RunUntil(() => fm.wheelClass[0].upButton.gameObject.activeSelf, 900);
-		// Three reels showing one topic pay the jackpot (difficulty 1), once per topic.
-		string Triple() { return fm.wheelClass.Take(3).Select(w => w.buttonSubject).Distinct().Count() == 1 ? fm.wheelClass[0].buttonSubject : null; }
-		string paid = Triple();
-		Assert.Equal(coins + (paid != null ? 20 : 0), Player.GetCoins());
-		coins = Player.GetCoins();
-		fm.wheelClass[0].MoveDown();	// a paid nudge
-		game.Run(90);
-		Assert.Equal(coins - 5 + (Triple() != null && Triple() != paid ? 20 : 0), Player.GetCoins());
-
-		FruitMachineItem lit = Object.FindObjectsOfType<FruitMachineItem>().First(it => it.background.activeSelf);
-		lit.ButtonAnimationFinished();	// its pop-up clip's event
-		fm.ChooseConversation(lit.gameObject);
+		game.Command("call FruitMachine SpinWheels");	// the lever's pull
+		game.RunUntil(() => !fm.wheelSpun.Take(3).Contains(true), 900);
+		game.Run(100);	// a jackpot's message has its time
+		if (Top.IsKittyMessageOpen()) game.Command("call TopKittyMessage HideMessage");	// the first spin's tutorial
+		game.RunUntil(() => fm.wheelClass[0].upButton.gameObject.activeSelf, 100);
+		// each reel lights one topic, the one in its window, and the reels stop on different cells
+		FruitMachineItem[] lit = fm.wheelClass.Select(w => w.GetComponentsInChildren<FruitMachineItem>().Single(it => it.background.activeSelf)).ToArray();
+		Assert.All(fm.wheelClass.Zip(lit), p => Assert.Equal(p.First.panel.transform.position.y, p.Second.transform.position.y, 3));
+		Assert.Equal(3, lit.Select(it => it.buttonNumber).Distinct().Count());
+		game.Command("call " + lit[0].name + " SendMessage OnClick");	// the player taps the first reel's lit topic
 		Assert.False(fm.gameObject.activeSelf);
-		Assert.Equal(lit.buttonTopic, fm.conversationTopic);
+		Assert.Equal(lit[0].buttonTopic, fm.conversationTopic);
 		Assert.True(ConversationTools.inConversation);
 	}
 

@@ -4,9 +4,10 @@
 // - for an array: a number, its length; a list, one fact a slot (a name: the slot's object and its group);
 // - for a field of an array's slots: a list, its value in each slot;
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
-//   field path (an array's: its slot in the same slot); In: sits in the object of the holder's other field (a slot in the same slot of it);
-//   Shown: a part up from the start, with what it holds; Children: an object's children; With: the object holds components
-//   of those types, whose members' facts are "Holder.field.Type.member"; Calls: the holder's method (or a script's beside it) in an event list;
+//   field path (an array's: its slot in the same slot); In: sits in the object of the holder's other field (a
+//   slot in the same slot of it); Shown: a part up from the start, with what it holds; Children: an object's
+//   children; With: the object holds components of those types, whose members' facts are "Holder.field.Type.member";
+//   Calls: the holder's method (or a script's beside it) in an event list;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
 using System.Collections.Generic;

@@ -296,12 +296,15 @@ public class JobsDateTests
 		RestaurantFlow rf = Restaurant(game, r => r.fruitMachine.gameObject.activeInHierarchy);
 		FruitMachine fm = rf.fruitMachine;
 		game.Command("call FruitMachine SpinWheels");	// the lever's pull
-		game.RunUntil(() => !fm.wheelSpun.Take(3).Contains(true), 900);
-		game.Run(100);	// a jackpot's message has its time
-		if (Top.IsKittyMessageOpen()) game.Command("call TopKittyMessage HideMessage");	// the first spin's tutorial
-		game.RunUntil(() => fm.wheelClass[0].upButton.gameObject.activeSelf, 100);
+		// the reels stop and light their topics (the host cat's messages tapped away)
+		FruitMachineItem[] Lit() { return fm.wheelClass.Select(w => w.GetComponentsInChildren<FruitMachineItem>().SingleOrDefault(it => it.background.activeSelf)).ToArray(); }
+		game.RunUntil(() =>
+		{
+			if (Top.IsKittyMessageOpen()) game.Command("call TopKittyMessage HideMessage");
+			return !Lit().Contains(null);
+		}, 900);
 		// each reel lights one topic, the one in its window, and the reels stop on different cells
-		FruitMachineItem[] lit = fm.wheelClass.Select(w => w.GetComponentsInChildren<FruitMachineItem>().Single(it => it.background.activeSelf)).ToArray();
+		FruitMachineItem[] lit = Lit();
 		Assert.All(fm.wheelClass.Zip(lit), p => Assert.Equal(p.First.panel.transform.position.y, p.Second.transform.position.y, 3));
 		Assert.Equal(3, lit.Select(it => it.buttonNumber).Distinct().Count());
 		game.Command("call " + lit[0].name + " SendMessage OnClick");	// the player taps the first reel's lit topic

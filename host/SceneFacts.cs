@@ -6,10 +6,11 @@
 //   "Type.field.group": a component type that each slot's group carries (a button);
 // - for a field of an array's slots: a list, its value in each slot;
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
-//   field path; In: sits in the object (a component's or a GameObject) of the holder's other field (a slot in the same
-//   slot of it, a single part in the slot named), with the fact given (else the other array's length); Shown: a part
-//   up from the start, with what it holds; Children: an object's children; Calls: the holder's method in an event list;
-//   Shows: an event list shows the object at a field path;
+//   field path (an array's: its slot in the same slot); In: sits in the object (a component's or a GameObject) of the
+//   holder's other field (a slot in the same slot of it, a single part in the slot named), with the fact given (else
+//   the other array's length); Shown: a part up from the start, with what it holds; Children: an object's children;
+//   With: the object holds components of those types, whose members' facts are "Holder.field.Type.member"; Calls: the
+//   holder's method (or a script's beside it) in an event list; Shows: an event list shows the object at a field path;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
 using System;
 using System.Collections.Generic;
@@ -23,6 +24,11 @@ public static class SceneFacts
 	public sealed class In { public string field; public int slot; public object fact; }
 	public sealed class Calls { public string method; }
 	public sealed class Shows { public string path; }
+	public sealed class With
+	{
+		public readonly Type[] types;
+		public With(params Type[] types) { this.types = types; }
+	}
 	public sealed class Children
 	{
 		public readonly int count;
@@ -75,6 +81,7 @@ public static class SceneFacts
 		["AppearanceProgressBar.segments"] = 5,	// face, hair, eyes, head decor, clothes
 		["PersonalityProgressBar.segments"] = 5,	// a personality category each
 		["MapSubscreen.buildings"] = Player.playerTownOrder.Length,	// a building a place in the town order
+		["MapBuilding.stereotypeIndex"] = Enumerable.Range(0, Player.playerTownOrder.Length).ToArray(),	// building i stands for stereotype i (Populate moves it to its place in the town order)
 		["SwapProfileScreen.profileButton"] = 3,	// a save slot each
 		["ShopScreen.shopButtonPrefab"] = new In { field = "grid" },	// the shop's button template sits in its grid,
 		["ShopButton.shopScreen"] = Live,	// wired to the shop, as its copies are
@@ -87,6 +94,10 @@ public static class SceneFacts
 		["EnvelopePositioner.row1Amount"] = Rows(0),	// its envelopes five a row
 		["EnvelopePositioner.row2Amount"] = Rows(1),
 		["EnvelopePositioner.row3Amount"] = Rows(2),
+		["EnvelopePositioner.row1Transform.localPosition"] = new Vector3(-280f, 160f),	// the rows' first places, 160 pixels apart down the screen,
+		["EnvelopePositioner.row2Transform.localPosition"] = new Vector3(-280f, 0f),
+		["EnvelopePositioner.row3Transform.localPosition"] = new Vector3(-280f, -160f),
+		["EnvelopePositioner.horizontalOffset"] = 140f,	// and an envelope every 140 pixels along its row
 		["HotSeatScreen.candidateBio"] = Shown,	// the match's bio stands beside the client's (nothing shows these bios)
 		["SalonScreen.candidateBio"] = Shown,
 		["HotSeatScreen.candidateStereotypeSprite"] = new In { field = "candidateStereotypeUIAnimation" },	// the candidate's stereotype in what its reveal shows
@@ -101,6 +112,7 @@ public static class SceneFacts
 		["SalonScreen.mannequinBody"] = 3,	// the salon's three options
 		["SalonScreen.salonStereotypeButtons"] = Names("", 1, 10),	// the stereotype grid, "1".."10",
 		["SalonStereotypeButton.stereotypeKey"] = new[] { 0, 1, 2, 3, 6, 5, 4, 7, 8, 9 }.Select(i => "#stereo0" + i).ToArray(),	// slots 4 and 6 swapped, as the grid reads them
+		["GiftScreen.grid"] = new With(typeof(UIScrollView)),	// the gift list's grid scrolls
 		["SalonColouristScreen.hairColourButtons"] = 5,	// colour_hair_*.csv's six colours less the current one
 		["GiftItemButton.costLabel"] = new In { field = "costParentGO" },	// a gift row's price and count in what shows them
 		["GiftItemButton.amountOwnedLabel"] = new In { field = "ownedParentGO" },
@@ -108,14 +120,23 @@ public static class SceneFacts
 		["RestaurantPrefabs/American/American - background"] = typeof(AmericanBackgroundAnimation),	// the diner's background blinks its neon signs
 		["FadeAnim.blackTween.onFinished"] = new Calls { method = "HalfWay" },	// the restaurant's fade turns at dark and ends
 		["SpotTheDifferenceGame.fadeAnim"] = new Is { path = "RestaurantFlow.fadeAnim" },	// the restaurant's one fade
-		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// the gift box that the fade hides
+		["FadeAnim.giftEvent"] = new In { field = "restaurantFlow" },	// the gift box sits in the restaurant, not in the fade that hides it at the meal,
+		["GiftConversation.giftEvent"] = new Is { path = "RestaurantFlow.fadeAnim.giftEvent" },	// and the gift conversation shows it
 		["Menu.buttonText"] = Names("", 1, 5),	// the five dishes' buttons, named "1".."5" (their on-screen place + 1)
 		["Menu.buttonText.group"] = typeof(UIButton),	// each a button
 		["Menu.questionButtonBackground"] = Names("", 1, 5),	// and their question buttons, likewise
 		["Menu.questionButtonCoin"] = 5,	// a coin on each, till its dish is revealed,
 		["Menu.questionCostLabel"] = new In { field = "questionButtonCoin" },	// with the question's price
-		["FruitMachine.wheel"] = 3,	// three reels
-		["FruitMachine.wheelClass"] = 3,
+		["FruitMachine.wheel"] = 3,	// three reels, the transforms that the spin moves,
+		["FruitMachine.wheelClass"] = new In { field = "wheel" },	// each with its reel script in it,
+		["FruitMachineWheel.parentObject"] = new Is { path = "FruitMachine.wheel" },	// which nudges the same transform,
+		["FruitMachineWheel.panel"] = new In { field = "fruitMachine" },	// and its window, still in the machine at the reels' rest place
+		["FruitMachineWheel.itemPrefab"] = new With(typeof(UIButtonMessage)),	// a topic's tap
+		["FruitMachineWheel.itemPrefab.UIButtonMessage.functionName"] = "ChooseConversation",	// chooses it
+		["FruitMachineItem.background"] = new With(typeof(UISprite)),	// the frame lit behind the topic a reel stops on
+		["FruitMachineItem.background.UISprite.spriteName"] = "fruit_machine_lit",
+		["FruitMachine.wheelStartVelocity"] = 20f,	// the reels start at 2000 pixels a second (velocity x 100)
+		["FruitMachine.wheelStopInterval"] = new[] { 1f, 0.5f, 0.5f },	// and slow one by one: the first after 1 s, each next 0.5 s after the last stopped
 		["WheelOfFortune.cheatCostLabel"] = new In { field = "cheatButton" },	// the respin's price sits on its button
 		["ChildhoodMemories.cheatButtonLabel"] = new In { field = "cheatButton" },	// and the mini-games' cheats' prices on theirs
 		["ChocolateBoxGame.cheatButtonLabel"] = new In { field = "cheatButton" },
@@ -133,6 +154,13 @@ public static class SceneFacts
 		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments,
 		["WheelOfFortune.wheel"] = new Pegs(Ring(12, 300f)),	// a peg at each bound of the twelve 30° bands that CheckWheelPosition reads, the first at the top
 		["WheelOfFortune.wheelArrow"] = new Place { y = 340f, box = 80f },	// the pointer over the top peg, its collider's foot (Start reads bounds.min.y) on the pegs' circle
+		["AnalysisAnimation.coinsTotalTweenAlpha.onFinished"] = new Calls { method = "TotalCoinsFadedIn" },	// the analysis runs on as its tweens end: the coin lines after the total,
+		["Analysis.coinsParentObject"] = new With(typeof(TweenAlpha)),	// the ID card once the coins fade out,
+		["Analysis.coinsParentObject.TweenAlpha.onFinished"] = new Calls { method = "ShowCard" },
+		["Analysis.xpRepParentObject"] = new With(typeof(TweenAlpha)),	// the XP or reputation once the card is in,
+		["Analysis.xpRepParentObject.TweenAlpha.onFinished"] = new Calls { method = "OnIDCardVisible" },
+		["Analysis.xpTweenAlpha.onFinished"] = new Calls { method = "XPFadedIn" },	// and the count of each once it is in
+		["Analysis.reputationTweenAlpha.onFinished"] = new Calls { method = "ReputationFadedIn" },
 		["NegativeScoringEffect.lightningBolts"] = 4,
 		["Strikes.strikeIcons"] = 3,	// three strike marks, which the code lights or dims
 		["Strikes.strikeIcons.spriteName"] = "strike",
@@ -162,6 +190,8 @@ public static class SceneFacts
 		["FindInPictureTarget.gameCamera"] = Live,	// the picture is drawn by the (orthographic) UI camera,
 		["FindInPictureGame.target"] = new Place { box = 1600f },	// and the target's collider covers it: a tap there counts where it lies on the candidate
 		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
+		["Spider.moveStartPosition"] = new Vector3(0f, -150f),	// the spider lands mid-table,
+		["Spider.jumpOffTablePosition"] = new Vector3(260f, -150f),	// and runs to the table's edge on the candidate's side
 		["SelfiePhone.characterBody"] = 2,	// the client and the candidate
 		["SelfiePhone.perfectLabel"] = new In { field = "perfectSprite" },	// the photo's verdict on the light the cheat shows
 		["Phone.phoneButtons"] = Names("", 0, 9),	// the keypad, each button named after its digit (NumberButton reads it)

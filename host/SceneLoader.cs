@@ -97,7 +97,7 @@ public static class SceneLoader
 				if (fact is Array values && !f.FieldType.IsArray) fact = slot >= 0 && slot < values.Length ? values.GetValue(slot) : null;
 				if (fact == SceneFacts.Self) { f.SetValue(target, ((Component)target).GetComponent(f.FieldType)); continue; }
 				if (fact == SceneFacts.Live) { f.SetValue(target, Live(f.FieldType)); continue; }
-				if (fact is SceneFacts.Is same) { f.SetValue(target, Follow(same.path, parent)); continue; }
+				if (fact is SceneFacts.Is same) { object found = Follow(same.path, parent); f.SetValue(target, found is Array all && !f.FieldType.IsArray ? all.GetValue(slot) : found); continue; }
 				if (f.FieldType.IsInstanceOfType(fact)) { f.SetValue(target, fact); continue; }
 				object v = f.GetValue(target);
 				if (v != null && !(v is Object o && !o)) continue;
@@ -107,6 +107,9 @@ public static class SceneLoader
 					if (part is Component widget && widget.GetType().Assembly != game) widgets.Add((widget, at, key));
 				if (blank != null) f.SetValue(target, blank);
 				Put(blank, fact);
+				if (fact is SceneFacts.With with)
+					foreach (Type held in with.types)
+						widgets.Add((FillAssets(((blank as Component)?.gameObject ?? (GameObject)blank).AddComponent(held)), at + "." + held.Name, key + "." + held.Name));
 			}
 		foreach ((FieldInfo f, string key, string at, SceneFacts.In inside) in later)
 		{
@@ -324,7 +327,7 @@ public static class SceneLoader
 	}
 
 	/// <summary>Sets the scene facts known for the members of an engine or NGUI component in the holder's field at (or
-	/// key): a value, or a call of the holder's method or the showing of an object added to an event list (a tween's onFinished).</summary>
+	/// key): a value, or a call of the holder's (or a script's beside it) method or the showing of an object added to an event list (a tween's onFinished).</summary>
 	static void Members(Component c, string at, string key, object holder, Transform place)
 	{
 		foreach (MemberInfo m in c.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
@@ -332,8 +335,15 @@ public static class SceneLoader
 			object fact = SceneFacts.Get(at + "." + m.Name) ?? SceneFacts.Get(key + "." + m.Name);
 			if (fact is SceneFacts.Calls call && m is FieldInfo list && list.GetValue(c) is List<EventDelegate> events)
 			{
-				MethodInfo method = holder.GetType().GetMethod(call.method);
-				EventDelegate.Add(events, () => method.Invoke(holder, null));
+				// the holder's method, or that of a script beside it on its object
+				EventDelegate.Add(events, () =>
+				{
+					object on = holder.GetType().GetMethod(call.method) != null ? holder
+						: ((Component)holder).GetComponents<MonoBehaviour>().First(b => b.GetType().GetMethod(call.method) != null);
+					on.GetType().GetMethod(call.method).Invoke(on, null);
+				});
+				// a tween that leads on waits, disabled, until its code plays it
+				if (c is UITweener tween) tween.enabled = false;
 			}
 			else if (fact is SceneFacts.Shows shows && m is FieldInfo onTap && onTap.GetValue(c) is List<EventDelegate> taps)
 			{

@@ -206,6 +206,7 @@ public class TopSerialize
                 Top.databaseList.Add(character);
             }
 
+            Top.Stats.Clear ();
             Top.Stats.Load (dict ["playerStats"] as Dictionary<string, object>);
         }
 

@@ -580,6 +580,8 @@ public class CreateCharacterFlow : MonoBehaviour
 
     public void JumpToAreYouSureScreen()
     {
+        // The skipped quiz keeps the saved fifth trait: its three answers are set to it for case 29.
+        pAnswers[4, 0] = pAnswers[4, 1] = pAnswers[4, 2] = playerPersonality[4];
         screenNumber = 29;
         ScreenFlow();
         audioSource.PlayOneShot(selectionAudio[defaultContinueSFXArray[0]]);

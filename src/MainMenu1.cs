@@ -301,11 +301,11 @@ public class MainMenu1 : MonoBehaviour
 					StartCoroutine(BringInUI(0.5f));
 					StartCoroutine(SetupMailCoroutine());
 					Top.kittyButton.UpdateCoinsToPlayerTotal();
-					savePlayer = true;
 				}
-				// Cleared on both branches, so the new game plus intro runs only once, even if the
-				// tutorial message is shown instead.
+				// Cleared and saved on both branches, so the new game plus intro runs only once, even
+				// if the tutorial message is shown instead.
 				Top.startedNewGamePlus = false;
+				savePlayer = true;
 			}
 			else
 			{

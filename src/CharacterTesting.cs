@@ -498,5 +498,6 @@ public class CharacterTesting : MonoBehaviour {
 		bigCharacter.charAnim.SnapPlayer();
 		bio.Populate(testCharacter);
 		FillBossName();
+		PopulateButtons();
 	}
 }

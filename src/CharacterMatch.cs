@@ -96,6 +96,8 @@ public class CharacterMatch : MonoBehaviour {
 		rightScores[5].color = ColorHobbyScore(rightScores[5].text);
 
 		//Personality Match
+		leftBio.Populate(left);
+		rightBio.Populate(right);
 		for(int i = 0; i < 5; i++)
 		{
 			// Traits count as matching when both bios show the same sprite in that slot.

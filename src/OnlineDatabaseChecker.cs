@@ -20,7 +20,7 @@ public class OnlineDatabaseChecker : MonoBehaviour
 	public bool IsRunning { get { return running; } }
 
 	/// <summary>
-	/// Ignored while a check is running; the lists are cleared at the start of each run.
+	/// Ignored while a check is running; the lists and counts are cleared at the start of each run.
 	/// </summary>
 	public void StartCheck()
 	{
@@ -28,6 +28,7 @@ public class OnlineDatabaseChecker : MonoBehaviour
 		{
 			characterList.Clear();
 			duplicateList.Clear();
+			count = maxTimesUsed = 0;
 			running = true;
 			StartCoroutine(GetCharactersFromServer());
 		}

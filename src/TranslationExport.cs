@@ -35,14 +35,11 @@ public class TranslationExport : MonoBehaviour
 	private string exportDir = string.Empty;
 
 	/// <summary>
-	/// The master file goes under Application.dataPath, while the category files go to exportDir
-	/// alone, so the two can land in different places.
+	/// The master file goes to exportDir, beside the category files.
 	/// </summary>
 	public void ExportAllEnglishTextToMaster()
 	{
-		string savePath = exportDir + "exportCSV_english.csv";
-
-		string path = Application.dataPath + savePath ;
+		string path = exportDir + "exportCSV_english.csv";
 		// Truncating first matters because OpenWrite does not shorten an existing file, and a
 		// longer old file would leave stale rows at the end.
 		File.WriteAllText(path, string.Empty);

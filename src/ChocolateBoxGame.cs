@@ -193,6 +193,7 @@ public class ChocolateBoxGame : MonoBehaviour
 			else
 			{
 				chocolatesWrong++;
+				usedCheat = numberOfBadChocsRemoved + chocolatesWrong >= numberOfBadChocs;
 			}
 
 			canSelect = false;
@@ -203,7 +204,7 @@ public class ChocolateBoxGame : MonoBehaviour
 	private int GetBadChocolate()
 	{
 		int rand = Random.Range(0, chocolateArray.Length);
-		if (chocolateArray[rand].isBad || NGUITools.GetActive(chocolateArray[rand]))
+		if (chocolateArray[rand].isBad && NGUITools.GetActive(chocolateArray[rand]))
 		{
 			return rand;
 		}
@@ -220,7 +221,7 @@ public class ChocolateBoxGame : MonoBehaviour
 			NGUITools.SetActive(chocolateArray[index].gameObject, false);
 
 			numberOfBadChocsRemoved++;
-			if (numberOfBadChocsRemoved >= numberOfBadChocs)
+			if (numberOfBadChocsRemoved + chocolatesWrong >= numberOfBadChocs)
 			{
 				NGUITools.SetActive(cheatButton.gameObject, false);
 				usedCheat = true;
@@ -607,7 +608,7 @@ public class ChocolateBoxGame : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 
 		canSelect = true;
-		// Once every bad chocolate has been removed the cheat button does not come back.
+		// Once no bad chocolate is left in the box the cheat button does not come back.
 		if (!usedCheat)
 		{
 			NGUITools.SetActive(cheatButton.gameObject, true);

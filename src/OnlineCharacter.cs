@@ -90,6 +90,10 @@ public class OnlineCharacter : MonoBehaviour {
                     // These dates are online now
                     c.avatarDates = string.Empty;
                 }
+                else {
+                    // The save keeps the player's own avatar's ID, so later sessions update this document
+                    Player.SaveGame();
+                }
                 Debug.Log("OnlineCharacter : Uploaded " + c.onlineID);
                 break;
             }

@@ -91,8 +91,11 @@ public class OnlineCharacter : MonoBehaviour {
                     c.avatarDates = string.Empty;
                 }
                 else {
-                    // The save keeps the player's own avatar's ID, so later sessions update this document
+                    // The save keeps the player's own avatar's ID, so later sessions update this document;
+                    // the last play date the session's start reads (daily bonus, birthday) stays as loaded
+                    DateTime lastPlayed = Player.dateTime;
                     Player.SaveGame();
+                    Player.dateTime = lastPlayed;
                 }
                 Debug.Log("OnlineCharacter : Uploaded " + c.onlineID);
                 break;

@@ -318,6 +318,9 @@ public class JobsLettersAvatarSharingTests
 		game.RunUntil(() => upload == null, 3000);
 		string id = Player.character.onlineID;
 		Assert.False(string.IsNullOrEmpty(id));
+		// kept in the save, so a later session updates this document instead of adding another
+		var saved = (Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Application.persistentDataPath + "/GameA.txt"));
+		Assert.Equal(id, ((Dictionary<string, object>)saved["character"])["onlineID"]);
 
 		// another game dated the avatar (Analysis.UpdateAvatarDates writes one entry and uploads it)
 		Character used = ScriptableObject.CreateInstance<Character>();

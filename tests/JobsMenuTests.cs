@@ -129,6 +129,20 @@ public class JobsMenuEditCharacterTests
 		Assert.Equal(4, Player.character.hairColourPreference);
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	[Fact]
+	public void SkippingTheQuizOnAnEditKeepsAllFiveTraits()
+	{
+		string[] traits = { "pActive", "pControl", "pIntro", "pOld", "pRom" };
+		using TestGame game = Menu.WithSave(save => { foreach (string t in traits) ((Dictionary<string, object>)save["character"])[t] = true; });
+		game.Command("call MainMenu1 ShowPlayerProfileScreen");
+		game.Command("call PlayerProfileScreen EditCharacterGUI");
+		game.Command("call PlayerProfileScreen EditCharacter");
+		for (int i = 0; i < 3; i++) game.Command("call CreateCharacterFlow NextScreen");	// gender, stereotype, looks: the quiz's intro
+		game.Command("call CreateScreenPersonalityStart Skip");
+		Character c = Menu.Live<MainMenu1>().createCharacter.playerCharacter;
+		Assert.True(c.pActive && c.pControl && c.pIntro && c.pOld && c.pRom);
+	}
 }
 
 public class JobsMenuHubTests
@@ -301,6 +315,25 @@ public class JobsMenuSaveSlotTests
 		Assert.Equal(4, Convert.ToInt32(((Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Menu.SavePath)))["level"]));
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	[Fact]
+	public void SwitchingProfileLoadsTheSaveAgainAndKeepsIt()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		game.Command("call Top Pause");
+		game.Command("call DebugPauseScreen ExpoReset");	// a saved player with stats, back at the menu
+		game.RunUntil(() => LoadingScreen.lastScreen == 1 && File.Exists(Menu.SavePath), 600);
+		for (int i = 0; i < 2; i++)
+		{
+			game.Command("call MainMenu1 ShowPlayerProfileScreen");
+			game.Command("call PlayerProfileScreen SwitchProfile");
+			game.Command("call SwapProfileScreen LoadPlayer");
+			game.Run(30);
+		}
+		Assert.Equal(3, global::Top.queueSize);
+		Assert.True(File.Exists(Menu.SavePath));
+		Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "GameA.corrupt.*"));
+	}
 }
 
 public class JobsMenuSaveLoadTests
@@ -434,6 +467,10 @@ public class JobsMenuGameCompleteTests
 		Assert.False(global::Top.defeatedKitty);
 		Assert.True(global::Top.startedNewGamePlus);
 		Assert.Equal(1, global::Top.Instance.topStage);	// back to the main menu
+		// the menu saves the new game plus (with its tutorial shown), so a restart starts in the new town at level 1
+		game.RunUntil(() => !global::Top.startedNewGamePlus, 600);
+		var saved = (Dictionary<string, object>)MiniJSON.Json.Deserialize(SaveHelper.LoadJSONFileEncrypted(Menu.SavePath));
+		Assert.Equal((1L, Player.playerTown), (Convert.ToInt64(saved["level"]), (string)saved["town"]));
 		Assert.Empty(EngineLoop.exceptions);
 	}
 }

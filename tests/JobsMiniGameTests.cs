@@ -404,6 +404,20 @@ public class JobsMiniGameTests : IDisposable
 	}
 
 	[Fact]
+	public void ChocolateBoxPaidRemovalTakesTheBadChocolatesUntilNoneIsLeft()
+	{
+		StartMiniGame(14);
+		ChocolateBoxGame box = flow.chocolateBox.chocolateBoxGame;
+		Talk(() => box.gameObject.activeSelf);
+		box.AnimateInFinished();	// the box's entrance animation event
+		TapKitty();
+		Top.AddCoinsToPlayer(100);
+		for (int i = 0; i < 12 && box.cheatButton.gameObject.activeSelf; i++) game.Command("call ChocolateBoxGame CheatButtonClicked");
+		Assert.False(box.cheatButton.gameObject.activeSelf);
+		Assert.All(box.chocolateArray, c => Assert.Equal(!c.isBad, c.gameObject.activeSelf));
+	}
+
+	[Fact]
 	public void TakeASelfieSucceedsWhenBothFacesLookGood()
 	{
 		StartMiniGame(16);

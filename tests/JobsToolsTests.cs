@@ -118,10 +118,19 @@ public class JobsToolsTests
 		game.Command("call FacebookInformationRetriever MakeDebugLetter");
 		Assert.Equal(before + 1, Top.lettersFacebook.Count);
 
-		int exceptions = EngineLoop.exceptions.Count;
+		int exceptions = EngineLoop.exceptions.Count, letters = Top.lettersAvatar.Count;
 		game.Command("load MailSubscreen");
 		game.Command("call MailSubscreen CreateTestLetters");
 		Assert.Equal(exceptions, EngineLoop.exceptions.Count);
+		// the dummy date: a first date (no other player's name), an American dish the avatar liked, paired off
+		string text = Top.lettersAvatar[letters].letterText;
+		Character date = Top.lettersAvatar[letters].GetOtherCharacter();
+		Assert.StartsWith("Dear " + Player.character.customFirstName + ",", text);
+		Assert.Contains("Your avatar went on a date with the ", text);
+		Assert.Contains(" " + date.firstName + " " + date.lastName + ".", text);
+		Assert.Contains(date.firstName + " ordered ", text);
+		Assert.Contains(" for you. Delicious!", text);
+		Assert.DoesNotContain("@", text);
 	}
 
 	// ---- 69 character testing ----
@@ -130,6 +139,7 @@ public class JobsToolsTests
 	{
 		using TestGame game = TestGame.AtTitleScreen();
 		string saved = Application.dataPath + "/Resources/TextFiles/SavedCharacters/";
+		FillDatabase(game);	// avatars to download
 		game.Command("load CharacterTesting");
 		CharacterTesting testing = Live<CharacterTesting>();
 		Assert.Empty(ThrownIn("CharacterTesting"));
@@ -152,6 +162,14 @@ public class JobsToolsTests
 		game.Command("set CharacterTesting.loadList value Sample.txt");
 		game.Command("call CharacterTesting LoadCharacter");
 		Assert.Equal("Tom Thornwood", shown.firstName + " " + shown.lastName);
+
+		// a downloaded avatar: the feature labels are its own
+		game.Command("call CharacterTesting DownloadCharacter");
+		game.RunUntil(() => testing.onlineCharacter.realAvatar, 600);
+		game.Command("call CharacterTesting PopulateOnlineCharacter");
+		Assert.Equal(CharacterData.faces[testing.testCharacter.face][0], testing.featureButton[0].label.text);
+		Assert.Equal(CharacterData.eyes[testing.testCharacter.eyes][0], testing.featureButton[7].label.text);
+		Assert.Equal(CharacterData.noses[testing.testCharacter.nose][0], testing.featureButton[1].label.text);
 
 		game.Command("call CharacterTesting UpdateSpreadsheets");
 		game.Run(60);
@@ -303,6 +321,14 @@ public class JobsToolsTests
 		matcher.MatchCharacters(left, right);
 		Assert.Equal(matcher.Character1.JobScore.ToString(), panel.leftScores[0].text);
 		Assert.Equal(matcher.Character2.Hobby1.ToString(), panel.rightScores[1].text);
+
+		// the trait lines compare the two characters' shown traits (the testing scene unlocks their talks)
+		game.Command("load CharacterTesting");
+		left.ResetClientData();
+		right.ResetClientData();
+		right.pRom = !left.pRom;
+		panel.MatchPersonalities(left, right);
+		Assert.Equal(ConversationData.gameText["#nomatchtext"], panel.bioMatch[4].text);
 	}
 
 	// ---- 81 avatar database testing ----
@@ -348,6 +374,9 @@ public class JobsToolsTests
 		game.RunUntil(() => !checker.IsRunning, 600);
 		Assert.Equal(60, checker.characterList.Count);
 		Assert.Contains(checker.characterList, c => c.customLastName == "Johnson 59" && c.genderNumber == 1 && c.stereotypeNumber == 9);
+		game.Command("call DatabaseCheckerScene SearchDB");	// again: the same count
+		game.RunUntil(() => !checker.IsRunning, 600);
+		Assert.Equal(60, checker.count);
 
 		game.Command("load DatabaseMonitorScene");
 		DatabaseMonitorScene monitor = Live<DatabaseMonitorScene>();
@@ -412,10 +441,11 @@ public class JobsToolsTests
 		TranslationExport export = Live<TranslationExport>();
 		string dir = Directory.CreateTempSubdirectory("translation-export").FullName + "/";
 		export.exportPath = dir;
-		export.exportMaster = false;	// the master file goes under Application.dataPath + the export folder
 		game.Command("call TranslationExport ExportAllEnglishToSpreadsheets");
 		Assert.Empty(ThrownIn("TranslationExport"));
-		Assert.NotEmpty(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
+		// the master file beside the category files
+		Assert.True(File.Exists(dir + "translationMaster/exportCSV_english.csv"));
+		Assert.True(File.Exists(dir + "translationMaster/Kitty.csv"));
 	}
 
 	// ---- 88 animation export ----

@@ -90,6 +90,13 @@ public class OnlineCharacter : MonoBehaviour {
                     // These dates are online now
                     c.avatarDates = string.Empty;
                 }
+                else {
+                    // The save keeps the player's own avatar's ID, so later sessions update this document;
+                    // the last play date the session's start reads (daily bonus, birthday) stays as loaded
+                    DateTime lastPlayed = Player.dateTime;
+                    Player.SaveGame();
+                    Player.dateTime = lastPlayed;
+                }
                 Debug.Log("OnlineCharacter : Uploaded " + c.onlineID);
                 break;
             }

@@ -391,25 +391,7 @@ public class JobsMiniGameTests : IDisposable
 	}
 
 	[Fact]
-	public void ChocolateBoxSucceedsWhenGoodChocolatesAreEaten()
-	{
-		StartMiniGame(14);
-		ChocolateBoxGame box = flow.chocolateBox.chocolateBoxGame;
-		Talk(() => box.gameObject.activeSelf);
-		box.AnimateInFinished();	// the box's entrance animation event
-		TapKitty();
-		foreach (ChocolateBoxChocolate good in box.chocolateArray.Where(c => !c.isBad).Take(3).ToArray())
-		{
-			good.SendMessage("OnClick");
-			game.Run(150);
-		}
-		Talk(EndOver);
-		Assert.True(flow.avatarDateEndMiniGameSuccess);
-		Scored(true);
-	}
-
-	[Fact]
-	public void ChocolateBoxPaidRemovalTakesTheBadChocolatesUntilNoneIsLeft()
+	public void ChocolateBoxPaidRemovalTakesTheBadChocolatesUntilNoneIsLeftAndEatingGoodOnesSucceeds()
 	{
 		StartMiniGame(14);
 		ChocolateBoxGame box = flow.chocolateBox.chocolateBoxGame;
@@ -420,6 +402,14 @@ public class JobsMiniGameTests : IDisposable
 		for (int i = 0; i < 12 && box.cheatButton.gameObject.activeSelf; i++) game.Command("call ChocolateBoxGame CheatButtonClicked");
 		Assert.False(box.cheatButton.gameObject.activeSelf);
 		Assert.All(box.chocolateArray, c => Assert.Equal(!c.isBad, c.gameObject.activeSelf));
+		foreach (ChocolateBoxChocolate good in box.chocolateArray.Where(c => !c.isBad).Take(3).ToArray())
+		{
+			good.SendMessage("OnClick");
+			game.Run(150);
+		}
+		Talk(EndOver);
+		Assert.True(flow.avatarDateEndMiniGameSuccess);
+		Scored(true);
 	}
 
 	[Fact]

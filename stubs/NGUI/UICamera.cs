@@ -32,10 +32,11 @@ public class UICamera : MonoBehaviour
 		if (current == this) current = list.Count > 0 ? list[list.Count - 1] : null;
 	}
 
-	/// <summary>The tap: in the frame a mouse button goes down, the object whose collider is under the pointer is pressed, released and clicked, as a finger there.</summary>
+	/// <summary>The tap: in the frame a mouse button goes down, the object whose collider is under the pointer is pressed, released and clicked, as a finger there
+	/// (by the first camera alone, which handles the events of all).</summary>
 	void Update()
 	{
-		if (!Input.GetMouseButtonDown(0) && !Input.GetMouseButtonDown(1)) return;
+		if (list[0] != this || (!Input.GetMouseButtonDown(0) && !Input.GetMouseButtonDown(1))) return;
 		lastTouchPosition = Input.mousePosition;
 		GameObject hit = Raycast(Input.mousePosition);
 		if (hit == null) return;

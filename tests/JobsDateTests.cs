@@ -84,6 +84,7 @@ public class JobsDateTests
 	static void Play(TestGame game, RestaurantFlow rf, Func<bool> until, Func<RestaurantFlow, int> answer = null, bool careless = false, int maxPresses = 160)
 	{
 		answer = answer ?? (careless ? (Func<RestaurantFlow, int>)Careless : Truthful);
+		int pulledAt = -1;
 		for (int i = 0; i < maxPresses && !until(); i++)
 		{
 			if (rf.fadeAnim.gameObject.activeInHierarchy) { }	// the fade runs its course
@@ -115,7 +116,8 @@ public class JobsDateTests
 				var lit = Object.FindObjectsOfType<FruitMachineItem>().Where(it => it.background.activeSelf).ToList();
 				lit.ForEach(it => it.ButtonAnimationFinished());
 				if (lit.Count > 0) fm.ChooseConversation((lit.FirstOrDefault(it => careless && Blunders.Contains(it.buttonTopic)) ?? lit[0]).gameObject);
-				else if (!fm.wheelSpun.Take(3).Contains(true)) fm.SpinWheels();	// the lever's pull, once the reels are still
+				// the lever's pull, once a round (the lever is not pulled again while the stopped reels light their topics)
+				else if (pulledAt != rf.stageNumber) { fm.SpinWheels(); pulledAt = rf.stageNumber; }
 			}
 			else if (rf.nextButton.gameObject.activeInHierarchy) rf.conversationTools.NextButton();
 			// a flying bonus left to pass by ends in the cat's comment and its own next button

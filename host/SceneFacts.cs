@@ -80,7 +80,8 @@ public static class SceneFacts
 		["OnlineHighScoresScreen.otherBio"] = new In { field = "comparisonPersonalityParent" },
 		["AppearanceProgressBar.segments"] = 5,	// face, hair, eyes, head decor, clothes
 		["PersonalityProgressBar.segments"] = 5,	// a personality category each
-		["MapSubscreen.buildings"] = Player.playerTownOrder.Length,	// a building a place in the town order
+		["MapSubscreen.buildings"] = Enumerable.Range(0, Player.playerTownOrder.Length)	// a building a place in the town order, five a row, each tapped on its own
+			.Select(i => new Place { x = -400f + 200f * (i % 5), y = 100f - 200f * (i / 5), box = 150f }).ToArray(),
 		["MapBuilding.stereotypeIndex"] = Enumerable.Range(0, Player.playerTownOrder.Length).ToArray(),	// building i stands for stereotype i (Populate moves it to its place in the town order)
 		["SwapProfileScreen.profileButton"] = 3,	// a save slot each
 		["ShopScreen.shopButtonPrefab"] = new In { field = "grid" },	// the shop's button template sits in its grid,
@@ -227,6 +228,8 @@ public static class SceneFacts
 		["DatabaseCheckerScene.urlInput.label"] = new Is { path = "DatabaseCheckerScene.urlLabel" },	// the checker's URL input shows on its label
 		["TransitionHorizontalSlide.offscreenPositionLeft"] = -960f,	// the slide starts and ends a screen width (960 UI pixels at 1024x768) off the middle, just off the screen
 		["TransitionHorizontalSlide.offscreenPositionRight"] = 960f,
+		["TransitionMultiHeartSlide.offscreenPositionLeft"] = -960f,	// the hearts too
+		["TransitionMultiHeartSlide.offscreenPositionRight"] = 960f,
 		["TranslationExport.newLanguages"] = new[] { GameLanguage.Spanish.ToString() },	// the game's one translation (TextFiles/Translation/Spanish)
 		["CompressionTestScene.sprites.atlas"] = new Is { path = "Top.characterAtlas1" },	// each sprite draws from the characters' atlas
 		["CharacterPortraitTesting.testSprite.atlas"] = new Is { path = "CharacterPortraitTesting.characterPortraitMaker.atlas" },	// the portraits

@@ -95,6 +95,8 @@ public static class SceneLoader
 				string key = t.Name + "." + f.Name, at = path + "." + f.Name;
 				object fact = SceneFacts.Get(at) ?? SceneFacts.Get(key);
 				if (fact is Array values && !f.FieldType.IsArray) fact = slot >= 0 && slot < values.Length ? values.GetValue(slot) : null;
+				// The scene's colours are visible ones (a blank colour, all 0, hides what the code paints with it).
+				if (fact == null && f.FieldType == typeof(Color) && f.GetValue(target).Equals(default(Color))) fact = Color.white;
 				if (fact == SceneFacts.Self) { f.SetValue(target, ((Component)target).GetComponent(f.FieldType)); continue; }
 				if (fact == SceneFacts.Live) { f.SetValue(target, Live(f.FieldType)); continue; }
 				if (fact is SceneFacts.Is same) { object found = Follow(same.path, parent); f.SetValue(target, found is Array all && !f.FieldType.IsArray ? all.GetValue(slot) : found); continue; }
@@ -139,6 +141,7 @@ public static class SceneLoader
 			Array slots = fact as Array;
 			// An array of a type no blank can be made of (abstract, interface) holds nothing.
 			Array a = Array.CreateInstance(e, e.IsAbstract || e.IsInterface ? 0 : slots?.Length ?? (fact as int?) ?? ArrayLength);
+			if (e == typeof(Color)) for (int i = 0; i < a.Length; i++) a.SetValue(Color.white, i);
 			if (!e.IsValueType)
 				for (int i = 0; i < a.Length; i++)
 				{

@@ -268,7 +268,9 @@ public class JobsToolsTests
 		game.Run(90);
 		game.Command("click 512 384");
 		game.Run(90);
-		Assert.Equal("2", Live<NameBadgeTesting>().nameBadge.levelNumberText.text);
+		NameBadge badge = Live<NameBadgeTesting>().nameBadge;
+		Assert.Equal("2", badge.levelNumberText.text);
+		Assert.Contains("\"" + badge.reputationText.text + "\"", JobsShellTests.Logged(() => game.Command("show")));	// the reputation title, in its colour
 		Assert.Empty(ThrownIn("NameBadgeTesting"));
 
 		int before = EngineLoop.exceptions.Count;
@@ -292,6 +294,8 @@ public class JobsToolsTests
 		game.Command("key e");
 		Assert.True(transitions.heartScaleTransition.gameObject.activeSelf);
 		game.RunUntil(() => !transitions.heartScaleTransition.gameObject.activeSelf, 600);
+		Assert.DoesNotContain("IN DONE", JobsShellTests.Logged(() => { game.Command("key r"); game.Run(30); }));	// the hearts slide in from off the left edge
+		game.RunUntil(() => !transitions.multiHeartSlide.gameObject.activeSelf, 600);
 		Assert.Empty(ThrownIn("TransitionTesting"));
 	}
 

@@ -8,7 +8,8 @@
 // - Self: the holder's own object; Live: the scene's live object of the field's type; Is: the object at a
 //   field path (an array's: its slot in the same slot); In: sits in the object (a component's or a GameObject) of the
 //   holder's other field (a slot in the same slot of it, a single part in the slot named), with the fact given (else
-//   the other array's length); Shown: a part up from the start, with what it holds; Children: an object's children;
+//   the other array's length); Shown: a part up from the start, with what it holds; Hidden: an object down from the start
+//   (its holder's code shows it); Children: an object's children;
 //   With: the object holds components of those types, whose members' facts are "Holder.field.Type.member"; Calls: the
 //   holder's method (or a script's beside it) in an event list; Shows: an event list shows the object at a field path;
 // - Place: where the object sits in its holder, for the physics stand-in, and its collider; Pegs: children at places.
@@ -19,7 +20,7 @@ using UnityEngine;
 
 public static class SceneFacts
 {
-	public static readonly object Self = new object(), Live = new object(), Shown = new object();
+	public static readonly object Self = new object(), Live = new object(), Shown = new object(), Hidden = new object();
 	public sealed class Is { public string path; }
 	public sealed class In { public string field; public int slot; public object fact; }
 	public sealed class Calls { public string method; }
@@ -131,6 +132,8 @@ public static class SceneFacts
 		["FruitMachine.wheelClass"] = new In { field = "wheel" },	// each with its reel script in it,
 		["FruitMachineWheel.parentObject"] = new Is { path = "FruitMachine.wheel" },	// which nudges the same transform,
 		["FruitMachineWheel.panel"] = new In { field = "fruitMachine" },	// and its window, still in the machine at the reels' rest place
+		["FruitMachineWheel.upButtonCostLabel"] = new In { field = "upButton" },	// and its nudges' prices on their buttons
+		["FruitMachineWheel.downButtonCostLabel"] = new In { field = "downButton" },
 		["FruitMachineWheel.itemPrefab"] = new With(typeof(UIButtonMessage)),	// a topic's tap
 		["FruitMachineWheel.itemPrefab.UIButtonMessage.functionName"] = "ChooseConversation",	// chooses it
 		["FruitMachineItem.background"] = new With(typeof(UISprite)),	// the frame lit behind the topic a reel stops on
@@ -151,6 +154,7 @@ public static class SceneFacts
 		["SimonSays.cheatCostLabel"] = new In { field = "cheatButton" },
 		["SpotTheDifferenceGame.cheatCostLabel"] = new In { field = "cheatButton" },
 		["TipTheWaiterUI.cheatCostLabel"] = new In { field = "cheatButton" },
+		["RememberNameUI.removeNameCostLabel"] = new In { field = "removeNameButton" },	// as the name removal's on its button
 		["WheelOfFortune.segment"] = 12,	// the lie wheel's twelve segments,
 		["WheelOfFortune.wheel"] = new Pegs(Ring(12, 300f)),	// a peg at each bound of the twelve 30° bands that CheckWheelPosition reads, the first at the top
 		["WheelOfFortune.wheelArrow"] = new Place { y = 340f, box = 80f },	// the pointer over the top peg, its collider's foot (Start reads bounds.min.y) on the pegs' circle
@@ -169,7 +173,9 @@ public static class SceneFacts
 		["MakeWaiter.leftArmFemale"] = new In { field = "femaleUniform" },
 		["MakeWaiter.rightArmFemale"] = new In { field = "femaleUniform" },
 		["SpotTheDifferenceGame.buttons"] = 6,	// a button a part of the look,
-		["SpotTheDifferenceButton.appearance"] = Enum.GetValues(typeof(SpotTheDifferenceGame.AppearanceType)),	// in their order
+		["SpotTheDifferenceButton.appearance"] = Enum.GetValues(typeof(SpotTheDifferenceGame.AppearanceType)),	// in their order,
+		["SpotTheDifferenceGame.confirmButton"] = new In { field = "uiParent" },	// with the confirm and the cheat in the UI that the fade hides
+		["SpotTheDifferenceGame.cheatButton"] = new In { field = "uiParent" },
 		["ChoiceBubble.choiceButton"] = 5,	// up to five answers (Button1..Button5),
 		["ChoiceBubble.buttonLabel"] = new In { field = "choiceButton" },	// each one's text and sprites in its button,
 		["ChoiceBubble.backgroundSprite"] = new In { field = "choiceButton" },
@@ -189,7 +195,10 @@ public static class SceneFacts
 		["FindInDarkLineUp.buttonBackground"] = new In { field = "waiterButtons" },
 		["FindInPictureTarget.gameCamera"] = Live,	// the picture is drawn by the (orthographic) UI camera,
 		["FindInPictureGame.target"] = new Place { box = 1600f },	// and the target's collider covers it: a tap there counts where it lies on the candidate
+		["FindInPictureGame.characterParent"] = new In { field = "pictureParentObject" },	// the picture's seats in the picture
 		["DessertChoice.dessertButton"] = Names("Button", 1, 6),	// up to six desserts, "ButtonN" read as slot N - 1
+		["SpiderGame.spiderGameParentObject"] = Hidden,	// the spider game's parts are down till it starts,
+		["SpiderGame.spider"] = new In { field = "spiderGameParentObject" },	// the spider, its web and its buttons among them;
 		["Spider.moveStartPosition"] = new Vector3(0f, -150f),	// the spider lands mid-table,
 		["Spider.jumpOffTablePosition"] = new Vector3(260f, -150f),	// and runs to the table's edge on the candidate's side
 		["SelfiePhone.characterBody"] = 2,	// the client and the candidate
@@ -219,8 +228,14 @@ public static class SceneFacts
 		["CharacterMatch.leftBio"] = Shown,	// the test scenes' bios stand from the start (nothing shows them)
 		["CharacterMatch.rightBio"] = Shown,
 		["CharacterTesting.bio"] = Shown,
-		["DatabaseCheckerScene.bio"] = Shown,
 		["DatabaseTesting.bio"] = Shown,
+		["DatabaseCheckerScene.bio"] = new In { field = "detailViewObject", fact = Shown },	// the checker's bio stands in its detail view, with its body and buttons,
+		["DatabaseCheckerScene.characterBody"] = new In { field = "detailViewObject" },
+		["DatabaseCheckerScene.uploadButton"] = new In { field = "detailViewObject" },
+		["DatabaseCheckerScene.sendOnDateButton"] = new In { field = "detailViewObject" },
+		["DatabaseCheckerScene.backButton"] = new In { field = "detailViewObject" },
+		["DatabaseCheckerScene.tableGrid"] = new In { field = "tableObject" },	// its table's grid in the table, with the row template (so its rows) in the grid
+		["DatabaseCheckerScene.tableItemPrefab"] = new In { field = "tableGrid" },
 		["CharacterTesting.featureButton"] = 16,
 		["CharacterTesting.colourButton"] = 6,
 		["WaiterTesting.waiter"] = Shown,	// the test waiter stands from the start (only the date's flow shows a waiter)

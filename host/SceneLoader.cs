@@ -164,6 +164,7 @@ public static class SceneLoader
 			// Children the scene gives it, with just the component named (not blank ones).
 			if (fact is SceneFacts.Children k)
 				for (int i = 0; i < k.count; i++) new GameObject(name + i, k.types).transform.SetParent(g.transform, false);
+			if (fact == SceneFacts.Hidden) g.SetActive(false);	// down until its holder's code shows it
 			return g;
 		}
 		if (type == typeof(Transform)) return Child(name, parent).transform;

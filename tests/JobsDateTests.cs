@@ -412,15 +412,35 @@ public class JobsDateTests
 		Assert.True(Player.GetCoins() > coins);
 		Assert.Contains(System.IO.Directory.GetFiles(Application.persistentDataPath, "*", System.IO.SearchOption.AllDirectories), f => System.IO.File.GetLastWriteTime(f) >= saved);
 
-		Assert.True(fd.analysisScreen.nextButton.gameObject.activeInHierarchy);	// the skip button
-		game.Command("call Analysis NextButton");	// skips the animation
+		Analysis analysis = fd.analysisScreen;
+		Assert.True(analysis.nextButton.gameObject.activeInHierarchy);	// the skip button, left alone: the animation runs its course
+		// The hearts fill and the client's and the candidate's bubbles and tips come in (their clips' events, called as the
+		// clips would); then the total coins fade in and the coin lines follow, ending in the total's clip.
+		for (int i = 0; i < analysis.hearts.noOfHearts; i++) analysis.hearts.CheckAnimationFinished();
+		foreach (GameObject tip in new[] { analysis.clientTipObject, analysis.candidateTipObject })
+		{
+			tip.GetComponentInChildren<AnalysisSpeechBubble>().BubbleAnimateInFinished();
+			tip.GetComponentInChildren<AnalysisSpeechBubble>().TipAnimateInFinished();
+		}
+		AnalysisAnimation steps = analysis.GetComponent<AnalysisAnimation>();
+		Animation clips = steps.GetComponent<Animation>();
+		game.RunUntil(() => clips["animateTotalCoins"].enabled, 300);
+		Assert.Equal((Player.GetCoins() - coins).ToString(), analysis.totalCoinsLabel.text);
+		// Its event; the coins fade out, the ID card and the XP fade in, and the XP's clip plays.
+		steps.TotalCoinsAnimationFinish();
+		game.RunUntil(() => clips["animateXP"].enabled, 300);
+		// Its event fills the badge's XP (a new level's text slides out and fades, its clip's event); the reputation fades
+		// in and its clip plays, whose event fills the badge's meter; a new reputation level's text likewise.
+		steps.XPAnimationFinished();
+		game.RunUntil(() =>
+		{
+			if (analysis.idCardInfoWidget.gameObject.activeSelf) game.Command("call FadeOutWidget FadeOut");
+			return clips["animateReputation"].enabled;
+		}, 600);
+		steps.ReputationAnimationFinished();
 		game.Run(60);
-		// The skipped animation ends in the reputation clip, whose event fills the name badge's meter; a new reputation
-		// level's text then slides out (its clip's event) before the final next button.
-		game.Command("call AnalysisAnimation ReputationAnimationFinished");
-		game.Run(60);
-		if (fd.analysisScreen.idCardInfoWidget.gameObject.activeSelf) game.Command("call FadeOutWidget FadeOut");
-		game.RunUntil(() => fd.analysisScreen.nextButton.gameObject.activeInHierarchy, 300);
+		if (analysis.idCardInfoWidget.gameObject.activeSelf) game.Command("call FadeOutWidget FadeOut");
+		game.RunUntil(() => analysis.nextButton.gameObject.activeInHierarchy, 300);
 		game.Command("call Analysis NextButton");
 		game.RunUntil(() => Object.FindObjectOfType<FlowMainMenu>() != null && LoadingScreen.lastScreen == 1, 600);
 	}
@@ -441,10 +461,13 @@ public class JobsDateTests
 		}
 		Assert.True(ev.flyingDateItemCoin.gameObject.activeSelf);
 		int stage = rf.stageNumber;
+		uint coins = Player.GetCoins();
 		game.Command("call FlyingDateItemEvent.flyingDateItemCoin SendMessage OnPress");	// the tap
 		game.Run(60);
 		Assert.Equal(1f, Top.Stats.GetStatValue("Coins caught"));
 		game.RunUntil(() => !ev.flyingDateItemCoin.coinSprite.gameObject.activeSelf, 300);	// the coin has flown to the tally
+		Assert.Equal("+" + (Player.GetCoins() - coins), ev.flyingDateItemCoin.coinLabel.text);	// and paid what it showed
+		Assert.True(Player.GetCoins() > coins);
 		if (ev.nextButtonGameObject.activeSelf) ev.NextButtonClicked();	// the cat's comment
 		game.RunUntil(() => rf.stageNumber == stage + 1, 60);
 		if (ev.CanSpawn())

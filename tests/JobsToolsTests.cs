@@ -303,6 +303,23 @@ public class JobsToolsTests
 		game.Command("load Test");
 		Assert.Empty(ThrownIn("FruitMachine"));
 		Assert.Empty(ThrownIn("Test"));
+		FruitMachine fm = Live<Test>().fruitMachine;
+		FruitMachineItem[] Lit() { return fm.wheelClass.Select(w => w.GetComponentsInChildren<FruitMachineItem>().SingleOrDefault(it => it.background.activeSelf)).ToArray(); }
+		Assert.All(Lit(), Assert.Null);	// the filled reels light nothing till they are pulled
+		game.Command("call FruitMachine SpinWheels");	// the lever's pull
+		game.RunUntil(() =>
+		{
+			if (Top.IsKittyMessageOpen()) game.Command("call TopKittyMessage HideMessage");
+			return !Lit().Contains(null);
+		}, 900);
+		// each reel lights one of the player's topics, the one in its window, and picks it
+		Assert.All(fm.wheelClass.Zip(Lit()), p =>
+		{
+			Assert.Equal(p.First.panel.transform.position.y, p.Second.transform.position.y, 3);
+			Assert.Contains(p.Second.topicNumber, FruitMachineTopicSetup.GetIconArray());
+			Assert.Equal(p.Second.buttonTopic, p.First.buttonSubject);
+		});
+		Assert.Empty(ThrownIn("FruitMachine"));
 
 		game.Command("load Promo");
 		Promo promo = Live<Promo>();

@@ -87,8 +87,13 @@ public class OnlineCharacter : MonoBehaviour {
                 c._rev = (string)reply["rev"];
                 c.timesUsed = upload.timesUsed;
                 if (c != Player.character) {
-                    // These dates are online now
+                    // These dates are online now, and the avatar counts as used here, so this game does not
+                    // download it back as a new character
                     c.avatarDates = string.Empty;
+                    UsedAvatarInformationEntry entry = new UsedAvatarInformationEntry();
+                    entry.id = c.onlineID;
+                    entry.lastUsedDateTime = DateTime.UtcNow;
+                    Progression.usedAvatarInfo.AddEntry(entry);
                 }
                 else {
                     // The save keeps the player's own avatar's ID, so later sessions update this document;

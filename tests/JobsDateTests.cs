@@ -12,7 +12,7 @@ public class JobsDateTests
 	/// <summary>The game at the taxi ride to venue, reached from the main menu as the agency leaves for the date: the
 	/// lobby's first client with the match the hot seat holds for a first date, or a client and candidate drawn at
 	/// random.</summary>
-	static FlowDate StartDate(TestGame game, int venue, bool lobbyPair = true)
+	internal static FlowDate StartDate(TestGame game, int venue, bool lobbyPair = true)
 	{
 		if (lobbyPair)
 		{
@@ -81,7 +81,7 @@ public class JobsDateTests
 
 	/// <summary>Plays the restaurant as a player: the next button, the right dish, a lit topic, the answers the
 	/// strategy picks, the wheel, the line-up at the bill.</summary>
-	static void Play(TestGame game, RestaurantFlow rf, Func<bool> until, Func<RestaurantFlow, int> answer = null, bool careless = false, int maxPresses = 160)
+	internal static void Play(TestGame game, RestaurantFlow rf, Func<bool> until, Func<RestaurantFlow, int> answer = null, bool careless = false, int maxPresses = 160)
 	{
 		answer = answer ?? (careless ? (Func<RestaurantFlow, int>)Careless : Truthful);
 		int pulledAt = -1;
@@ -165,7 +165,7 @@ public class JobsDateTests
 	}
 
 	/// <summary>The taxi home's next button and choices until it hands over to the next screen.</summary>
-	static void RideHome(TestGame game, TaxiHomeScreen th, Action<FinalChoiceBubble> choose)
+	internal static void RideHome(TestGame game, TaxiHomeScreen th, Action<FinalChoiceBubble> choose)
 	{
 		for (int i = 0; i < 40 && th.gameObject.activeInHierarchy; i++, game.Run(40))
 			if (th.finalChoiceBubble.gameObject.activeInHierarchy) choose(th.finalChoiceBubble);

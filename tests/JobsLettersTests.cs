@@ -307,7 +307,8 @@ public class JobsLettersHighScoresTests
 
 public class JobsLettersAvatarSharingTests
 {
-	// Job 29: the player's avatar goes online (giving it an ID); a later upload keeps the dates other players wrote
+	// Job 29: the player's avatar goes online (giving it an ID); a later upload keeps the dates other players wrote; a
+	// character dated here goes online for other players but does not come back to this game
 	[Fact]
 	public void OwnAvatarUploadKeepsDatesOtherPlayersWroteOnline()
 	{
@@ -350,6 +351,24 @@ public class JobsLettersAvatarSharingTests
 		AvatarDates storedDates = new AvatarDates();
 		storedDates.UpdateDates(stored);
 		Assert.True(storedDates.dateEntries.size == 1 && storedDates.dateEntries[0].Compare(entry));
+
+		// a paired-off date: its analysis uploads the candidate as a new avatar, online for other games, which this game
+		// counts as used, so a refill asking for the candidate's kind does not download it back
+		FlowDate fd = JobsDateTests.StartDate(game, 1);
+		fd.taxiToRestaurant.NextScreenInFlow();
+		game.Run(5);
+		JobsDateTests.Play(game, fd.restaurantFlow, () => fd.taxiHome.gameObject.activeInHierarchy);
+		JobsDateTests.RideHome(game, fd.taxiHome, b => b.Button1());	// ask out, then confirm
+		Character candidate = Top.candidate;
+		fd.winScreen.NextScreenInFlow();
+		game.RunUntil(() => !string.IsNullOrEmpty(candidate.onlineID), 900);
+		Assert.Equal(DateType.PairedOff, fd.analysisScreen.howDateWent);
+		Assert.Contains(JobsToolsTests.Docs(game, "matchmaker"), row => (string)row["id"] == candidate.onlineID);
+		Character refill = ScriptableObject.CreateInstance<Character>();
+		OnlineCharacter download = Top.go.AddComponent<OnlineCharacter>();
+		download.GetDatabaseCharacter(refill, candidate.genderNumber, candidate.stereotypeNumber, candidate.sexualityNumber, 1, false, true);
+		game.RunUntil(() => download == null, 3000);
+		Assert.NotEqual(candidate.onlineID, refill.onlineID);
 	}
 }
 

@@ -32,6 +32,7 @@ public class JobsToolsTests
 		game.Command("load DatabaseTesting");
 		game.Command("key y");
 		game.RunUntil(() => Docs(game, "matchmaker").Count == 60, 600);
+		game.Run(30);	// the last replies in
 	}
 
 	// ---- 66 in-game debug menu ----

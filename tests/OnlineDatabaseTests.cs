@@ -25,6 +25,7 @@ public class OnlineDatabaseTests
 		RunUntil(() => upload == null);
 		Assert.False(string.IsNullOrEmpty(avatar.onlineID));
 
+		Progression.NewGame();	// another player's game, which has not used it
 		Character candidate = ScriptableObject.CreateInstance<Character>();
 		OnlineCharacter download = Top.go.AddComponent<OnlineCharacter>();
 		download.GetDatabaseCharacter(candidate, (int)Gender.Female, (int)StereoType.Edgy, (int)Sexuality.Bisexual, 1, false, true);

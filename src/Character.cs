@@ -666,7 +666,7 @@ public class Character : ScriptableObject
             stereotypeNumber = Convert.ToInt32(characterDictionary["stereotypeNumber"]);
             stereotypeText = (string)characterDictionary["stereotypeText"];
             speechVoice = Convert.ToInt32(characterDictionary["speechVoice"]);
-            speechPitch = Convert.ToInt32(characterDictionary["speechPitch"]);
+            speechPitch = Convert.ToSingle(characterDictionary["speechPitch"]);
             birthdayDay = Convert.ToInt32(characterDictionary["birthdayDay"]);
             birthdayMonth = Convert.ToInt32(characterDictionary["birthdayMonth"]);
             horoscopeNumber = Convert.ToInt32(characterDictionary["horoscopeNumber"]);
@@ -845,6 +845,7 @@ public class Character : ScriptableObject
         catch
         {
            isGenerated = false;
+           return;
         }
         isGenerated = true;
     }
@@ -941,7 +942,7 @@ public class Character : ScriptableObject
             stereotypeNumber = Convert.ToInt32(characterDictionary["stereotypeNumber"]);
             stereotypeText = (string)characterDictionary["stereotypeText"];
             speechVoice = Convert.ToInt32(characterDictionary["speechVoice"]);
-            speechPitch = Convert.ToInt32(characterDictionary["speechPitch"]);
+            speechPitch = Convert.ToSingle(characterDictionary["speechPitch"]);
             birthdayDay = Convert.ToInt32(characterDictionary["birthdayDay"]);
             birthdayMonth = Convert.ToInt32(characterDictionary["birthdayMonth"]);
             horoscopeNumber = Convert.ToInt32(characterDictionary["horoscopeNumber"]);

@@ -113,8 +113,8 @@ public class CharacterData : MonoBehaviour
 		public void LoadSpreadsheets()
 		{
 
-			// Counts the 8 character-info sheets plus the 32 character-data sheets, giving 40.
-			noOfTextFiles = (characterInfoSheetNames.Length +  characterDataSheetNames.Length);
+			// Counts the 8 character-info sheets, the 4 interest and occupation sheets and the 32 character-data sheets, giving 44.
+			noOfTextFiles = (characterInfoSheetNames.Length + interestOccupationSheetNames.Length +  characterDataSheetNames.Length);
 			filesLoaded = 0;
 
 			//Load the text files that build the characters

@@ -24,6 +24,8 @@ public class ChocolateBoxScoringHint : MonoBehaviour {
 		transform.localPosition += positionOffset;
 		goodLabel.gameObject.SetActive(true);
 		badLabel.gameObject.SetActive(true);
+		goodLabel.alpha = 1f;
+		badLabel.alpha = 1f;
 	}
 
 	/// <summary>

@@ -118,14 +118,21 @@ public void SetActive() {
 }
 	
 /// <summary>
-/// Turns on four lights, which leaves light index 3 pulsing from TweenFactor rather than fully lit,
-/// yet the colour tween is disabled. This method does not check init.
+/// Turns on four lights, all fully lit, and stops the tweens. Runs Start first if needed.
 /// </summary>
 public void SetComplete() {
+	
+	if (!init) {
+		Start ();
+	}
 	
 	SetBackgroundColor(ToolBox.MakeColorRGB(250, 141, 255));
 	
 	TurnOnLights(4);
+	if (lightToUpdateSprite != null) {
+		lightToUpdateSprite.alpha = 1;
+		lightToUpdateSprite = null;
+	}
 	
 	tweenScale.enabled = false;
 	tweenColor.enabled = false;	

@@ -155,9 +155,9 @@ public class CreateScreenHeadDecor : MonoBehaviour
 
 		bool match = false;
 		
-		// Column 2 of the male glasses table holds allowed colour names, e.g. "red/blue" allows
+		// Column 2 of the glasses table for the character's gender holds allowed colour names, e.g. "red/blue" allows
 		// only those two. An empty list gives no match and recurses forever.
-		string[] cols = CharacterData.glasses_male[characterBody.character.glasses][2].Split('/');
+		string[] cols = (characterBody.character.genderNumber == 0 ? CharacterData.glasses_male : CharacterData.glasses_female)[characterBody.character.glasses][2].Split('/');
 		
 		foreach(string col in cols)
 		{
@@ -196,7 +196,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
 		
 		bool match = false;
 		
-		string[] cols = CharacterData.glasses_male[characterBody.character.glasses][2].Split('/');
+		string[] cols = (characterBody.character.genderNumber == 0 ? CharacterData.glasses_male : CharacterData.glasses_female)[characterBody.character.glasses][2].Split('/');
 		
 		foreach(string col in cols)
 		{
@@ -323,7 +323,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Reads allowed colours from the male earring table whatever the gender.
+	/// Reads allowed colours from the earring table for the character's gender.
 	/// </summary>
 	public void EarringColourUp()
 	{
@@ -336,7 +336,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
 
 		bool match = false;
 		
-		string[] cols = CharacterData.earrings_male[characterBody.character.earring][2].Split('/');
+		string[] cols = (characterBody.character.genderNumber == 0 ? CharacterData.earrings_male : CharacterData.earrings_female)[characterBody.character.earring][2].Split('/');
 		
 		foreach(string col in cols)
 		{
@@ -373,7 +373,7 @@ public class CreateScreenHeadDecor : MonoBehaviour
 		
 		bool match = false;
 		
-		string[] cols = CharacterData.earrings_male[characterBody.character.earring][2].Split('/');
+		string[] cols = (characterBody.character.genderNumber == 0 ? CharacterData.earrings_male : CharacterData.earrings_female)[characterBody.character.earring][2].Split('/');
 		
 		foreach(string col in cols)
 		{

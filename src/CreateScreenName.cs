@@ -52,6 +52,8 @@ public class CreateScreenName : MonoBehaviour
 			lastNameInput.value = createFlow.playerSurname;
 		}
 		
+		dateDay = createFlow.playerBirthdayDay;
+		dateMonth = createFlow.playerBirthdayMonth;
 		birthdayDay.text = createFlow.playerBirthdayDay + string.Empty;
 		birthdayMonth.text = ConversationData.gameText["#months" + createFlow.playerBirthdayMonth];
 		gender = createFlow.playerGender;

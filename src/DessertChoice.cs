@@ -37,6 +37,8 @@ public class DessertChoice : MonoBehaviour
   desserts = dessertTrolley.trolley.desserts;
   // One hint per dessert to start; Cheat hides the hint button once this drops to 2.
   numberOfCheats = desserts.Length;
+  for(int i=0;i<dessertButton.Length;i++)
+   NGUITools.SetActive(dessertButton[i].gameObject, true);
   // Must run before the loop, since it hides buttons 4 and 5 on lower difficulties.
   ButtonDifficulty();
   // Shuffled in place, so trolley.desserts is reordered too if both names refer to the same array.

@@ -8,19 +8,19 @@ public class DrawFPS : MonoBehaviour {
 	
  
 	void Start() {
-		this.timeA = Time.timeSinceLevelLoad;
-		// Kept across scene loads. Because of this, the Update timing uses timeSinceLevelLoad.
+		this.timeA = Time.time;
+		// Kept across scene loads. Because of this, the Update timing uses Time.time, which does not reset on a load.
 		GameObject.DontDestroyOnLoad(this);
 	}
  
 	void Update() {
 		// Counts frames over windows of about one second. The +1 adds the frame that closes the
 		// window, so 59 counted frames show as 60.
-		if (Time.timeSinceLevelLoad - this.timeA <= 1){
+		if (Time.time - this.timeA <= 1){
 			this.fps++;
 		} else {
 			this.lastFPS = this.fps+1;
-			this.timeA = Time.timeSinceLevelLoad;
+			this.timeA = Time.time;
 			this.fps = 0;
 		}
 	}

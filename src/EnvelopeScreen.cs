@@ -465,7 +465,7 @@ public class EnvelopeScreen : MonoBehaviour
 			ToolBox.ShuffleThisArray(ref envelopeShuffleArray);
 			
 			
-		}while(CompareEnvelopArrays () == true && lockedLevel < 6);
+		}while(CompareEnvelopArrays () == true && lockedLevel > 1 && lockedLevel < 6);
 		
 		CopyEnvelopeArrayToPrevious();
 		

@@ -135,6 +135,10 @@ public class FruitMachineWheel : MonoBehaviour
 		if (arrayItemIndexToUse < 0 || arrayItemIndexToUse >= maxItems)
 			return;
 		
+		// With no topics to show the item stays inactive and unplaced.
+		if (iconArray.Length == 0)
+			return;
+		
 		GameObject mainObject = itemList[arrayItemIndexToUse];
 		FruitMachineItem item = itemsInList[arrayItemIndexToUse];
 

@@ -12,6 +12,7 @@ public class GetCharacterData : MonoBehaviour {
 	
 	//An instance of this class is in main menu GUI
 	public GetCharacterData Instance;
+	private static GetCharacterData sharedInstance;
 	private string errorText = string.Empty;
 	public int downloaded;
 	public int totalSheets;
@@ -137,12 +138,13 @@ public class GetCharacterData : MonoBehaviour {
 	void Awake ()
 	{
 		//This class is a singleton. There is only one instance of it. If some other object tries to generate a character, stop it.
-		if (Instance)
+		if (sharedInstance)
 		{
 			DestroyImmediate(gameObject);
 		}
 		else
 		{
+			sharedInstance = this;
 			Instance = this;			
 			DontDestroyOnLoad(this);
 		}

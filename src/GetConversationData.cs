@@ -9,6 +9,7 @@ using System.IO;
 public class GetConversationData : MonoBehaviour
 {
 	public GetConversationData Instance;
+	private static GetConversationData sharedInstance;
 	
 	// Texfiles/ConversationData/
 	string conversationInfoFolder = "/Resources/TextFiles/Conversation_Data/";
@@ -277,17 +278,18 @@ public class GetConversationData : MonoBehaviour
     string errorText = string.Empty;
 
 	/// <summary>
-	/// Only one downloader is kept across scene loads. A second object that sees Instance already
+	/// Only one downloader is kept across scene loads. A second object that sees sharedInstance already
 	/// set is destroyed at once.
 	/// </summary>
 	void Awake()
 	{		
-		if (Instance)
+		if (sharedInstance)
 		{
 			DestroyImmediate(this.gameObject);
 		}
 		else
 		{
+			sharedInstance = this;
 			Instance = this;
 			// Only this component is marked to persist, and it passes its GameObject's lifetime
 			// through DontDestroyOnLoad.

@@ -41,6 +41,7 @@ public class GetTheBill : MonoBehaviour
 		dialogueSequence = 0;
 		lineNumber = 0;
 		waiterGone = false;
+		spottedCorrectly = false;
 		lineUp.difficulty = Top.dateVenueDifficulty;
 		ConversationTools.NewConversation(ref ConversationData.spotTheWaiter,gameObject);
 		NextLine();

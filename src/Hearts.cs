@@ -58,7 +58,8 @@ public class Hearts : MonoBehaviour {
 			NGUITools.SetActive(heartIcons[1].gameObject, false);
 			NGUITools.SetActive(heartIcons[2].gameObject, false);
 		} else {
-			// heartsShown is not reset here, so it carries over between calls to Fill.
+			// heartsShown starts from zero on each call to Fill.
+			heartsShown = 0;
 			heartIcons[heartsShown].color = Color.white;
 			PlayHeartAudio();
 		}

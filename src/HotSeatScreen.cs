@@ -522,6 +522,7 @@ public class HotSeatScreen : MonoBehaviour
                 var face = Top.Kitty.GetHUDExpression(commentID);
                 Top.Kitty.ShowMessage(comment, face, textData);
 
+                this.pressedDateButton = false;
                 return;
             }
         }

@@ -302,6 +302,10 @@ public class KittyMessageGlitzyBubble : MonoBehaviour
     /// </summary>
     private void SetLightsState()
     {
+        if (lightSprites == null)
+        {
+            return;
+        }
         int countActiveLights = lightSprites.Length;
         for (int i = 0; i < lightSprites.Length; ++i)
         {

@@ -223,6 +223,7 @@ public class LetterSubscreen : MonoBehaviour
 		}
 
 		textAppearingAudioSource.Stop();
+		typewriterStartedPaused = false;
 
 		mainTextLabel.UnlockScale();
 		mainTextLabel.text = text;

@@ -188,7 +188,7 @@ public class Lobby : MonoBehaviour {
             client1.Populate();
             client1.UnSelected();
             client1.body.charAnim.SnapPlayer();
-        }else {
+        }else if(Top.queueList.Count >= 1) {
             NGUITools.SetActive(client1.gameObject, true);
         }
 

@@ -22,7 +22,7 @@ public class LobbyOverlay : MonoBehaviour {
 
         // A loss is capped so the total never drops below zero. The field keeps the uncapped
         // value, and that uncapped value is what gets tracked.
-        if(Mathf.Abs(reputation) > Player.reputationTotal) {
+        if(reputation < 0 && Mathf.Abs(reputation) > Player.reputationTotal) {
             reputation = -Player.reputationTotal;
         }
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Text;
 using System.IO;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Rewrites every .anim file in animationFolder into exportPath, with position curve values
@@ -115,7 +116,7 @@ public class LoveLifeAnimationExport : MonoBehaviour {
 							}
 
 							outputText.Append(currentLine.Substring(0, firstColon+1));//keep the initial information about the attribute being scaled
-							outputText.AppendFormat(" {0}\n", amountToRescale);
+							outputText.AppendFormat(CultureInfo.InvariantCulture, " {0}\n", amountToRescale);
 							outputLine = true;
 						}
 						else if (currentLine.Contains("attribute"))//Signals the end of the m_LocalPositions data in the default AnimationClip file.
@@ -189,7 +190,7 @@ public class LoveLifeAnimationExport : MonoBehaviour {
 
 		// Doubled braces write literal braces; e.g. {x: 400, y: 0, z: 0} at scale 0.0025 becomes
 		// {x: 1, y: 0, z: 0}.
-		string newXyzValues = string.Format(" {{x: {0}, y: {1}, z: {2}}}\n", x, y, z);
+		string newXyzValues = string.Format(CultureInfo.InvariantCulture, " {{x: {0}, y: {1}, z: {2}}}\n", x, y, z);
 
 		outputText.Append(line.Substring(0, firstColon + 1));
 		outputText.Append(newXyzValues);

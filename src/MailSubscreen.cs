@@ -383,13 +383,14 @@ public class MailSubscreen : MonoBehaviour {
 						letterSubscreen.SetLetterDecorationLevel(2);
 					}
 					letterSubscreen.SetStampGrade(couple.GetGradeFromRelationshipLevel(),(couple.relationshipStatus == CoupleRelationshipStatus.Positive));
-					if(couple.relationshipStatus == CoupleRelationshipStatus.Positive){
-						// Stats are updated each time the letter is opened, read or not, so
-						// reopening the same letter counts again.
+					if(!couple.letterRead && couple.relationshipStatus == CoupleRelationshipStatus.Positive){
+						// Stats are only updated the first time the letter is opened, so
+						// reopening the same letter does not count again.
 						Top.Stats.UpdateStat("Good Letters");
 					}
 
-					Top.Stats.UpdateStat("Babies Made", couple.numberOfKids);
+					if(!couple.letterRead)
+						Top.Stats.UpdateStat("Babies Made", couple.numberOfKids);
 					// Checked right after adding kids so the achievement unlocks as soon as the
 					// running total reaches 50.
 					if(Top.Stats.GetStatValue("Babies Made") >= 50)

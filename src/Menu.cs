@@ -306,6 +306,9 @@ public class Menu : MonoBehaviour {
 					currentFoodNumber = foodNumber;
 				}
 			}
+			if (int.Parse (menuFood[foodNumber][fussyColumn]) == 1 && Top.candidate.fussyEater) {
+				return Correct (ref foodKey, ref description, ref score, ref foodSpriteName, ref plate, ref currentFoodNumber);
+			}
 		}
 		// Columns 3 to 6 are meat type flags; the first set one becomes the target.
 		if (int.Parse (menuFood[foodNumber][3]) == 1) {

@@ -130,7 +130,7 @@ public class MiniConvTools : MonoBehaviour {
 		// #gameXXd
 		if (!skipPlayerLine)
 		{
-			if (character == "client") { AnimClient(animationName); } else if (character == "candidate") { AnimCandidate(animationName); }
+			if (character == "client") { AnimClient(animationName); } else if (character == "candidate") { AnimCandidate(animationName); } else { instance.StartCoroutine(ShowNextButton()); }
 			dialogHash += voice;
 	
 			if (thought == "speech") { sBubble.NextLine(DialogLine(dialogHash)); }

@@ -29,6 +29,7 @@ public class NegativeScoringEffect : MonoBehaviour
         {
             base.StopAllCoroutines();
             this.currentAnimation.Stop();
+            NGUITools.SetActive(this.currentAnimation.gameObject, false);
         }
         if (level < 1)
         {

@@ -47,7 +47,7 @@ public class OnlineDatabaseChecker : MonoBehaviour
 		Debug.LogWarning(www.text);
 		Dictionary<string, object> dict = MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
 		// A response with "rows" is a full listing, while one with "_id" is a single document.
-		if(dict.ContainsKey("rows"))
+		if(dict != null && dict.ContainsKey("rows"))
 		{
 			IList rowList = dict["rows"] as IList;
 			print("Found " + rowList.Count + " characters");
@@ -78,7 +78,7 @@ public class OnlineDatabaseChecker : MonoBehaviour
 			print("Max times used: " + maxTimesUsed);
 			print("Count: " + count);
 		}
-		else if(dict.ContainsKey("_id"))// this is a one off
+		else if(dict != null && dict.ContainsKey("_id"))// this is a one off
 		{
 			ImportCharacter(www.text, (string)dict["_id"]);
 		}

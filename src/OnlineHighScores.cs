@@ -134,7 +134,7 @@ public class OnlineHighScores : MonoBehaviour
 
         textureDict.Clear();
         // Clearing the queue while a picture request is in flight leaves the later callback
-        // dequeuing from an empty queue.
+        // with an empty queue, which it ignores.
         textureQueue.Clear();
     }
 
@@ -669,6 +669,10 @@ public class OnlineHighScores : MonoBehaviour
     private void OnFacebookPictureRetrieved(bool success, Texture2D texture2D)
     {
         //remove the current person from the queue and see if another one is being worked on
+        if (textureQueue.Count == 0)
+        {
+            return;
+        }
         string facebookID = textureQueue.Dequeue();
 
         if (success)

@@ -172,6 +172,8 @@ public class PerfumeUI : MonoBehaviour
 		NGUITools.SetActive(finishedButton.gameObject, false);
 		NGUITools.SetActive(perfumeButton.gameObject, false);
 		NGUITools.SetActive(perfumeButton.perfumeBottle, false);
+		NGUITools.SetActive(cheatButton.gameObject, false);
+		canCheat = false;
 		Top.Kitty.ForceHide();
 
 		playerTime = perfumeButton.sprayTimer;

@@ -463,7 +463,10 @@ public class Progression : MonoBehaviour
 		middleGame = System.Convert.ToInt32(progressionDict["middleGame"]);
 		endGame = System.Convert.ToInt32(progressionDict["endGame"]);
 		
-		// usedAvatarInfo is not recreated here, so it must already exist before Load runs.
+		// usedAvatarInfo is created here only if it does not exist yet.
+		if(usedAvatarInfo == null){
+			usedAvatarInfo = new UsedAvatarInformation();
+		}
 		usedAvatarInfo.Import((string)progressionDict["usedAvatarInfo"]);
 		
 		bool[] miniGamesFailedArray = ToolBox.ConvertIListToBoolList(progressionDict["miniGamesFailed"] as IList).ToArray();

@@ -325,7 +325,7 @@ public class RememberName : MonoBehaviour
 			while (currentIndex < numberOfNames)
 			{
 				// Random name from first_names
-				string name = CharacterData.first_names[Random.Range(0, CharacterData.first_names.Length)][index];
+				string name = CharacterData.first_names[Random.Range(1, CharacterData.first_names.Length)][index];
 
 				// if name is unique
 				if (name.StartsWith(firstLetter) == false && CheckArrayContainsName(nameList, name) == false)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class SalonScreen : MonoBehaviour
@@ -88,6 +89,8 @@ public class SalonScreen : MonoBehaviour
 
     uint revealStereotypeCost;
     bool showCandidateStereotype;
+
+    private Dictionary<UISprite, string> homeButtonIconNames = new Dictionary<UISprite, string>();
 
     int clientStereotypeNumber;
     int currentStereotypeNumber;
@@ -1358,8 +1361,8 @@ public class SalonScreen : MonoBehaviour
 
     /// <summary>
     /// When locked, the button's collider is turned off and its child named "icon sprite" shows the
-    /// lock. Nothing here turns the collider back on, so the unlocked path assumes the collider is
-    /// still enabled.
+    /// lock. The unlocked path turns the collider back on and restores the icon shown before the
+    /// lock.
     /// </summary>
     private void SetHomeButtonState(UIButton button, bool unlocked)
     {
@@ -1367,6 +1370,18 @@ public class SalonScreen : MonoBehaviour
         if (unlocked == true)
         {
             sprite.spriteName = "button_pink";
+            sprite.GetComponent<Collider>().enabled = true;
+
+            UISprite[] iconSprites = sprite.GetComponentsInChildren<UISprite>();
+            for (int i = 0; i < iconSprites.Length; i++)
+            {
+                if (iconSprites[i].name == "icon sprite" && homeButtonIconNames.ContainsKey(iconSprites[i]))
+                {
+                    iconSprites[i].spriteName = homeButtonIconNames[iconSprites[i]];
+                    iconSprites[i].MakePixelPerfect();
+                    break;
+                }
+            }
         }
         else
         {
@@ -1378,6 +1393,10 @@ public class SalonScreen : MonoBehaviour
             {
                 if (uiSprites[i].name == "icon sprite")
                 {
+                    if (!homeButtonIconNames.ContainsKey(uiSprites[i]))
+                    {
+                        homeButtonIconNames[uiSprites[i]] = uiSprites[i].spriteName;
+                    }
                     uiSprites[i].spriteName = "locked_icon";
                     uiSprites[i].MakePixelPerfect();
 

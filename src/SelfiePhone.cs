@@ -46,6 +46,9 @@ public class SelfiePhone : MonoBehaviour
 	public void Populate()
 	{
 		selfieResult = 0;
+		photoTaken = false;
+		clientScore = 0;
+		candidateScore = 0;
 		cheatCost = PriceHelper.GetPriceFromHash("#price_take_selfie_cheat");
         cheatCostLabel.text = cheatCost.ToString();
         

@@ -126,6 +126,8 @@ public class SimonSays : MonoBehaviour
 			// The cheat button is hidden until EndFlashing shows it again, so one replay cannot be
 			// bought twice while it is still playing.
 			NGUITools.SetActive(cheatButton.gameObject, false);
+			foreach(UIButton b in button)
+				b.GetComponent<Collider>().enabled = false;
 			FlashSequence();
 		}
 		else

@@ -23,7 +23,10 @@ public class SplitTheBillCoin : MonoBehaviour
 		    // column 1.
 		    coinAmount = int.Parse(dateEventRow[1 + (Top.dateVenueDifficulty-1)]);
 		}
-		coinAmount = 2;
+		else
+		{
+		    coinAmount = 2;
+		}
 		
 		// The label shows the amount awarded, e.g. "+2".
 		label.text = "+"+coinAmount;

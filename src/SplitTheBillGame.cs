@@ -451,8 +451,11 @@ public class SplitTheBillGame : MonoBehaviour {
         }
         
         yield return new WaitForSeconds(1.25f);
-        // tweenAlpha is used here without the null check made above.
-        tweenAlpha.PlayReverse();
+        // tweenAlpha is checked here the same way as above.
+        if(tweenAlpha != null)
+        {
+            tweenAlpha.PlayReverse();
+        }
         yield return new WaitForSeconds(0.5f);
         if (splitTheBill != null) {
             splitTheBill.GameResult(gameResult);

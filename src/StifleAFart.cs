@@ -52,6 +52,7 @@ public class StifleAFart : MonoBehaviour {
 		dialogueSequence = 0;
 		lineNumber = 0;
 		chosenCorrectly = false;
+		badLiar = false;
 		// Taken as "candidate hates farts"; it picks the truth reply and the end result.
 		hatesFarts = Top.candidate.pIntro;
 		difficulty = Top.dateVenueDifficulty;

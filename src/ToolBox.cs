@@ -77,7 +77,7 @@ public static class ToolBox
     }
     
     /// <summary>
-    /// Walks n down from size-1 to 1, swapping slot n with a slot picked from the whole list; lists
+    /// Walks n down from size-1 to 1, swapping slot n with a slot picked from 0..n; lists
     /// of 0 or 1 items are unchanged.
     /// </summary>
     public static void Shuffle<T>( this BetterList<T> list )
@@ -86,7 +86,7 @@ public static class ToolBox
         while( n > 1 ) 
         {
             n--;
-            int k = UnityEngine.Random.Range(0, list.size);
+            int k = UnityEngine.Random.Range(0, n + 1);
             T value = list[k];
             list[k] = list[n];
             list[n] = value;
@@ -102,7 +102,7 @@ public static class ToolBox
         while( n > 1 ) 
         {
             n--;
-            int k = UnityEngine.Random.Range(0, list.Count);
+            int k = UnityEngine.Random.Range(0, n + 1);
             T value = list[k];
             list[k] = list[n];
             list[n] = value;

@@ -378,18 +378,22 @@ public class TopKittyMessage : MonoBehaviour
 					}
 					else
 					{
+						string finishedHash = currentHashBase;
+						UpdateCurrentHash(null);
 						if(MessageFinished != null)
 						{
 							// The end of a chain reports the base hash, not the last suffixed one.
-							MessageFinished(currentHashBase);
+							MessageFinished(finishedHash);
 						}
 					}
 				}
 				else
 				{
+					string finishedHash = currentHashBase;
+					UpdateCurrentHash(null);
 					if(MessageFinished != null)
 					{
-						MessageFinished(currentHashBase);
+						MessageFinished(finishedHash);
 					}
 				}
 			}

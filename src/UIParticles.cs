@@ -132,7 +132,7 @@ public class UIParticles : MonoBehaviour {
 		pStartSize[particleIndex] = Random.Range(minSize, maxSize);
 		pRotation[particleIndex] = Random.Range(minRotationOverTime, maxRotationOverTime);
 
-		pSprites[particleIndex].transform.localPosition = this.transform.localPosition;
+		pSprites[particleIndex].transform.localPosition = Vector3.zero;
 		float size = pStartSize[particleIndex] * sizeOverTime.Evaluate(0f);
 		pSprites[particleIndex].transform.localScale = new Vector3(size, size, 1f);
 		NGUITools.SetActive(pSprites[particleIndex].gameObject, true);

@@ -74,6 +74,7 @@ public class WheelOfFortuneWheel : MonoBehaviour
 			if(!isDragging)
 			{
 				ResetDragSpeedAndAngularVelPrevFrames();
+				dragSpeed = 0;
 				lastTouchPos = currentTouchPos;
 				isDragging = true;
 			}

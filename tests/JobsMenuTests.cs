@@ -96,6 +96,29 @@ public class JobsMenuCreateCharacterTests
 		Assert.Equal("Ada Byron", saved["name"]);
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	[Fact]
+	public void WomanOnTheHeadDecorScreenColoursGlassesFromTheWomensTable()
+	{
+		using TestGame game = TestGame.AtMainMenu();
+		CreateCharacterFlow flow = Menu.Live<MainMenu1>().createCharacter;
+		game.RunUntil(() => flow.gameObject.activeSelf, 100);
+		Menu.TapUntil(game, () => flow.screenName.gameObject.activeSelf);
+		game.Command("set CreateScreenName.firstNameInput value Ada");
+		game.Command("set CreateScreenName.lastNameInput value Byron");
+		game.Command("call CreateScreenName ChangeDayUp");	// a woman, as the screen starts
+		for (int i = 0; i < 2; i++) game.Command("call CreateCharacterFlow NextScreen");
+		game.Command("call CreateScreenStereotype SelectStereotype CreateScreenStereotype.stereotypeButtons[3]");
+		game.Command("call CreateCharacterFlow NextScreen");
+		game.Command("call CreateScreenChoice SelectCharacter CreateScreenChoice.characterButton[1]");
+		game.Command("call CreateScreenChoice EditCharacter");	// face
+		for (int i = 0; i < 3; i++) game.Command("call CreateCharacterFlow NextScreen");	// hair, eyes, head decor
+		game.Command("call CreateScreenHeadDecor RemoveGlasses");
+		game.Command("call CreateScreenHeadDecor GlassesDown");	// from none back to the last pair for the stereotype
+		Assert.Equal(10, flow.playerCharacter.glasses);	// past the end of the men's glasses
+		game.Command("call CreateScreenHeadDecor GlassesColourUp");
+		Assert.Empty(EngineLoop.exceptions);
+	}
 }
 
 public class JobsMenuEditCharacterTests

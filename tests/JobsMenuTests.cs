@@ -382,6 +382,13 @@ public class JobsMenuSaveLoadTests
 		Assert.Equal(3, Directory.GetFiles(Application.persistentDataPath, "*.backup").Length);
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	[Fact]
+	public void CharactersVoicePitchLoadsBackAsSaved()
+	{
+		using TestGame game = Menu.WithSave(save => ((Dictionary<string, object>)save["character"])["speechPitch"] = 1.07);	// SpeechType draws 1 to 1.15
+		Assert.Equal(1.07f, Player.character.speechPitch);
+	}
 }
 
 public class JobsMenuCloudSaveTests

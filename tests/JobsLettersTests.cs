@@ -122,6 +122,27 @@ public class JobsLettersMailboxTests
 		Assert.True(mail.noMessagesLabel.gameObject.activeSelf);
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	// Job 23: a letter left while the tutorial still pauses its typing, opened again (now read, shown whole)
+	[Fact]
+	public void LetterReopenedDuringTheTutorialShowsWholeOnceTheTutorialCloses()
+	{
+		using TestGame game = LettersHelp.AtMainMenu();
+		MatchedCoupleInformation couple = LettersHelp.CoupleLetter(DateTime.UtcNow.AddDays(-1));
+		Top.lettersPastCouples.Add(couple);
+		game.Command("call MainMenu1 ShowMailSubscreen");
+		game.Run(2);
+		MailSubscreen mail = UnityEngine.Object.FindObjectOfType<MainMenu1>().mailSubscreen;
+		LettersHelp.Live<MailItemButton>(mail.grid)[0].OpenLetter();
+		Assert.True(Top.IsKittyMessageOpen());
+		mail.CloseButtonPressed();
+		game.Run(2);
+		LettersHelp.Live<MailItemButton>(mail.grid)[0].OpenLetter();
+		LettersHelp.CloseKittyMessages(game);
+		game.Run(30);
+		Assert.Equal(couple.BuildLetterString(), mail.letterSubscreen.mainTextLabel.text);
+		Assert.Empty(EngineLoop.exceptions);
+	}
 }
 
 public class JobsLettersPastCoupleTests

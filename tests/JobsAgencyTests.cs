@@ -160,6 +160,19 @@ public class JobsAgencyTests
 		Assert.Empty(EngineLoop.exceptions);
 	}
 
+	// Job 32: a first pick refused with the hint starts no date, so the client picked again goes straight to the list.
+	[Fact]
+	public void RefusedFirstDatePickLeavesNoDateToReactTo()
+	{
+		using TestGame game = AtDatabase(out FlowDatingAgency agency);
+		BrowseTo(game, agency.hotSeat, c => FullName(c) != Top.client.clientDatabaseMatchingCharacter);
+		game.Command("call HotSeatScreen Date");
+		game.Command("call HotSeatScreen BackToLobby");
+		game.Command("call LobbyClient Pressed");
+		game.Command("call Lobby NextScreenInFlow");
+		Assert.True(agency.hotSeat.database.gameObject.activeSelf);
+	}
+
 	// Job 32: the sorts, and paying for a reveal or a kick (nothing happens without the coins).
 	[Fact]
 	public void DatabaseSortsAndPaidRevealAndKick()

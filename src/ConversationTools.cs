@@ -255,6 +255,7 @@ public class ConversationTools : MonoBehaviour {
 			Debug.LogWarning ("!: " + character);
 			Debug.LogWarning ("Error with dialog line:" + dialogHash);
 			error = true;
+			instance.StartCoroutine(ShowNextButton());
 		}
 
 		// The voice index picks the variant suffix of the text key, for example voice 2 turns a

@@ -143,6 +143,33 @@ public class JobsLettersMailboxTests
 		Assert.Equal(couple.BuildLetterString(), mail.letterSubscreen.mainTextLabel.text);
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	// Job 23: a happy couple's letter counts its good letter and its kids once, however often it is reopened
+	[Fact]
+	public void ReopeningALetterCountsItsStatsOnce()
+	{
+		using TestGame game = LettersHelp.AtMainMenu();
+		MatchedCoupleInformation couple = LettersHelp.CoupleLetter(DateTime.UtcNow.AddDays(-3));
+		couple.relationshipStatus = CoupleRelationshipStatus.Positive;
+		couple.numberOfKids = 2;
+		Top.lettersPastCouples.Add(couple);
+		float goodLetters = Top.Stats.GetStatValue("Good Letters");
+		float babies = Top.Stats.GetStatValue("Babies Made");
+
+		game.Command("call MainMenu1 ShowMailSubscreen");
+		game.Run(2);
+		MailSubscreen mail = UnityEngine.Object.FindObjectOfType<MainMenu1>().mailSubscreen;
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.Single(LettersHelp.Live<MailItemButton>(mail.grid)).OpenLetter();
+			LettersHelp.CloseKittyMessages(game);
+			game.RunUntil(() => mail.letterSubscreen.closeButton.activeSelf || mail.letterSubscreen.tapIcon.activeSelf, 600);
+			mail.CloseButtonPressed();
+			game.Run(2);
+		}
+		Assert.Equal(goodLetters + 1, Top.Stats.GetStatValue("Good Letters"));
+		Assert.Equal(babies + 2, Top.Stats.GetStatValue("Babies Made"));
+	}
 }
 
 public class JobsLettersPastCoupleTests

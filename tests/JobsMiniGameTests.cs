@@ -339,6 +339,21 @@ public class JobsMiniGameTests : IDisposable
 	}
 
 	[Fact]
+	public void SprayPerfumeOffersNoPaidHintOnceFinished()
+	{
+		StartMiniGame(17);
+		PerfumeUI perfume = flow.sprayPerfume.perfume;
+		Talk(() => perfume.gameObject.activeSelf);
+		perfume.perfumeButton.OnPress(true);
+		game.Run(30);
+		perfume.perfumeButton.OnPress(false);
+		Assert.True(perfume.cheatButton.gameObject.activeInHierarchy);
+		TapKitty();
+		perfume.FinishedButton();
+		Assert.False(perfume.cheatButton.gameObject.activeInHierarchy);	// no hint to pay for once the time is graded
+	}
+
+	[Fact]
 	public void SplitTheBillCoinsFallIntoTheScaleUnderWhereTheyDropAndMostOnTheClientsSideMakeTheClientPay()
 	{
 		StartMiniGame(12);

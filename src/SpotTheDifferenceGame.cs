@@ -265,8 +265,6 @@ public class SpotTheDifferenceGame : MonoBehaviour
             buttons[i].SetDisabled(true);
         }
 
-        // The alpha tween is assumed further down: it is null-checked here but PlayReverse below
-        // is not.
         characterBody.charAnim.ChangeExpression("worried player");
 
         yield return new WaitForSeconds(1.1f);
@@ -304,7 +302,10 @@ public class SpotTheDifferenceGame : MonoBehaviour
 
         yield return new WaitForSeconds(1.25f);
 
-        alphaTween.PlayReverse();
+        if (alphaTween != null)
+        {
+            alphaTween.PlayReverse();
+        }
 
         yield return new WaitForSeconds(0.5f);
 

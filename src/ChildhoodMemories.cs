@@ -372,8 +372,10 @@ public class ChildhoodMemories : MonoBehaviour
 		
 		yield return new WaitForSeconds(1.25f);
 		
-		// fadeOut is used here without the null check made above.
-		fadeOut.PlayReverse();
+		if (fadeOut != null)
+		{
+			fadeOut.PlayReverse();
+		}
 		
 		yield return new WaitForSeconds(0.5f);
 		

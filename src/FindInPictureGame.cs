@@ -883,7 +883,10 @@ public class FindInPictureGame : MonoBehaviour
 		//wait for one time unit
 		yield return new WaitForSeconds(1.25f);
 
-		ta.PlayReverse();
+		if(ta != null)
+		{
+			ta.PlayReverse();
+		}
 
 		yield return new WaitForSeconds(.5f);
 

@@ -382,6 +382,16 @@ public class JobsMiniGameTests : IDisposable
 	}
 
 	[Fact]
+	public void SplitTheBillBonusCoinsShowTheJackpotOfTheVenuesDifficulty()
+	{
+		StartMiniGame(12);
+		SplitTheBillGame board = flow.splitTheBill.game;
+		Talk(() => board.gameObject.activeSelf);
+		// date_event_scoring's #date_jackpot_split_bill: 10, 15 or 20 coins by the venue's difficulty
+		Assert.All(board.bonusCoins, coin => Assert.Equal("+" + new[] { 10, 15, 20 }[Top.dateVenueDifficulty - 1], coin.label.text));
+	}
+
+	[Fact]
 	public void ComplimentsToTheChefSucceedsWhenTheFlashedSequenceIsRepeated()
 	{
 		StartMiniGame(13);

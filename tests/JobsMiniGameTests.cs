@@ -416,6 +416,23 @@ public class JobsMiniGameTests : IDisposable
 	}
 
 	[Fact]
+	public void ComplimentsToTheChefReplayBoughtLeavesNoButtonPressableUntilItHasPlayed()
+	{
+		StartMiniGame(13);
+		SimonSays simon = flow.complimentsToTheChef.simonSays;
+		Talk(() => simon.gameObject.activeSelf);
+		TapKitty();
+		game.RunUntil(() => flow.nextButton.gameObject.activeInHierarchy, 100);
+		flow.conversationTools.NextButton();	// the chef shows the sequence
+		game.RunUntil(() => simon.button[0].GetComponent<Collider>().enabled, 400);
+		Top.AddCoinsToPlayer(100);
+		game.Command("call SimonSays CheatButtonClicked");	// the paid replay
+		game.Run(30);
+		Assert.All(simon.button, b => Assert.False(b.GetComponent<Collider>().enabled));
+		game.RunUntil(() => simon.button[0].GetComponent<Collider>().enabled, 400);
+	}
+
+	[Fact]
 	public void ChocolateBoxPaidRemovalTakesTheBadChocolatesUntilNoneIsLeftAndEatingGoodOnesSucceeds()
 	{
 		StartMiniGame(14);

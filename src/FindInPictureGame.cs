@@ -859,6 +859,7 @@ public class FindInPictureGame : MonoBehaviour
 		}
 
 		scrollView.enabled = false;
+		NGUITools.SetActive(cheatButton.gameObject, false);
 		NGUITools.SetActive(cheatRegionObject, false);
 
 		//show result label

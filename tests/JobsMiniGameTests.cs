@@ -289,6 +289,7 @@ public class JobsMiniGameTests : IDisposable
 		Assert.False(picture.resultLabel.gameObject.activeSelf);
 		game.Command("click FindInPictureGame.target.targetTransform");
 		Assert.True(picture.resultLabel.gameObject.activeSelf);
+		Assert.False(picture.cheatButton.gameObject.activeInHierarchy);	// no hint to pay for once the candidate is found
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
 		Scored(true);

@@ -859,6 +859,7 @@ public class FindInPictureGame : MonoBehaviour
 		}
 
 		scrollView.enabled = false;
+		NGUITools.SetActive(cheatButton.gameObject, false);
 		NGUITools.SetActive(cheatRegionObject, false);
 
 		//show result label
@@ -883,7 +884,10 @@ public class FindInPictureGame : MonoBehaviour
 		//wait for one time unit
 		yield return new WaitForSeconds(1.25f);
 
-		ta.PlayReverse();
+		if(ta != null)
+		{
+			ta.PlayReverse();
+		}
 
 		yield return new WaitForSeconds(.5f);
 

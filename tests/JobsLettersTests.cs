@@ -122,6 +122,54 @@ public class JobsLettersMailboxTests
 		Assert.True(mail.noMessagesLabel.gameObject.activeSelf);
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	// Job 23: a letter left while the tutorial still pauses its typing, opened again (now read, shown whole)
+	[Fact]
+	public void LetterReopenedDuringTheTutorialShowsWholeOnceTheTutorialCloses()
+	{
+		using TestGame game = LettersHelp.AtMainMenu();
+		MatchedCoupleInformation couple = LettersHelp.CoupleLetter(DateTime.UtcNow.AddDays(-1));
+		Top.lettersPastCouples.Add(couple);
+		game.Command("call MainMenu1 ShowMailSubscreen");
+		game.Run(2);
+		MailSubscreen mail = UnityEngine.Object.FindObjectOfType<MainMenu1>().mailSubscreen;
+		LettersHelp.Live<MailItemButton>(mail.grid)[0].OpenLetter();
+		Assert.True(Top.IsKittyMessageOpen());
+		mail.CloseButtonPressed();
+		game.Run(2);
+		LettersHelp.Live<MailItemButton>(mail.grid)[0].OpenLetter();
+		LettersHelp.CloseKittyMessages(game);
+		game.Run(30);
+		Assert.Equal(couple.BuildLetterString(), mail.letterSubscreen.mainTextLabel.text);
+		Assert.Empty(EngineLoop.exceptions);
+	}
+
+	// Job 23: a happy couple's letter counts its good letter and its kids once, however often it is reopened
+	[Fact]
+	public void ReopeningALetterCountsItsStatsOnce()
+	{
+		using TestGame game = LettersHelp.AtMainMenu();
+		MatchedCoupleInformation couple = LettersHelp.CoupleLetter(DateTime.UtcNow.AddDays(-3));
+		couple.relationshipStatus = CoupleRelationshipStatus.Positive;
+		couple.numberOfKids = 2;
+		Top.lettersPastCouples.Add(couple);
+		float goodLetters = Top.Stats.GetStatValue("Good Letters");
+		float babies = Top.Stats.GetStatValue("Babies Made");
+
+		game.Command("call MainMenu1 ShowMailSubscreen");
+		game.Run(2);
+		MailSubscreen mail = UnityEngine.Object.FindObjectOfType<MainMenu1>().mailSubscreen;
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.Single(LettersHelp.Live<MailItemButton>(mail.grid)).OpenLetter();
+			LettersHelp.CloseKittyMessages(game);
+			game.RunUntil(() => mail.letterSubscreen.closeButton.activeSelf || mail.letterSubscreen.tapIcon.activeSelf, 600);
+			mail.CloseButtonPressed();
+			game.Run(2);
+		}
+		Assert.Equal(goodLetters + 1, Top.Stats.GetStatValue("Good Letters"));
+		Assert.Equal(babies + 2, Top.Stats.GetStatValue("Babies Made"));
+	}
 }
 
 public class JobsLettersPastCoupleTests

@@ -289,6 +289,7 @@ public class JobsMiniGameTests : IDisposable
 		Assert.False(picture.resultLabel.gameObject.activeSelf);
 		game.Command("click FindInPictureGame.target.targetTransform");
 		Assert.True(picture.resultLabel.gameObject.activeSelf);
+		Assert.False(picture.cheatButton.gameObject.activeInHierarchy);	// no hint to pay for once the candidate is found
 		Talk(MiddleOver);
 		Assert.True(flow.avatarDateMiddleMiniGameSuccess);
 		Scored(true);
@@ -339,6 +340,21 @@ public class JobsMiniGameTests : IDisposable
 	}
 
 	[Fact]
+	public void SprayPerfumeOffersNoPaidHintOnceFinished()
+	{
+		StartMiniGame(17);
+		PerfumeUI perfume = flow.sprayPerfume.perfume;
+		Talk(() => perfume.gameObject.activeSelf);
+		perfume.perfumeButton.OnPress(true);
+		game.Run(30);
+		perfume.perfumeButton.OnPress(false);
+		Assert.True(perfume.cheatButton.gameObject.activeInHierarchy);
+		TapKitty();
+		perfume.FinishedButton();
+		Assert.False(perfume.cheatButton.gameObject.activeInHierarchy);	// no hint to pay for once the time is graded
+	}
+
+	[Fact]
 	public void SplitTheBillCoinsFallIntoTheScaleUnderWhereTheyDropAndMostOnTheClientsSideMakeTheClientPay()
 	{
 		StartMiniGame(12);
@@ -367,6 +383,16 @@ public class JobsMiniGameTests : IDisposable
 	}
 
 	[Fact]
+	public void SplitTheBillBonusCoinsShowTheJackpotOfTheVenuesDifficulty()
+	{
+		StartMiniGame(12);
+		SplitTheBillGame board = flow.splitTheBill.game;
+		Talk(() => board.gameObject.activeSelf);
+		// date_event_scoring's #date_jackpot_split_bill: 10, 15 or 20 coins by the venue's difficulty
+		Assert.All(board.bonusCoins, coin => Assert.Equal("+" + new[] { 10, 15, 20 }[Top.dateVenueDifficulty - 1], coin.label.text));
+	}
+
+	[Fact]
 	public void ComplimentsToTheChefSucceedsWhenTheFlashedSequenceIsRepeated()
 	{
 		StartMiniGame(13);
@@ -388,6 +414,23 @@ public class JobsMiniGameTests : IDisposable
 		Talk(EndOver);
 		Assert.True(flow.avatarDateEndMiniGameSuccess);
 		Scored(true);
+	}
+
+	[Fact]
+	public void ComplimentsToTheChefReplayBoughtLeavesNoButtonPressableUntilItHasPlayed()
+	{
+		StartMiniGame(13);
+		SimonSays simon = flow.complimentsToTheChef.simonSays;
+		Talk(() => simon.gameObject.activeSelf);
+		TapKitty();
+		game.RunUntil(() => flow.nextButton.gameObject.activeInHierarchy, 100);
+		flow.conversationTools.NextButton();	// the chef shows the sequence
+		game.RunUntil(() => simon.button[0].GetComponent<Collider>().enabled, 400);
+		Top.AddCoinsToPlayer(100);
+		game.Command("call SimonSays CheatButtonClicked");	// the paid replay
+		game.Run(30);
+		Assert.All(simon.button, b => Assert.False(b.GetComponent<Collider>().enabled));
+		game.RunUntil(() => simon.button[0].GetComponent<Collider>().enabled, 400);
 	}
 
 	[Fact]

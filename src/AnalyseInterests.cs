@@ -76,7 +76,7 @@ public class AnalyseInterests : MonoBehaviour {
 				{
 					// Add throws on a duplicate key, and the catch then raises the count. "a/b/a"
 					// gives a=2, b=1.
-					occupationsMetaDictionary.Add(tagArray[j], (int)1);
+					occupationsMetaDictionary.Add(tagArray[j], 1);
 				}
 				catch
 				{
@@ -125,7 +125,7 @@ public class AnalyseInterests : MonoBehaviour {
 			{
 				try
 				{
-					interestsMetaDictionary.Add(tagArray[j], (int)1);
+					interestsMetaDictionary.Add(tagArray[j], 1);
 				}
 				catch
 				{

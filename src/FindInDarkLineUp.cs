@@ -273,7 +273,7 @@ public class FindInDarkLineUp : MonoBehaviour {
 		
 		foreach(UISprite sprite in body.skin) {
 			sprite.atlas = characterAtlas_1_DARK; 
-			sprite.color = new Color(0,0,(float)0);
+			sprite.color = new Color(0,0,0);
 		}
 		foreach(UISprite sprite in body.makeup) {
 			sprite.atlas = characterAtlas_1_DARK; 

@@ -25,7 +25,7 @@ public abstract class LetterInformationBase : ScriptableObject {
 
 		// The date is stored both as text and as ToBinary ticks. SaveHelper gets both keys.
 		dict.Add("letterSendDateTime", letterSendDateTime.ToString());
-		dict.Add("letterSendDateTime_ts", ((DateTime)letterSendDateTime).ToBinary());
+		dict.Add("letterSendDateTime_ts", letterSendDateTime.ToBinary());
 		dict.Add("letterRead", letterRead);
 		dict.Add("letterGiftID", letterGiftID);
 		dict.Add("letterText", letterText);

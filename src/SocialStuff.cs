@@ -61,7 +61,7 @@ public class SocialStuff
 		{
 			// Pushes each locally unlocked achievement to the service when its service entry is
 			// still incomplete. It stops at the first matching ID.
-			string[] row = ConversationData.GetRowFromID((string)unlockList[i], ConversationData.achievements);
+			string[] row = ConversationData.GetRowFromID(unlockList[i], ConversationData.achievements);
 			for (int j = 0; j < achievements.Length; j++)
 			{
 				if (!achievements[j].completed)
@@ -69,7 +69,7 @@ public class SocialStuff
 					string gameServiceID = row[achievementIDColumn];
 					if (gameServiceID == achievements[j].id)
 					{
-						UnlockAchievement((string)unlockList[i]);
+						UnlockAchievement(unlockList[i]);
 						break;
 					}
 				}

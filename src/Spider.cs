@@ -55,14 +55,14 @@ public class Spider : MonoBehaviour {
 				OnTable();
 			}
 		}else if(movingToCandidate){
-			Vector3 direction = jumpOffTablePosition - (Vector3)spiderButton.transform.localPosition;
+			Vector3 direction = jumpOffTablePosition - spiderButton.transform.localPosition;
 			Vector3 newPosition = direction.normalized;
 			newPosition *= moveToCandidateSpeed;
 			newPosition *= Time.deltaTime;
 			spiderButton.transform.localPosition += newPosition;
 			// Snaps once within two frames' steps so the spider cannot overshoot the target and
 			// jitter back and forth.
-			if(Vector3.Distance((Vector3)spiderButton.transform.localPosition, (Vector3)jumpOffTablePosition) < newPosition.magnitude*2){
+			if(Vector3.Distance(spiderButton.transform.localPosition, jumpOffTablePosition) < newPosition.magnitude*2){
 				spiderButton.transform.localPosition = jumpOffTablePosition;
 				movingToCandidate = false;
 				spiderAnim.Play("runAtClient");

@@ -758,7 +758,7 @@ public class WheelOfFortune : MonoBehaviour
 			TurnOnAllHearts(false);
 			// The hearts flash alternately in halves; with an odd count the second half has one
 			// more heart.
-			int halfHearts = (int)heartSprites.Length / 2;
+			int halfHearts = heartSprites.Length / 2;
 			
 			if(heartsAnimationStage == 0)
 			{

@@ -69,7 +69,7 @@ public class StereotypeButton : MonoBehaviour
 
         // The text key is "#stereo0" followed by the index, so a two-digit index gives a key like
         // "#stereo010".
-        label.text = (ConversationData.gameText["#stereo0" + index] as string);
+        label.text = ConversationData.gameText["#stereo0" + index];
     }
 
     private void OnClick()

@@ -94,7 +94,7 @@ public class SpotTheDifferenceGame : MonoBehaviour
 
         fadeAnim.target = gameObject;
 
-        string leavingText = (ConversationData.gameText["#spotdiff08"] as string);
+        string leavingText = ConversationData.gameText["#spotdiff08"];
 
         fadeAnim.Fade(leavingText);
 
@@ -155,14 +155,14 @@ public class SpotTheDifferenceGame : MonoBehaviour
         if (selectedAppearanceType == changedAppearanceType)
         {
             correctDecision = true;
-            resultLabel.text = (ConversationData.gameText["#spotgame01"] as string);
+            resultLabel.text = ConversationData.gameText["#spotgame01"];
             resultLabel.color = Color.green;
             resultLabel.effectColor = new Color(0.0f, 0.35f, 0.07f);
         }
         else
         {
             correctDecision = false;
-            resultLabel.text = (ConversationData.gameText["#spotgame02"] as string);
+            resultLabel.text = ConversationData.gameText["#spotgame02"];
             resultLabel.color = Color.red;
             resultLabel.effectColor = new Color(0.35f, 0.0f, 0.0f);
         }
@@ -226,29 +226,29 @@ public class SpotTheDifferenceGame : MonoBehaviour
         switch (appearanceType)
         {
             case SpotTheDifferenceGame.AppearanceType.HairAccessory:
-                return (ConversationData.gameText["#spotdiff01"] as string);
+                return ConversationData.gameText["#spotdiff01"];
 
             case SpotTheDifferenceGame.AppearanceType.Hair:
-                return (ConversationData.gameText["#spotdiff02"] as string);
+                return ConversationData.gameText["#spotdiff02"];
 
             case SpotTheDifferenceGame.AppearanceType.HairColour:
-                return (ConversationData.gameText["#spotdiff03"] as string);
+                return ConversationData.gameText["#spotdiff03"];
 
             case SpotTheDifferenceGame.AppearanceType.GlassesEarring:
-                return (ConversationData.gameText["#spotdiff06"] as string);
+                return ConversationData.gameText["#spotdiff06"];
 
             case SpotTheDifferenceGame.AppearanceType.MakeupFaceHair:
                 if (Top.candidate.genderNumber == 0)
                 {
-                    return (ConversationData.gameText["#spotdiff04"] as string);
+                    return ConversationData.gameText["#spotdiff04"];
                 }
                 else
                 {
-                    return (ConversationData.gameText["#spotdiff05"] as string);
+                    return ConversationData.gameText["#spotdiff05"];
                 }
 
             case SpotTheDifferenceGame.AppearanceType.Clothes:
-                return (ConversationData.gameText["#spotdiff07"] as string);
+                return ConversationData.gameText["#spotdiff07"];
 
             default:
                 return string.Empty;

@@ -212,20 +212,20 @@ public class NameBadge : MonoBehaviour
         {
             this.playerLevel = 1;
         }
-        string key = ConversationData.level_thresholds[this.playerLevel][13];
-        string text = ConversationData.gameText[key];
+        string titleKey = ConversationData.level_thresholds[this.playerLevel][13];
+        string title = ConversationData.gameText[titleKey];
         if (ConversationData.currentTranslationLanguage == GameLanguage.Spanish)
         {
-            text = TranslationText.ReplaceSpanishGenderText(text, (Gender)Player.character.genderNumber);
+            title = TranslationText.ReplaceSpanishGenderText(title, (Gender)Player.character.genderNumber);
         }
-        this.jobTitle.text = text;
-        string key2 = ConversationData.level_thresholds[this.playerLevel][14];
-        string text2 = ConversationData.gameText[key2];
+        this.jobTitle.text = title;
+        string quoteKey = ConversationData.level_thresholds[this.playerLevel][14];
+        string quote = ConversationData.gameText[quoteKey];
         if (ConversationData.currentTranslationLanguage == GameLanguage.Spanish)
         {
-            text2 = TranslationText.ReplaceSpanishGenderText(text2, (Gender)Player.character.genderNumber);
+            quote = TranslationText.ReplaceSpanishGenderText(quote, (Gender)Player.character.genderNumber);
         }
-        this.levelQuoteText.text = text2;
+        this.levelQuoteText.text = quote;
     }
 
     public void FillRepMeter()

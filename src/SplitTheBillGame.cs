@@ -451,7 +451,6 @@ public class SplitTheBillGame : MonoBehaviour {
         }
         
         yield return new WaitForSeconds(1.25f);
-        // tweenAlpha is checked here the same way as above.
         if(tweenAlpha != null)
         {
             tweenAlpha.PlayReverse();

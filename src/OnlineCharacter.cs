@@ -90,10 +90,7 @@ public class OnlineCharacter : MonoBehaviour {
                     // These dates are online now, and the avatar counts as used here, so this game does not
                     // download it back as a new character
                     c.avatarDates = string.Empty;
-                    UsedAvatarInformationEntry entry = new UsedAvatarInformationEntry();
-                    entry.id = c.onlineID;
-                    entry.lastUsedDateTime = DateTime.UtcNow;
-                    Progression.usedAvatarInfo.AddEntry(entry);
+                    CountAsUsed(c.onlineID);
                 }
                 else {
                     // The save keeps the player's own avatar's ID, so later sessions update this document;
@@ -200,13 +197,18 @@ public class OnlineCharacter : MonoBehaviour {
             target.ResetOnlineCandidateData();
         }
 
+        CountAsUsed(target.onlineID);
+        return true;
+    }
+
+    // This game's refills don't take the avatar again
+    private static void CountAsUsed(string onlineID) {
         if (Progression.usedAvatarInfo != null) {
             UsedAvatarInformationEntry entry = new UsedAvatarInformationEntry();
-            entry.id = target.onlineID;
+            entry.id = onlineID;
             entry.lastUsedDateTime = DateTime.UtcNow;
             Progression.usedAvatarInfo.AddEntry(entry);
         }
-        return true;
     }
 
     // The player's own avatar goes up as it is now, keeping the dates other players wrote online;

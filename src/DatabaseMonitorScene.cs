@@ -231,15 +231,14 @@ public class DatabaseMonitorScene : MonoBehaviour
 			// returned.
 			numberOfAvatars = int.Parse(dict["total_rows"].ToString());
 			NoOfAvatarsLabel.text = numberOfAvatars.ToString();
-			// Min and Max throw on an empty sequence, so a view with no rows stops here.
-			minTimesUsed = results.Min();
+			// A view with no rows shows 0 for each figure.
+			minTimesUsed = results.DefaultIfEmpty().Min();
 			minTimesUsedLabel.text = minTimesUsed + string.Empty;
-			maxTimesUsed = results.Max();
+			maxTimesUsed = results.DefaultIfEmpty().Max();
 			maxTimesUsedLabel.text = maxTimesUsed + string.Empty;
 
-			// Sum and Length are ints, so the division truncates before rounding: keys 1, 2, 2
-			// give 5 / 3 = 1, not 2.
-			int average = Mathf.RoundToInt(results.Sum() / results.Length);
+			// The mean is rounded to the nearest whole use: keys 1, 2, 2 give 5 / 3, shown as 2.
+			int average = Mathf.RoundToInt((float)results.DefaultIfEmpty().Average());
 			averageTimesUsedLabel.text = average + string.Empty;
 			NGUITools.SetActive(stats.gameObject, true);
 		}

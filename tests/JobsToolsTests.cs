@@ -426,6 +426,27 @@ public class JobsToolsTests
 		Assert.All(counts, line => Assert.EndsWith(",1,", line));
 	}
 
+	// ---- 83 monitor: the use counts of one kind of avatar, rounded to the nearest whole use; a kind with none ----
+	[Fact]
+	public void DatabaseMonitorAveragesTheUseCountsAndShowsNoneForAKindWithNoAvatars()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		using (HttpClient http = new HttpClient())
+			foreach (int used in new[] { 1, 2, 2 })
+				Assert.True(http.PostAsync("http://127.0.0.1:" + game.db.Port + "/matchmaker/", new StringContent("{\"gender\":\"Male\",\"sexuality\":\"Straight\",\"stereotype\":\"Edgy\",\"times_used\":" + used + "}")).Result.IsSuccessStatusCode);
+		game.Command("load DatabaseMonitorScene");
+		DatabaseMonitorScene monitor = Live<DatabaseMonitorScene>();
+		game.Command("call DatabaseMonitorScene DownloadStats");
+		game.RunUntil(() => monitor.stats.gameObject.activeSelf, 300);
+		Assert.Equal(new[] { "3", "1", "2", "2" }, new[] { monitor.NoOfAvatarsLabel.text, monitor.minTimesUsedLabel.text, monitor.maxTimesUsedLabel.text, monitor.averageTimesUsedLabel.text });
+
+		game.Command("call DatabaseMonitorScene GenderUp");
+		game.Command("call DatabaseMonitorScene DownloadStats");
+		game.RunUntil(() => monitor.stats.gameObject.activeSelf, 300);
+		Assert.Equal(new[] { "0", "0", "0", "0" }, new[] { monitor.NoOfAvatarsLabel.text, monitor.minTimesUsedLabel.text, monitor.maxTimesUsedLabel.text, monitor.averageTimesUsedLabel.text });
+		Assert.Empty(ThrownIn("DatabaseMonitorScene"));
+	}
+
 	// ---- 85 player-stats DB test ----
 	[Fact]
 	public void StatDbTestingCreatesTenPlayersLinkedAsFriendsAndAPlayerForAnAvatar()

@@ -56,9 +56,8 @@ public class TranslationExport : MonoBehaviour
 
 		foreach (KeyValuePair<string,string> pair in ConversationData.gameText) 
 		{
-			// Every value is quoted, but an embedded quote is not doubled, so a value containing a
-			// quote breaks the row.
-			string str = string.Empty + pair.Key + ",\"" + pair.Value + "\"";
+			// Every value is quoted, with an embedded quote doubled.
+			string str = string.Empty + pair.Key + ",\"" + pair.Value.Replace("\"", "\"\"") + "\"";
 			stringWriter.WriteLine(str);
 		}
 
@@ -492,9 +491,8 @@ public class TranslationExport : MonoBehaviour
 					linesDict[master].lines.Add(output);
 				}
 
-				// The guard tests dialogueColumn + 10, but the dumping block reads up to
-				// dialogueColumn + 16.
-				if(arrayData[i].Length >= dialogueColumn + 10)
+				// Only rows that hold the whole dumping block, up to dialogueColumn + 16, give it.
+				if(arrayData[i].Length >= dialogueColumn + 17)
 				{
 					for(int c = 0; c < 5; c++)
 					{
@@ -702,12 +700,12 @@ public class TranslationExport : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Quotes only values containing a comma; quotes and line breaks pass through unchanged.
+	/// Quotes values containing a comma, a quote or a line break, with embedded quotes doubled.
 	/// </summary>
 	string Wrap(string str)
 	{
-		if(str.Contains(","))
-			return "\"" + str + "\"";
+		if(str.Contains(",") || str.Contains("\"") || str.Contains("\n"))
+			return "\"" + str.Replace("\"", "\"\"") + "\"";
 
 		return str;
 	}

@@ -527,16 +527,28 @@ public class JobsToolsTests
 	[Fact]
 	public void TranslationExportWritesTheEnglishTextFiles()
 	{
-		using TestGame game = TestGame.AtTitleScreen();
-		game.Command("load TranslationExport");
-		TranslationExport export = Live<TranslationExport>();
-		string dir = Directory.CreateTempSubdirectory("translation-export").FullName + "/";
-		export.exportPath = dir;
-		game.Command("call TranslationExport ExportAllEnglishToSpreadsheets");
-		Assert.Empty(ThrownIn("TranslationExport"));
-		Assert.Equal("hashcode,spreadsheet,english,Spanish", File.ReadLines(dir + "translationMaster/Misc.csv").First());	// a column for the one translation
-		// the master file beside the category files
-		Assert.True(File.Exists(dir + "translationMaster/exportCSV_english.csv"));
+		// a post-date comment with no lines for the one who left, and a quote in the text (escaped in its table)
+		string table = Application.dataPath + "/Resources/TextFiles/DialogueOther/post_date_comments.txt";
+		string original = File.ReadAllText(table);
+		File.WriteAllText(table, original + "#postdate99,0,0,0,0,happy," + string.Join(",", Enumerable.Repeat("\"She said \\\"wow\\\"\"", 5)) + ",sad," + string.Join(",", Enumerable.Repeat("Dumped", 5)) + "\n");
+		try
+		{
+			using TestGame game = TestGame.AtTitleScreen();
+			game.Command("load TranslationExport");
+			TranslationExport export = Live<TranslationExport>();
+			string dir = Directory.CreateTempSubdirectory("translation-export").FullName + "/";
+			export.exportPath = dir;
+			game.Command("call TranslationExport ExportAllEnglishToSpreadsheets");
+			Assert.Empty(ThrownIn("TranslationExport"));
+			Assert.Equal("hashcode,spreadsheet,english,Spanish", File.ReadLines(dir + "translationMaster/Misc.csv").First());	// a column for the one translation
+			// the master file beside the category files; a quote in a text is doubled in its quoted field
+			Assert.Contains("#postdate99a_good,\"She said \\\"\"wow\\\"\"\"", File.ReadLines(dir + "translationMaster/exportCSV_english.csv"));
+			string[] comments = File.ReadAllLines(dir + "translationMaster/Other Text (Conversations).csv");
+			Assert.Contains("#postdate99a_good,Dialogue - Other/PostDateComments,Normal,\"She said \\\"\"wow\\\"\"\",", comments);
+			Assert.Contains("#postdate99e_bad_dumped,Dialogue - Other/PostDateComments,Nerdy,Dumped,", comments);
+			Assert.DoesNotContain(comments, l => l.StartsWith("#postdate99a_bad_dumping"));
+		}
+		finally { File.WriteAllText(table, original); }
 	}
 
 	// ---- 88 animation export ----

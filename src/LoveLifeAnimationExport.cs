@@ -48,6 +48,10 @@ public class LoveLifeAnimationExport : MonoBehaviour {
 		bool inPositionCurve = false;
 		bool inScaleCurve = false;
 
+		// A curve's attribute line follows its data, so each curve's attribute is read ahead.
+		string[] fileLines = File.ReadAllLines(file);
+		int lineNumber = -1;
+
 		using (var loadedFile = new FileStream(file, FileMode.Open, FileAccess.Read))
 		{
 			using (var inputReader = new StreamReader(loadedFile))
@@ -56,6 +60,7 @@ public class LoveLifeAnimationExport : MonoBehaviour {
 				{
 					bool outputLine = false;
 					string currentLine = inputReader.ReadLine();
+					lineNumber++;
 
 					//This file is yaml, see information here:
 					//http://docs.unity3d.com/Documentation/Components/index.html?target=file-AnimationClip
@@ -87,10 +92,10 @@ public class LoveLifeAnimationExport : MonoBehaviour {
 					//    path: 
 					//  
 
-					if (currentLine.Contains("m_LocalPosition"))
+					if (currentLine.Contains("- curve:") && CurveAttribute(fileLines, lineNumber).Contains("m_LocalPosition"))
 					{
-						//This section Only affects the format of m_LocalPosition
-						//Eg:m_LocalPosition: {x: 0, y: 0.00134, z: 0}
+						//This section Only affects the curves of m_LocalPosition
+						//Eg:attribute: m_LocalPosition.x, below the curve's keyframes
 						inPositionCurve = true;
 					}
 					else if (inPositionCurve)//this section contains all the m_LocalPositions data, the rest of the file should be left alone
@@ -159,6 +164,22 @@ public class LoveLifeAnimationExport : MonoBehaviour {
 		File.WriteAllText(newFile, outputText.ToString());
 
 	}
+	/// <summary>
+	/// The attribute line of the curve that starts at curveLine, or an empty string for a curve
+	/// with none.
+	/// </summary>
+	string CurveAttribute(string[] lines, int curveLine)
+	{
+		for (int i = curveLine + 1; i < lines.Length && !lines[i].Contains("- curve:"); i++)
+		{
+			if (lines[i].Contains("attribute:"))
+			{
+				return lines[i];
+			}
+		}
+		return string.Empty;
+	}
+
 	/// <summary>
 	/// Parses a "{x: a, y: b, z: c}" value and scales each axis. The line must have exactly this
 	/// three-part form, or the indexing throws.

@@ -562,11 +562,16 @@ public class JobsToolsTests
 		string anims = Directory.CreateTempSubdirectory("anims").FullName + "/";
 		export.animationFolder = anims;
 		export.exportPath = anims + "out/";
-		File.WriteAllText(anims + "wave.anim", "AnimationClip:\n  m_PositionCurves:\n  - curve:\n      m_Curve:\n      - time: 0\n        value: {x: 400, y: 80, z: 0}\n  m_ScaleCurves: []\n");
+		File.WriteAllText(anims + "wave.anim", "AnimationClip:\n  m_PositionCurves:\n  - curve:\n      m_Curve:\n      - time: 0\n        value: {x: 400, y: 80, z: 0}\n  m_ScaleCurves: []\n"
+			// the editor's curves, one a property, each named by the attribute line below its keyframes
+			+ "  m_EditorCurves:\n  - curve:\n      m_Curve:\n      - time: 0\n        value: 400\n    attribute: m_LocalPosition.x\n    path: \n"
+			+ "  - curve:\n      m_Curve:\n      - time: 0\n        value: 2\n    attribute: m_LocalScale.x\n    path: \n");
 		export.Export();
 		string written = File.ReadAllText(anims + "out/wave.anim");
 		Assert.Contains("value: {x: " + 400 * scale.x + ", y: " + 80 * scale.y + ", z: 0}", written);
 		Assert.Contains("m_ScaleCurves: []", written);
+		Assert.Contains("value: " + 400 * scale.x + "\n    attribute: m_LocalPosition.x", written);
+		Assert.Contains("value: 2\n    attribute: m_LocalScale.x", written);
 	}
 
 	// ---- 89 interest/occupation tag analysis ----

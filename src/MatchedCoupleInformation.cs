@@ -159,7 +159,7 @@ public class MatchedCoupleInformation : LetterInformationBase {
     }
 
     public int GetGiftProbabilityFromClient() {
-        int probabilityColumn = 2; //based on gift_letter_probability
+        int probabilityColumn = 5; //based on gift_letter_probability
         // Row 6 holds level 1, so levels 1..5 map to rows 6..10. This is only read when the status
         // is Positive, where the client level is at least 1.
         int relationshipProbabilityRow = 6 + (this.clientRelationshipLevel - 1); //6 is the first row (where a negative 5 would be) // relationship level stored 1 to 5 and skip 0

@@ -200,6 +200,18 @@ public class JobsLettersPastCoupleTests
 		Assert.DoesNotContain(Top.candidate, Top.databaseList);
 		Assert.Empty(EngineLoop.exceptions);
 	}
+
+	// Job 24: a happy couple's chance of sending a gift is the gift column of the client's level, not a score threshold
+	[Fact]
+	public void HappyCouplesGiftChanceIsTheGiftProbabilityOfTheClientsLevel()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		MatchedCoupleInformation couple = LettersHelp.CoupleLetter(DateTime.UtcNow);
+		couple.relationshipStatus = CoupleRelationshipStatus.Positive;
+		couple.clientRelationshipLevel = 3;
+		string[][] table = ConversationData.letter_thresholds_scoring;
+		Assert.Equal(int.Parse(table[8][Array.IndexOf(table[0], "gift probability")]), couple.GetGiftProbabilityFromClient());
+	}
 }
 
 public class JobsLettersAvatarDateTests

@@ -22,9 +22,8 @@ public class AvatarDates
 	}
 	
 	/// <summary>
-	/// The result is the online entries followed by the local entries, and it is written back onto
-	/// the online character. Entries found on both sides are not removed, so the same date can
-	/// appear twice.
+	/// The result is the online entries followed by the local entries not among them, and it is
+	/// written back onto the online character.
 	/// </summary>
 	public void MergeCharacterDates( Character onlineCharacter, Character localCharacter )
 	{
@@ -32,9 +31,30 @@ public class AvatarDates
 		Reset();
 		
 		UpdateDates( onlineCharacter );
-		UpdateDates( localCharacter );
+		
+		AvatarDates localDates = new AvatarDates();
+		localDates.UpdateDates( localCharacter );
+		for( int i = 0; i < localDates.dateEntries.size; ++i )
+		{
+			if( !HasEntry( localDates.dateEntries[ i ] ) )
+			{
+				dateEntries.Add( localDates.dateEntries[ i ] );
+			}
+		}
 		
 		onlineCharacter.avatarDates = WriteDatesToString();
+	}
+	
+	private bool HasEntry( AvatarDateEntry entry )
+	{
+		for( int i = 0; i < dateEntries.size; ++i )
+		{
+			if( dateEntries[ i ].Compare( entry ) )
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 	
 	public void UpdateDates( Character character )

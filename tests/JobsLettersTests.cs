@@ -237,6 +237,21 @@ public class JobsLettersAvatarDateTests
 		Assert.Empty(Top.lettersAvatar);
 	}
 
+	// Job 25: the download merges the avatar's dates online with those the player already has: each date is kept once
+	[Fact]
+	public void MergingTheOnlineDatesWithTheLocalOnesKeepsEachDateOnce()
+	{
+		using TestGame game = TestGame.AtTitleScreen();
+		AvatarDateEntry known = DateEntry(DateType.PairedOff, string.Empty), online = DateEntry(DateType.Rejected, string.Empty), local = DateEntry(DateType.Failed, string.Empty);
+		Character downloaded = ScriptableObject.CreateInstance<Character>();
+		downloaded.avatarDates = Dates(known, online);
+		Player.character.avatarDates = Dates(known, local);
+		new AvatarDates().MergeCharacterDates(downloaded, Player.character);
+		AvatarDates merged = new AvatarDates();
+		merged.UpdateDates(downloaded);
+		Assert.Equal(new[] { DateType.PairedOff, DateType.Rejected, DateType.Failed }, Enumerable.Range(0, merged.dateEntries.size).Select(i => merged.dateEntries[i].dateResult));
+	}
+
 	static AvatarDateEntry DateEntry(DateType result, string dish)
 	{
 		AvatarDateEntry entry = new AvatarDateEntry();

@@ -82,11 +82,11 @@ public class SmallKitty : MonoBehaviour
 			}else{
 				bubble.NextLineSmallWhenPaused(dialogue);
 			}
+			
+			//make sure its centered.
+			bubble.bubbleText.transform.localPosition = new Vector3(0, bubble.bubbleText.transform.localPosition.y, 0);
+			bubble.bubbleText.UpdateAnchors();
 		}
-		
-		//make sure its centered.
-		bubble.bubbleText.transform.localPosition = new Vector3(0, bubble.bubbleText.transform.localPosition.y, 0);
-		bubble.bubbleText.UpdateAnchors();
 	}
 	
 	

@@ -113,7 +113,8 @@ public class WheelOfFortuneArrow : MonoBehaviour
 			else 
 			{
 				// The arrow points at the peg it is attached to, so it looks as if the peg is
-				// dragging it.
+				// dragging it; a gripped peg cancels any return swing.
+				moving = false;
 				float tanVal = Mathf.Atan2(activePegCollided.transform.position.x - transform.position.x, -(activePegCollided.transform.position.y - transform.position.y));
 				transform.eulerAngles = new Vector3(0, 0, tanVal * Mathf.Rad2Deg);
 			}
@@ -188,8 +189,6 @@ public class WheelOfFortuneArrow : MonoBehaviour
 		}
 		
 		lastPegCollided = collider.gameObject;
-		// A new peg cancels any return swing.
-		moving = false;
 	}
 	
 	
